@@ -1,0 +1,73 @@
+using System;
+using System.Drawing.Design;
+using System.Windows.Forms;
+using System.Runtime.Serialization.Formatters.Binary;
+
+using RENVATRA;
+using LANROTOR.Recordsets;
+
+
+namespace LANROTOR.Recordsets
+{
+    /// <summary>
+    /// Collate/cohere/correlate
+    /// </summary>
+    public enum IndexCombineMode { Any, All }
+    #region Lectionary
+
+    public enum ContentSource { Static, Hymn, UserWritten, LectionarySupplied, None, Collect  }
+
+
+    public enum LetterCase { Normal, Upper, Lower };
+
+    /// <summary>
+    /// Different title formats that can be adopted for the title of the subcaption for text files
+    /// </summary>
+    public enum SubcaptionType { None, Content, Times, Scripture, Custom }
+
+    /// <summary>
+    /// Music is 6, the union of Tune (2) and Setting (4). HasFlag(CreditType.Music) is true only
+    /// when both bits are set, and HasFlag(Unknown) is always true because Unknown is 0.
+    /// </summary>
+    [FlagsAttribute]
+    public enum CreditType { Unknown = 0, Text = 0x1, Tune = 0x2, Setting = 0x4, Music = 6 }
+
+    /// <summary>
+    /// These values run 0 to 7 without the Flags attribute, so they must not be combined bitwise:
+    /// TextOnly | MelodyPreferred gives 3, which reads as MelodyOnly.
+    /// </summary>
+    public enum TextMusic
+    {
+        TitleOnly = 0x00,
+        TextOnly = 0x01,
+        MelodyPreferred = 0x02,
+        MelodyOnly = 0x03,
+        SettingPreferred = 0x04,
+        SettingOnly = 0x05,
+        Indeterminate = 0x06,
+        Null = 0x07
+    };
+
+    /// <summary>
+    /// The kind of holiday, or season, based on the Romanization of the Calendar
+    /// </summary>
+    public enum HolidayType { Seasonal, Festival, Occasion, Secular }
+
+    public enum SuggestionType { HymnOfTheDay, OtherHymnForDay, OtherSuggested, UserSuggested };
+
+    
+
+    public enum LectionaryFieldObselete
+    {
+        Gospel, Epistle, Old_Testament, Collect, Psalm, Proper_Preface, Gradual, Verse, Introit, All_Readings,
+        None
+    }
+    #endregion
+}
+
+namespace LANROTOR
+{
+    public enum UpdateType { Insert, Delete, Update, AddColumn }
+
+    public enum UploadMode{Normal, Repair, Recreate}
+}
