@@ -1,0 +1,16 @@
+#!/usr/bin/env bash
+# Builds every program into bin/ (the install folder) and runs the tests under Mono inside xvfb-run.
+# Ends with the line "N passed, N failed".
+set -eu
+cd "$(dirname "$0")"
+dotnet build tests/Tests.csproj -nologo -v q
+runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+rm -f tests/bin/results.xml
+status=0
+MONO_IOMAP=all xvfb-run -a mono "$runner" tests/bin/Tests.dll -noappdomain -xml tests/bin/results.xml || status=$?
+python3 - <<'PY'
+import xml.etree.ElementTree as ET
+a = ET.parse("tests/bin/results.xml").getroot().find("assembly")
+print("%s passed, %s failed" % (a.get("passed"), int(a.get("failed")) + int(a.get("errors", "0"))))
+PY
+exit $status
