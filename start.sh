@@ -1,0 +1,27 @@
+#!/usr/bin/env bash
+# Start command: does what the installer would, then runs a program from bin/ (the install folder).
+#   bash start.sh lanrotor|update|backup|UpdateUserDatabase [args...]
+# Install step: the data folder ($LANROTOR_DATA, else ~/lanrotor-data) with its Hymnals/ and
+# Lectionaries/ folders, the template user.mdb copied there when absent (never over a user's), and
+# DataPath written to Mono's registry (HKLM). Mono keeps HKLM in /etc/mono/registry; where that is not
+# writable, in .lanrotor-registry beside the data folder (MONO_REGISTRY_PATH, for writer and program).
+set -eu
+here="$(cd "$(dirname "$0")" && pwd)"
+program="${1:-}"
+case "$program" in
+	lanrotor|update|backup|UpdateUserDatabase) shift ;;
+	*) echo "usage: bash start.sh lanrotor|update|backup|UpdateUserDatabase [args...]" >&2; exit 2 ;;
+esac
+data="${LANROTOR_DATA:-$HOME/lanrotor-data}"
+mkdir -p "$data/Hymnals" "$data/Lectionaries"
+data="$(cd "$data" && pwd)"
+[ -e "$data/user.mdb" ] || cp "$here/bin/Templates/user.mdb" "$data/user.mdb"
+if [ -z "${MONO_REGISTRY_PATH:-}" ] && [ ! -w /etc/mono/registry ]; then
+	export MONO_REGISTRY_PATH="$(dirname "$data")/.lanrotor-registry"
+fi
+DATA_PATH="$data/" csharp -e 'using (var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"Software\Ixnenor Publishing House\Lutheran Service Builder 1.0")) key.SetValue("DataPath", System.Environment.GetEnvironmentVariable("DATA_PATH"));'
+export MONO_IOMAP=all
+if [ -z "${DISPLAY:-}" ]; then
+	exec xvfb-run -a mono "$here/bin/$program.exe" "$@"
+fi
+exec mono "$here/bin/$program.exe" "$@"
