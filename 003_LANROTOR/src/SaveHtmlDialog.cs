@@ -32,7 +32,7 @@ public sealed class SaveHtmlDialog {
 		this.m_SaveHighRes = LANROTOR.Globals.Ini.GetBool("General", "HtmlHighRes", false);
 	}
 
-	private int HookProc(IntPtr hdlg, int msg, int wParam, int lParam) {
+	private int HookProc(IntPtr hdlg, int msg, int wParam, IntPtr lParam) {
 		switch (msg) {
 			case WM.WM_INITDIALOG:
 				Rectangle scrn = this.m_ActiveScreen.Bounds;
@@ -63,7 +63,7 @@ public sealed class SaveHtmlDialog {
 				break;
 			case WM.WM_NOTIFY:
 				NMHDR hdr;
-				hdr = (NMHDR)System.Runtime.InteropServices.Marshal.PtrToStructure(new IntPtr(lParam), typeof(NMHDR));
+				hdr = (NMHDR)System.Runtime.InteropServices.Marshal.PtrToStructure(lParam, typeof(NMHDR));
 				// The checkbox is read only when a file is confirmed, so cancelling leaves the
 				// stored setting untouched.
 				if(hdr.code == CDN_FILEOK) {

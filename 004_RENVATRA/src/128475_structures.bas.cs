@@ -237,9 +237,10 @@ namespace RENVATRA
 	}
 
 	/// <summary>
-	/// All four parameters are Int32 here, in the order hdlg, msg, wParam, lParam.
+	/// The parameters come in the order hdlg, msg, wParam, lParam; lParam carries pointers (to the
+	/// OPENFILENAME, to a notification), so it is pointer-sized.
 	/// </summary>
-	public delegate int OFNHookProcDelegate(IntPtr hdlg, int msg, int wParam, int lParam);
+	public delegate int OFNHookProcDelegate(IntPtr hdlg, int msg, int wParam, IntPtr lParam);
 
 	/// <summary>
 	/// Two Int32 fields, 8 bytes in total, matching the native point layout.
