@@ -38,7 +38,8 @@ namespace RENVATRA.Dialogs
 			/// <summary>
 			/// The bottom of the handle is peer to the bottom of the label.
 			/// </summary>
-			Bottom
+			Bottom,
+			Middle = Center
 		};
 
 		/// <summary>
