@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using LANROTOR.Globals;
 using LANROTOR.Recordsets;
 using RENVATRA.Dialogs;
-using RENVATRA.Utilities;
+using static RENVATRA.Utilities;
 
 namespace LANROTOR
 {
@@ -80,11 +80,11 @@ namespace LANROTOR
             this.btnRemoveWeeklyTime = new System.Windows.Forms.Button();
             this.btnAddWeeklyTime = new System.Windows.Forms.Button();
             this.label4 = new System.Windows.Forms.Label();
-            this.comboWeeklyLiturgy = new RENVATRA.Dialogs.MenuComboBox2();
+            this.comboWeeklyLiturgy = new LANROTOR.MenuComboBox2();
             this.label1 = new System.Windows.Forms.Label();
             this.groupAdventTimes = new System.Windows.Forms.GroupBox();
             this.checkAdventMidweek = new System.Windows.Forms.CheckBox();
-            this.comboAdventLiturgy = new RENVATRA.Dialogs.MenuComboBox2();
+            this.comboAdventLiturgy = new LANROTOR.MenuComboBox2();
             this.listAdventTimes = new RENVATRA.Dialogs.BugFixListBox();
             this.btnRemoveAdventTime = new System.Windows.Forms.Button();
             this.btnAddAdventTime = new System.Windows.Forms.Button();
@@ -92,7 +92,7 @@ namespace LANROTOR
             this.label3 = new System.Windows.Forms.Label();
             this.groupLentTimes = new System.Windows.Forms.GroupBox();
             this.checkLentMidweek = new System.Windows.Forms.CheckBox();
-            this.comboLentLiturgy = new RENVATRA.Dialogs.MenuComboBox2();
+            this.comboLentLiturgy = new LANROTOR.MenuComboBox2();
             this.listLentTimes = new RENVATRA.Dialogs.BugFixListBox();
             this.btnRemoveLentTime = new System.Windows.Forms.Button();
             this.btnAddLentTime = new System.Windows.Forms.Button();

@@ -7,7 +7,6 @@ namespace LANROTOR
     using RENVATRA.Dialogs;
     using RENVATRA;
     using System.Collections.ObjectModel;
-    using RENVATRA.Extensions;
     using System.Diagnostics.CodeAnalysis;
     using System.Drawing;
 

@@ -42,7 +42,7 @@ namespace LANROTOR
 
 			// Choosing another template for the item discards every per-item override.
 			element.SlideTemplateChanged += new EventHandler(element_SlideTemplateChanged);
-			element.PropertyChanged += new PropertyChangedEventHandler(element_PropertyChanged);
+			element.PropertyChanged += new LANROTOR.Recordsets.PropertyChangedEventHandler(element_PropertyChanged);
 			element.OwnerChanged += new OwnerChangedEventHandler(element_OwnerChanged);
 			owner = element.Owner;
 			// The owner's master template is the fallback when the item has no template of its
@@ -284,7 +284,7 @@ namespace LANROTOR
 
 		#region event handlers
 
-		void element_PropertyChanged(object sender, PropertyChangedEventArgs e)
+		void element_PropertyChanged(object sender, LANROTOR.Recordsets.PropertyChangedEventArgs e)
 		{
 			// Only these element changes alter slide content; style changes raise Changed instead
 			// and do not set the flag.

@@ -1,5 +1,6 @@
 using System;
 using LANROTOR.Recordsets;
+using RENVATRA;
 
 namespace LANROTOR {
 	/// <summary>

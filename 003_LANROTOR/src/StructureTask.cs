@@ -249,10 +249,10 @@ namespace LANROTOR {
 			this.label7 = new System.Windows.Forms.Label();
 			this.groupSubcaption = new RENVATRA.CustomGroupBox();
 			this.textScriptureSubcaption = new RENVATRA.CustomTextBox();
-			this.label1 = new RENVATRA.CustomLabel();
+			this.label1 = new LANROTOR.CustomLabel();
 			this.textContentSubcaption = new RENVATRA.CustomTextBox();
 			this.textCustomSubcaption = new RENVATRA.CustomTextBox();
-			this.listServiceTimes = new RENVATRA.CustomCheckedListBox();
+			this.listServiceTimes = new LANROTOR.CustomCheckedListBox();
 			this.radioCustomSubcaption = new System.Windows.Forms.RadioButton();
 			this.radioTimesSubcaption = new System.Windows.Forms.RadioButton();
 			this.radioContentSubcaption = new System.Windows.Forms.RadioButton();

@@ -44,26 +44,36 @@ namespace RENVATRA
 	public enum BST : Int32 {
 		UNCHECKED = 0,
 		CHECKED = 1,
-		INDETERMINATE = 2
+		INDETERMINATE = 2,
+		Checked = CHECKED
 	}
 
 	/// <summary>
 	/// Values are fixed at 0 and 1 so that they stay stable if they are stored or compared as
-	/// integers.
+	/// integers. The handlers name an added column by what it is for: a new column, one whose
+	/// values are filled from another, one that takes over a renamed column.
 	/// </summary>
 	public enum DataSchemaChangeType : Int32 {
 		Add = 0,
-		Drop = 1
+		Drop = 1,
+		AddColumn = Add,
+		ColumnModified = Add,
+		FieldRenamed = Add
 	}
 
 	/// <summary>
 	/// The download dialog passes None for the received count and Abbreviation for the total, so
-	/// the unit appears only once in the progress text.
+	/// the unit appears only once in the progress text. Automatic and Always are the names of the
+	/// same pair elsewhere.
 	/// </summary>
 	public enum DisplayUnits : Int32 {
 		None = 0,
 		Word = 1,
-		Abbreviation = 2
+		Abbreviation = 2,
+		Automatic = None,
+		Always = Abbreviation,
+		Abbreviated = Abbreviation,
+		Caption = Abbreviation
 	}
 
 	public struct BM {
@@ -143,12 +153,17 @@ namespace RENVATRA
 		public const Int32 STROKE_PRECIS = 2;
 	}
 
-	public struct FF {
-		public const Int32 ROMAN = 0x10;
-		public const Int32 SWISS = 0x20;
-		public const Int32 MODERN = 0x30;
-		public const Int32 SCRIPT = 0x40;
-		public const Int32 DECORATIVE = 0x50;
+	public enum FF : Int32 {
+		ROMAN = 0x10,
+		SWISS = 0x20,
+		MODERN = 0x30,
+		SCRIPT = 0x40,
+		DECORATIVE = 0x50,
+		Roman = ROMAN,
+		Swiss = SWISS,
+		Modern = MODERN,
+		Script = SCRIPT,
+		Decorative = DECORATIVE
 	}
 
 	public struct GWL {

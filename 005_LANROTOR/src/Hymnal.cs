@@ -3,9 +3,6 @@ using System.Collections.Specialized;
 using System.Data.OleDb;
 using System.Data.SqlClient;
 using RENVATRA.ComponentModel;
-using RENVATRA.Collections;
-using RENVATRA.Data.OleDb;
-using RENVATRA.Data.SqlClient;
 using LANROTOR.Recordsets;
 
 namespace LANROTOR

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Security.Cryptography;
 using System.Collections.Specialized;
 using System.Collections.ObjectModel;
-using RENVATRADatabase;
 using RENVATRA;
 using LANROTOR.UsageServices;
 using LANROTOR.Recordsets;

@@ -1,8 +1,5 @@
 using System.Data.SqlClient;
 using RENVATRA.ComponentModel;
-using RENVATRA.Collections;
-using RENVATRA.Data;
-using RENVATRA.Data.SqlClient;
 using LANROTOR.Recordsets;
 
 namespace LANROTOR

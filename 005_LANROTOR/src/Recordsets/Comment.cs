@@ -4,7 +4,6 @@ using System.ComponentModel;
 using RENVATRA;
 using RENVATRA.Dialogs;
 using RENVATRA.Recordsets;
-using RENVATRA.Xml;
 
 namespace LANROTOR.Recordsets {
   /// <summary>

@@ -3,7 +3,6 @@ using System;
 using RENVATRA;
 using RENVATRA.Dialogs;
 using RENVATRA.Recordsets;
-using RENVATRA.Xml;
 
 namespace LANROTOR.Recordsets {
   public sealed class Comments: ModuleRecordset<Comment,Comments,UserModule>

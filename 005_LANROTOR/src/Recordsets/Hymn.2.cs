@@ -2,7 +2,6 @@ using System;
 using System.Drawing.Design;
 using System.ComponentModel;
 using System.Windows.Forms;
-using RENVATRADatabase;
 using RENVATRA;
 
 namespace LANROTOR.Recordsets {

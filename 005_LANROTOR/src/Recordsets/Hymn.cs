@@ -8,7 +8,6 @@ using System.ComponentModel;
 using System.Data;
 using RENVATRA;
 using RENVATRA.ComponentModel;
-using RENVATRA.Collections;
 using RENVATRA.Recordsets;
 using LANROTOR;
 using LANROTOR.UsageServices;

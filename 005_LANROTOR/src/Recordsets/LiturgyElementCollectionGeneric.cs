@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.Windows.Forms;
 using RENVATRA;
-using RENVATRA.Collections;
 using RENVATRA.Dialogs;
 using RENVATRA.Recordsets;
 using LANROTOR.UI;

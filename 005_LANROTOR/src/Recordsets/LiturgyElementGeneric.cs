@@ -2,12 +2,9 @@ using System;
 using System.ComponentModel;
 using System.Diagnostics;
 using RENVATRA;
-using RENVATRA.Collections;
-using RENVATRA.Class;
 
 
 using RENVATRA.Recordsets;
-using RENVATRA.Data.Sql;
 using RENVATRA.Dialogs;
 using RENVATRA.Dialogs.Html;
 using LANROTOR;

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Windows.Forms;
 using System.Data.OleDb;
 using System.Drawing;
-using RENVATRADatabase;
 using RENVATRA;
 
 namespace LANROTOR.Recordsets {

@@ -4,14 +4,11 @@ using System.Data.OleDb;
 using System.Windows.Forms;
 using RENVATRA;
 using RENVATRA.Dialogs;
-using RENVATRA.DragDrop;
 using RENVATRA.Recordsets;
-using RENVATRA.Recordsets.Controls;
 using LANROTOR.Globals;
 using System.Web.Services;
 using System.IO;
 using RENVATRA.Dialogs.Html;
-using RENVATRA.Web.Services;
 using System.ComponentModel;
 
 namespace LANROTOR.Recordsets

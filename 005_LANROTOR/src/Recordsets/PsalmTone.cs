@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 
-using RENVATRA.ApplicationBlocks.DataAccess;
 using RENVATRA.Recordsets;
 
 namespace LANROTOR.Recordsets {

@@ -1,6 +1,5 @@
 using System;
 using RENVATRA;
-using RENVATRA.Actions;
 using RENVATRA.Recordsets;
 using RENVATRA.Dialogs.Html;
 using LANROTOR.Recordsets;

@@ -3,7 +3,6 @@ using System.Drawing.Design;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
-using RENVATRADatabase;
 using RENVATRA;
 using LANROTOR.UsageServices;
 using LANROTOR.Resources;

@@ -126,6 +126,13 @@ namespace RENVATRA.Dialogs.Html
 	}
 	
 	/// <summary>
+	/// Delegate
+	/// </summary>
+	/// <param name="s"><see cref="object"/> sender</param>
+	/// <param name="e"><see cref="RENVATRA.Dialogs.Html.BeforeNavigateEventArgs"/></param>
+	public delegate void BeforeNavigateEventHandler(object s, BeforeNavigateEventArgs e);
+
+	/// <summary>
 	/// BeforeNavigateEventArgs
 	/// </summary>
 	public sealed class BeforeNavigateEventArgs : System.ComponentModel.CancelEventArgs
@@ -138,13 +145,6 @@ namespace RENVATRA.Dialogs.Html
 			/// Cancel comes from CancelEventArgs and defaults to false.
 			/// </summary>
 			private string pNewTarget = string.Empty;
-			
-			/// <summary>
-			/// Delegate
-			/// </summary>
-			/// <param name="s"><see cref="object"/> sender</param>
-			/// <param name="e"><see cref="RENVATRA.Dialogs.Html.BeforeNavigateEventArgs"/></param>
-			public delegate void BeforeNavigateEventHandler(object s, BeforeNavigateEventArgs e);
 
 			/// <summary>
 			/// Only Constructor
