@@ -373,7 +373,7 @@ namespace RENVATRA
 				{
 					// Plain text boxes are checked for text on the clipboard only, so other
 					// formats leave Paste disabled.
-					if (Clipboard.GetDataObject().GetDataPresent(DataFormats.Text))
+					if (Clipboard.ContainsData(DataFormats.Text))
 					{
 						state |= EditState.PasteEnabled;
 					}
@@ -389,7 +389,7 @@ namespace RENVATRA
 		private EditState GetComboBoxEditState(IntPtr hEdit, ComboBox combobox)
 		{
 			bool enabled = combobox.Enabled;
-			bool hasClipboardText = Clipboard.GetDataObject().GetDataPresent(DataFormats.Text);
+			bool hasClipboardText = Clipboard.ContainsData(DataFormats.Text);
 			bool hasSelection = combobox.SelectionLength > 0;
 			bool textLength = combobox.Text.Length > 0;
 

@@ -116,6 +116,8 @@ namespace RENVATRA
 				window = new Control();
 				window.Visible = false;
 				dialogForm.Controls.Add(window);
+				// WM_DESTROY comes as the dialog closes, while its windows are still there.
+				dialogForm.FormClosed += delegate { Close(); };
 				// WM_INITDIALOG carries the OPENFILENAME.
 				IntPtr data = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(OPENFILENAME)));
 				try
@@ -163,9 +165,10 @@ namespace RENVATRA
 				Application.Idle -= new EventHandler(Application_Idle);
 				if (window == null || window.IsDisposed)
 					return;
-				ofn.lpfnHook(window.Handle, WM.WM_DESTROY, 0, IntPtr.Zero);
-				window.Dispose();
+				Control closing = window;
 				window = null;
+				ofn.lpfnHook(closing.Handle, WM.WM_DESTROY, 0, IntPtr.Zero);
+				closing.Dispose();
 			}
 		}
 	}

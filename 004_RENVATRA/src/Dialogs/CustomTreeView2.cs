@@ -2217,6 +2217,7 @@ namespace RENVATRA.Dialogs
 
 		protected virtual void SortRecursive( INodeCollection nodes, INodeSorter sorter )
 		{
+			if ( nodes.Count > 0 ) this.SortRecursive( nodes[0].Nodes, sorter );
 			for ( int i = 1; i < nodes.Count; i++ ) {
 				INode n							= nodes[i];
 				this.SortRecursive( n.Nodes, sorter );
