@@ -4,7 +4,7 @@ using LANROTOR.UnlockServices;
 
 namespace LANROTOR.Property_Pages
 {
-	public sealed class PageActivatePhone : PropertyPage
+	public sealed class PageActivatePhone : RENVATRA.Dialogs.PropertyPage
 	{
 		private System.ComponentModel.IContainer components = null;
 

@@ -11,7 +11,7 @@ namespace LANROTOR.Property_Pages
 	/// <summary>
 	/// Activation options property page for LANROTOR.
 	/// </summary>
-	public sealed class PageActivationOptions : PropertyPage
+	public sealed class PageActivationOptions : RENVATRA.Dialogs.PropertyPage
 	{
 		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.RadioButton radioActivateLater;

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 
 namespace LANROTOR.Property_Pages {
-    public sealed partial class PageEULA : PropertyPage {
+    public sealed partial class PageEULA : RENVATRA.Dialogs.PropertyPage {
         public PageEULA() {
             this.InitializeComponent();
         }

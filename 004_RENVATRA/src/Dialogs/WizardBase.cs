@@ -211,6 +211,9 @@ namespace RENVATRA.Dialogs
 				return;
 			}
 			OnFinish();
+			// A finish that ends the program has closed the wizard already.
+			if (IsDisposed)
+				return;
 			DialogResult = DialogResult.OK;
 			Close();
 		}
