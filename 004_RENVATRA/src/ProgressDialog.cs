@@ -301,7 +301,8 @@ namespace RENVATRA
 
 		/// <summary>
 		/// While the work runs the dialog stays open; closing it asks the work to stop, when that
-		/// is allowed, and the dialog closes as the work ends.
+		/// is allowed, and the dialog closes as the work ends. Closed after the work, it says how
+		/// the work ended, however it is closed.
 		/// </summary>
 		protected override void OnFormClosing(FormClosingEventArgs e)
 		{
@@ -311,6 +312,8 @@ namespace RENVATRA
 				if (allowCancel)
 					btnCancel_Click(this, EventArgs.Empty);
 			}
+			else if (done)
+				DialogResult = args.UserCancelled ? DialogResult.Cancel : DialogResult.OK;
 			base.OnFormClosing(e);
 		}
 	}
