@@ -20,6 +20,21 @@ if [ -z "${MONO_REGISTRY_PATH:-}" ] && [ ! -w /etc/mono/registry ]; then
 	export MONO_REGISTRY_PATH="$(dirname "$data")/.lanrotor-registry"
 fi
 DATA_PATH="$data/" csharp -e 'using (var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"Software\Ixnenor Publishing House\Lutheran Service Builder 1.0")) key.SetValue("DataPath", System.Environment.GetEnvironmentVariable("DATA_PATH"));'
+# The maker's web services: their stand-in (bin/services.exe) answers at the address of the program's
+# .config. Unless something answers there already, it is started in the background with the updates
+# folder $LANROTOR_UPDATES (else lanrotor-updates beside the data folder; see README) and its store
+# (usage reports, downloads, log) in .lanrotor-services beside the data folder.
+if [ "$program" = lanrotor ] || [ "$program" = update ]; then
+	url="$(sed -n 's|.*key="LANROTOR\.[A-Za-z]*\.[A-Za-z]*" value="\(http://[^/"]*/\).*|\1|p' "$here/bin/$program.exe.config" | head -n 1)"
+	address="${url#http://}"; address="${address%/}"
+	if ! (exec 3<>"/dev/tcp/${address%:*}/${address##*:}") 2>/dev/null; then
+		store="$(dirname "$data")/.lanrotor-services"
+		mkdir -p "$store"; : >"$store/server.log"
+		nohup mono "$here/bin/services.exe" --url "$url" --updates "${LANROTOR_UPDATES:-$(dirname "$data")/lanrotor-updates}" \
+			--store "$store" >"$store/server.log" 2>&1 &
+		for i in $(seq 50); do grep -q '^Listening' "$store/server.log" && break; sleep 0.2; done
+	fi
+fi
 export MONO_IOMAP=all
 if [ -z "${DISPLAY:-}" ]; then
 	exec xvfb-run -a mono "$here/bin/$program.exe" "$@"

@@ -1,0 +1,143 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Xml;
+using LANROTOR.UnlockServices;
+using LANROTOR.UpdateServices;
+using LANROTOR.UsageServices;
+using Xunit;
+
+namespace Tests
+{
+	// The stand-in for the maker's web services (stubs/Services), started as a program on a free port of
+	// the configured address, with an updates folder and a store under a temporary root.
+	public sealed class ServicesServer : IDisposable
+	{
+		public readonly string Root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()), Url;
+		private readonly Process process;
+
+		public ServicesServer()
+		{
+			XmlDocument config = new XmlDocument();
+			config.Load(Path.Combine(UpdateUserDatabaseTests.Repo, "bin", "lanrotor.exe.config"));
+			Uri configured = new Uri(config.SelectSingleNode("//add[@key='LANROTOR.UnlockServices.UnlockServices']/@value").Value);
+			TcpListener free = new TcpListener(IPAddress.Parse(configured.Host), 0);
+			free.Start();
+			Url = new UriBuilder(configured.Scheme, configured.Host, ((IPEndPoint)free.LocalEndpoint).Port, "/").ToString();
+			free.Stop();
+			Directory.CreateDirectory(Path.Combine(Root, "updates"));
+			ProcessStartInfo start = new ProcessStartInfo("mono", string.Format("\"{0}\" --url {1} --updates \"{2}\" --store \"{3}\"",
+				Path.Combine(UpdateUserDatabaseTests.Repo, "bin", "services.exe"), Url, Path.Combine(Root, "updates"), Path.Combine(Root, "store")));
+			start.UseShellExecute = false;
+			start.RedirectStandardOutput = true;
+			process = Process.Start(start);
+			process.StandardOutput.ReadLine();
+		}
+
+		public void Dispose()
+		{
+			process.Kill();
+			process.WaitForExit();
+			Directory.Delete(Root, true);
+		}
+	}
+
+	// J2, J20, J21/J22: the clients' proxies against the stand-in (their callers do not compile yet).
+	public class ServicesTests : IClassFixture<ServicesServer>
+	{
+		private readonly ServicesServer server;
+
+		public ServicesTests(ServicesServer server)
+		{
+			this.server = server;
+		}
+
+		[Fact]
+		public void ActivationIsAlwaysRefused()
+		{
+			using (UnlockServices unlock = new UnlockServices())
+			{
+				unlock.Url = server.Url + "UnlockServices";
+				LANROTOREdition edition;
+				string liturgy, hymn, key;
+				Assert.NotEqual("", unlock.CheckEdition2("12345678", out edition, out liturgy, out hymn));
+				Assert.Equal(LANROTOREdition.Unknown, edition);
+				Assert.Equal("", liturgy + hymn);
+				Assert.NotEqual("", unlock.GetProductKey2("1234567", out key));
+				Assert.Equal("", key);
+			}
+		}
+
+		[Fact]
+		public void UsageReportIsStoredAsReceived()
+		{
+			UsedResource resource = new UsedResource { elementID = Guid.NewGuid(), hymnNumber = 633, dateUsed = new DateTime(2024, 3, 10),
+				textMusic = UsedTextMusic.Setting1, format = UsedFormat.Bulletin };
+			using (UsageServices usage = new UsageServices())
+			{
+				usage.Url = server.Url + "UsageServices";
+				Assert.Null(usage.FileReport("12345678", new[] { resource }));
+			}
+			string[] reports = File.ReadAllLines(Path.Combine(server.Root, "store", "reports.xml"));
+			Assert.Single(reports);
+			Assert.Contains("customerNumber=\"12345678\"", reports[0]);
+			Assert.Contains("<elementID>" + resource.elementID + "</elementID><hymnNumber>633</hymnNumber>", reports[0]);
+		}
+
+		// Messages name a choice with ToString(): the plain name whichever of its names the code used.
+		[Fact]
+		public void UsedTextMusicNamesEachChoicePlainly()
+		{
+			Assert.Equal(new[] { "Unknown", "TitleOnly", "Text", "Melody", "Setting" }, Array.ConvertAll(new[] { UsedTextMusic.Information,
+				UsedTextMusic.Book, UsedTextMusic.displayMusic, UsedTextMusic.UseMelody, UsedTextMusic.Both }, utm => utm.ToString()));
+		}
+
+		[Fact]
+		public void UpdatesAreComputedFromTheUpdatesFolder()
+		{
+			string patches = Path.Combine(server.Root, "updates", "Patches");
+			Directory.CreateDirectory(patches);
+			File.WriteAllText(Path.Combine(patches, "1.0.1.0.msp"), "patch 1.0.1");
+			File.WriteAllText(Path.Combine(patches, "1.0.2.0.msp"), "patch 1.0.2");
+			File.WriteAllText(Path.Combine(patches, "1.0.2.0.txt"), "Fixes\nthings");
+			Guid hymnal = Guid.NewGuid();
+			string prefix = "RENVATRA_LANROTOR_HYMNAL_" + hymnal.ToString("N");
+			string tunes = Path.Combine(server.Root, "updates", "Tables", prefix, "Tunes");
+			Directory.CreateDirectory(tunes);
+			File.WriteAllText(Path.Combine(tunes, "20240101000000.sql"), "INSERT INTO [{0}] ([name]) VALUES ('Old');");
+			string march = "UPDATE [{0}] SET [name]='A;B';\r\nDELETE FROM [{0}] WHERE [name]='C';";
+			File.WriteAllText(Path.Combine(tunes, "20240301000000.sql"), march);
+			long february = new DateTime(2024, 2, 1, 0, 0, 0, DateTimeKind.Utc).ToBinary();
+			WebClient web = new WebClient();
+
+			using (UpdateServices updates = new UpdateServices())
+			{
+				updates.Url = server.Url + "UpdateServices";
+				LANROTORPatch patch = updates.GetURLOfUpdate("1.0.0.0", UpdatePath.Patches);
+				Assert.Equal(server.Url + "updates/Patches/1.0.2.0.msp", patch.url);
+				Assert.Equal("patch 1.0.2", web.DownloadString(patch.url));
+				Assert.Equal(new object[] { 11L, false, "Fixes\nthings" }, new object[] { patch.sizeInBytes, patch.isUpgrade, patch.details });
+				Assert.Equal("", updates.GetURLOfUpdate("1.0.2.0", UpdatePath.Patches).url);
+				Assert.Equal("", updates.GetURLOfUpdate("1.0.0.0", UpdatePath.Betas).url);
+
+				QueryChangesResult result = updates.QueryChanges3(new[] {
+					new ModuleChangesRequest { type = "SYSTEM", guid = new byte[0], tables = new[] { new TableChangesRequest { tableName = "Roles" } } },
+					new ModuleChangesRequest { type = "HYMNAL", guid = hymnal.ToByteArray(), tables = new[] { new TableChangesRequest { tableName = "Tunes", lastModified = february } } } },
+					UpdatePath.Patches);
+				TableChanges roles = result.tableChanges[0], tunesChanges = result.tableChanges[1];
+				Assert.Equal(new[] { 0, 0, 1, 1, march.Length }, new[] { roles.inserts + roles.updates + roles.deletes + roles.sizeOfUpdate,
+					tunesChanges.inserts, tunesChanges.updates, tunesChanges.deletes, tunesChanges.sizeOfUpdate });
+				Assert.Empty(result.newModules);
+
+				GetChangesResult2 changes = updates.BeginGetTableChanges4(prefix, "Tunes", february, UpdatePath.Patches);
+				Assert.Equal(march, web.DownloadString(changes.path));
+				Assert.Equal(new DateTime(2024, 3, 1, 0, 0, 0, DateTimeKind.Utc), DateTime.FromBinary(changes.lastUpdated));
+				updates.EndGetTableChanges(changes.path);
+				Assert.Throws<WebException>(() => web.DownloadString(changes.path));
+				Assert.Equal("", updates.BeginGetTableChanges4(prefix, "Tunes", changes.lastUpdated, UpdatePath.Patches).path);
+			}
+		}
+	}
+}
