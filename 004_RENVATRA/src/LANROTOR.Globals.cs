@@ -479,6 +479,7 @@ namespace RENVATRA
 							continue;
 
 						output.Append(" ");
+						continue;
 					}
 				}
 				if (removeLineBreaks)
