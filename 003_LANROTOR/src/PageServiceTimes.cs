@@ -4,7 +4,7 @@ using System.Collections.Specialized;
 using System.Drawing;
 using System.Windows.Forms;
 
-using LANROTOR.Globals;
+using static LANROTOR.Globals;
 using LANROTOR.Recordsets;
 using RENVATRA.Dialogs;
 using static RENVATRA.Utilities;

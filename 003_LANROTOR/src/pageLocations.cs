@@ -7,7 +7,7 @@ using RENVATRA;
 using RENVATRA.Dialogs;
 
 using LANROTOR.Recordsets;
-using LANROTOR.Globals;
+using static LANROTOR.Globals;
 
 namespace LANROTOR
 {

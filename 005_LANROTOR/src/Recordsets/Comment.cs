@@ -31,7 +31,7 @@ namespace LANROTOR.Recordsets {
 		/// The stored "text" column is bytes; it is turned back into a string here so the text
 		/// property can read it with "as string".
 		/// </summary>
-		protected override object PreLoadField(string field, object value)
+		protected internal override object PreLoadField(string field, object value)
 		{
 			value = base.PreLoadField(field, value);
 			switch(field)
@@ -44,7 +44,7 @@ namespace LANROTOR.Recordsets {
 		/// Mirror of PreLoadField: the text string is turned back into bytes before it is written,
 		/// so both methods must change together.
 		/// </summary>
-		protected override object PreSaveField(string field, object value)
+		protected internal override object PreSaveField(string field, object value)
 		{
 			value = base.PreSaveField(field, value);
 			switch(field)

@@ -121,7 +121,7 @@ namespace LANROTOR.Recordsets
 		/// <summary>
 		/// Loads the contacts
 		/// </summary>
-		protected override object PreLoadField(string field, object value)
+		protected internal override object PreLoadField(string field, object value)
 		{
 			value = base.PreLoadField(field, value);
 			switch (field)
@@ -137,7 +137,7 @@ namespace LANROTOR.Recordsets
 		/// <summary>
 		/// Saves the contacts
 		/// </summary>
-		protected override object PreSaveField(string field, object value)
+		protected internal override object PreSaveField(string field, object value)
 		{
 			value = base.PreSaveField(field, value);
 			switch (field)
@@ -260,7 +260,7 @@ namespace LANROTOR.Recordsets
 		public CopyrightHolders(Hymnal hymnal)
 			: base(hymnal,
 				// user hymnals have an order column
-			(hymnal.OpenMode == RENVATRA.Locker.OpenMode.Open && !hymnal.IsUser)
+			(hymnal.OpenMode == ModuleOpenMode.Normal && !hymnal.IsUser)
 				// recordsets are sorted by name. order is ignored
 			? new string[] { "name", "contacts" }
 			: new string[] { "order", "name", "contacts" },

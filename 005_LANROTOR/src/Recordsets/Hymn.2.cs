@@ -44,7 +44,7 @@ namespace LANROTOR.Recordsets {
 		/// Stanzas are saved before the hymn record itself so both are written in the same save
 		/// pass.
 		/// </summary>
-		protected override bool Save(Hymn record, long timestamp) {
+		protected internal override bool Save(Hymn record, long timestamp) {
 			foreach (Stanza stanza in record.Stanzas)
 				stanza.Save();
 			return base.Save(record, timestamp);

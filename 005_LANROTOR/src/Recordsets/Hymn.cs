@@ -11,7 +11,6 @@ using RENVATRA.ComponentModel;
 using RENVATRA.Recordsets;
 using LANROTOR;
 using LANROTOR.UsageServices;
-using LANROTOR.Utilities;
 
 namespace LANROTOR.Recordsets
 {
@@ -639,7 +638,7 @@ namespace LANROTOR.Recordsets
 		/// <summary>
 		/// This is called when one of this object's public properties changes.
 		/// </summary>
-		protected override void OnAfterFieldChanged( Record2FieldChangedEventArgs e)
+		protected internal override void OnAfterFieldChanged( Record2FieldChangedEventArgs e)
 		{
 			// derive our own event
 			switch( e.Field)
@@ -677,7 +676,7 @@ namespace LANROTOR.Recordsets
 		/// <summary>
 		/// Allows transformation of database values into key, scripture, authors, copyrights and MIDI path.
 		/// </summary>
-		protected override object PreLoadField( string field, object value)
+		protected internal override object PreLoadField( string field, object value)
 		{
 			// always call parent
 			value = base.PreLoadField( field, value);
@@ -711,7 +710,7 @@ namespace LANROTOR.Recordsets
 		/// <summary>
 		/// Allows transformation of key, scripture, authors, copyrights and MIDI path into database values.
 		/// </summary>
-		protected override object PreSaveField( string field, object value)
+		protected internal override object PreSaveField( string field, object value)
 		{
 			// always call parent
 			value = base.PreSaveField( field, value);
@@ -757,7 +756,7 @@ namespace LANROTOR.Recordsets
 		/// Creates a new HymnCollection object.
 		/// </summary>
 		public Elements( Hymnal hymnal)
-			: base( hymnal, hymnal.OpenMode == RecordsetMode.AllPublicRecords && ! hymnal.IsUser ?
+			: base( hymnal, hymnal.OpenMode == ModuleOpenMode.Normal && ! hymnal.IsUser ?
 				new string[] { "name", "liturgyID"} :
 				new string[] { "name", "order", "category", "liturgyID", "roleID", "scripture", "tuneID", "key", "authors", "copyrights", "text"},
 				"Elements")

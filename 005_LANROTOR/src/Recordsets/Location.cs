@@ -234,7 +234,7 @@ namespace LANROTOR.Recordsets {
 		/// The times lists are stored as bytes. On load they are turned into a string, then split
 		/// into a string array.
 		/// </summary>
-		protected override object PreLoadField(string field, object value) {
+		protected internal override object PreLoadField(string field, object value) {
 			value = base.PreLoadField(field, value);
 			switch(field) {
 				case "weeklyTimes":
@@ -249,7 +249,7 @@ namespace LANROTOR.Recordsets {
 		/// This is the exact reverse of PreLoadField: array to string, then string to bytes. The
 		/// two must stay symmetric, or saved times will not read back.
 		/// </summary>
-		protected override object PreSaveField(string field, object value) {
+		protected internal override object PreSaveField(string field, object value) {
 			value = base.PreSaveField(field, value);
 			switch(field) {
 				case "weeklyTimes":

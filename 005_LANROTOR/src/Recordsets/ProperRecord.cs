@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using RENVATRA;
 using RENVATRA.Dialogs;
 using RENVATRA.Recordsets;
-using LANROTOR.Globals;
+using static LANROTOR.Globals;
 using System.Web.Services;
 using System.IO;
 using RENVATRA.Dialogs.Html;
@@ -126,7 +126,7 @@ namespace LANROTOR.Recordsets
 		/// Runs after the base conversion, turning the tagged bytes of values2 into a
 		/// ProperCollection.
 		/// </summary>
-		protected override object PreLoadField(string field, object value)
+		protected internal override object PreLoadField(string field, object value)
 		{
 			value = base.PreLoadField(field, value);
 			switch (field)
@@ -141,7 +141,7 @@ namespace LANROTOR.Recordsets
 		/// <summary>
 		/// Turns the ProperCollection back into tagged bytes before the base conversion.
 		/// </summary>
-		protected override object PreSaveField(string field, object value)
+		protected internal override object PreSaveField(string field, object value)
 		{
 			value = base.PreSaveField(field, value);
 			switch (field)

@@ -92,7 +92,7 @@ namespace LANROTOR.Recordsets {
 
 		// Protected Methods (2) 
 
-		protected override object PreLoadField(string field, object value) {
+		protected internal override object PreLoadField(string field, object value) {
 			value = base.PreLoadField(field, value);
 			switch(field) {
 				case "image":
@@ -103,7 +103,7 @@ namespace LANROTOR.Recordsets {
             return value;
 		}
 
-        protected override object PreSaveField(string field, object value) {
+        protected internal override object PreSaveField(string field, object value) {
 			value = base.PreSaveField(field, value);
 			switch(field) {
 				case "image":

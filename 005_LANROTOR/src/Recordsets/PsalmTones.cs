@@ -1,12 +1,11 @@
 using System;
 
-using LANROTOR.ApplicationBlocks.Localization;
 
 namespace LANROTOR.Recordsets {
 	public sealed class PsalmTones : ModuleRecordset<PsalmTone, PsalmTones, Hymnal> {
 		public PsalmTones(Hymnal hymnal) : base(
 			hymnal,
-			hymnal.OpenMode == OpenMode.Reference && !hymnal.IsUser ? new string[] { 
+			hymnal.OpenMode == ModuleOpenMode.Normal && !hymnal.IsUser ? new string[] { 
 				"name"
 			} : new string[] { 
 				"order",

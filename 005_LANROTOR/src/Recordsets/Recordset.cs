@@ -166,7 +166,7 @@ namespace LANROTOR.Recordsets
         /// </summary>
         protected override bool HandleSchemaException(int nativeError)
         {
-            if (nativeError == -524420377 && this.module.OpenMode == OpenMode.View && !(module is UserModule))
+            if (nativeError == -524420377 && this.module.OpenMode == ModuleOpenMode.Normal && !(module is UserModule))
             {
                 return false;
             }

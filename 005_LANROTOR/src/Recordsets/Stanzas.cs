@@ -11,7 +11,7 @@ namespace LANROTOR.Recordsets
 		/// sorts by hymnID with no order or number columns, while others order stanzas by order,
 		/// hymn and number.
 		/// </summary>
-		public Stanzas(Hymnal hymnal) : base(hymnal, hymnal.OpenMode == RENVATRA.Recordsets.OpenMode.Default && !hymnal.IsUser ? new string[] { "hymnID", "scripture", "isSelectedDefault", "authors" } : new string[] { "order", "hymnID", "number", "language", "scripture", "isSelectedDefault" }, "Stanzas")
+		public Stanzas(Hymnal hymnal) : base(hymnal, hymnal.OpenMode == ModuleOpenMode.Normal && !hymnal.IsUser ? new string[] { "hymnID", "scripture", "isSelectedDefault", "authors" } : new string[] { "order", "hymnID", "number", "language", "scripture", "isSelectedDefault" }, "Stanzas")
 		{
 			this.index = new StanzasIndex(this);
 		}

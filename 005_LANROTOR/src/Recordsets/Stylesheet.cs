@@ -67,7 +67,7 @@ namespace LANROTOR.Recordsets
 			set { base["styles"] = value; }
 		}
 		public bool ForceText;
-		protected override object PreLoadField(string field, object value)
+		protected internal override object PreLoadField(string field, object value)
 		{
 			value = base.PreLoadField(field, value);
 			switch(field)
@@ -76,7 +76,7 @@ namespace LANROTOR.Recordsets
     	}
 			return value;
 		}
-		protected override object PreSaveField(string field, object value)
+		protected internal override object PreSaveField(string field, object value)
 		{
 			value = base.PreSaveField(field, value);
 			switch(field)
