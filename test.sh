@@ -4,6 +4,7 @@
 set -eu
 cd "$(dirname "$0")"
 dotnet build tests/Tests.csproj -nologo -v q
+bash .ci/printer  # the printer the print test prints to
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 rm -f tests/bin/results.xml
 status=0

@@ -78,7 +78,7 @@ namespace RENVATRA.Dialogs.Html
 			this.onlyEditor.SelectionNumbering = false;
 			this.onlyEditor.Size = new Size(326, 43);
 			this.onlyEditor.TabIndex = 0;
-			this.onlyEditor.TagOnEnter = HtmlEditorTagOnEnter.P;
+			this.onlyEditor.TagOnEnter = HtmlEditorTagOnEnter.Paragraph;
 			this.onlyEditor.TextPadding = 6;
 			this.onlyEditor.Zoom = 100;
 			this.onlyEditor.Scroll += new ScrollEventHandler(this.editor_Scroll);

@@ -22,7 +22,7 @@ namespace RENVATRA.Dialogs.Html {
 		private UpdateUIHandler db;
 		private HtmlKeyPressHandler dc;
 		private HtmlEventHandler dd;
-		private BeforeNavigateEventHandler de;
+		private BeforeNavigateEventArgs.BeforeNavigateEventHandler de;
 		private BeforeShortcutEventHandler df;
 		private HtmlEditorPasteEventHandler dg;
 		private EventHandler dh;
@@ -167,17 +167,17 @@ namespace RENVATRA.Dialogs.Html {
 				dd = (HtmlEventHandler)System.Delegate.Remove(dd, value);
 			}
 		}
-		public event BeforeNavigateEventHandler BeforeNavigate
+		public event BeforeNavigateEventArgs.BeforeNavigateEventHandler BeforeNavigate
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				de = (BeforeNavigateEventHandler)System.Delegate.Combine(de, value);
+				de = (BeforeNavigateEventArgs.BeforeNavigateEventHandler)System.Delegate.Combine(de, value);
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				de = (BeforeNavigateEventHandler)System.Delegate.Remove(de, value);
+				de = (BeforeNavigateEventArgs.BeforeNavigateEventHandler)System.Delegate.Remove(de, value);
 			}
 		}
 		public event BeforeShortcutEventHandler BeforeShortcut

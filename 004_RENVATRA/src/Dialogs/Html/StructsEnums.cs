@@ -239,4 +239,100 @@ namespace RENVATRA.Dialogs.Html
 		}
 	}
 
+	public delegate void HtmlNavigateEventHandler(object sender, HtmlNavigateEventArgs e);
+	public delegate void ReadyStateChangedHandler(object sender, ReadyStateChangedEventArgs e);
+	public delegate void UpdateUIHandler(object sender, HtmlUpdateUIEventArgs e);
+	public delegate void HtmlKeyPressHandler(object sender, HtmlKeyPressEventArgs e);
+	public delegate void HtmlEventHandler(object sender, HtmlEventArgs e);
+	public delegate void BeforeShortcutEventHandler(object sender, BeforeShortcutEventArgs e);
+	public delegate void HtmlEditorPasteEventHandler(object sender, HtmlEditorPasteEventArgs e);
+	public delegate void CaretMovedEventHandler(object sender, CaretMovedEventArgs e);
+
+	/// <summary>
+	/// The HTML read from the clipboard and the HTML that will be pasted, which handlers may change
+	/// or cancel.
+	/// </summary>
+	public sealed class HtmlEditorPasteEventArgs : System.EventArgs
+	{
+		private string clipboardHtml;
+		private string pasteHtml;
+		private bool cancel = false;
+
+		public HtmlEditorPasteEventArgs(string clipboardHtml, string pasteHtml)
+		{
+			this.clipboardHtml = clipboardHtml;
+			this.pasteHtml = pasteHtml;
+		}
+
+		public string ClipboardHtml {
+			get { return clipboardHtml; }
+		}
+
+		public string PasteHtml {
+			get { return pasteHtml; }
+			set { pasteHtml = value; }
+		}
+
+		public bool Cancel {
+			get { return cancel; }
+			set { cancel = value; }
+		}
+	}
+
+	/// <summary>
+	/// The caret's new place, in the editor's coordinates.
+	/// </summary>
+	public sealed class CaretMovedEventArgs : System.EventArgs
+	{
+		private System.Drawing.Point caret;
+
+		public CaretMovedEventArgs(System.Drawing.Point caret)
+		{
+			this.caret = caret;
+		}
+
+		public System.Drawing.Point Caret {
+			get { return caret; }
+		}
+	}
+
+	public class HtmlEditorException : System.Exception
+	{
+		public HtmlEditorException(string message) : base(message)
+		{
+		}
+	}
+
+	public enum CommandStatus
+	{
+		Unknown,
+		Unsupported,
+		Disabled,
+		Enabled,
+		EnabledAndToggledOn
+	}
+
+	/// <summary>
+	/// The encoding the document's source is read back in.
+	/// </summary>
+	public enum EncodingType
+	{
+		ASCII,
+		WindowsCurrent,
+		takeFromServer
+	}
+
+	public enum HtmlEditorScrollbars
+	{
+		None,
+		Auto
+	}
+
+	/// <summary>
+	/// The block that Enter starts.
+	/// </summary>
+	public enum HtmlEditorTagOnEnter
+	{
+		Paragraph
+	}
 }

@@ -1,0 +1,56 @@
+// Stands in for MSHTML's printing (with HTMLDocument.cs): the document's text, paged, goes to Mono's
+// printing (System.Drawing.Printing over CUPS), with the print dialog or the print preview when the
+// caller asks. On this project's machines CUPS has the cups-pdf printer, which writes each job as a
+// PDF file (.ci/printer sets it up; see the README).
+using System;
+using System.Drawing;
+using System.Drawing.Printing;
+using System.Windows.Forms;
+
+namespace RENVATRA.Dialogs.Html
+{
+	internal static class DocumentPrinter
+	{
+		/// <summary>
+		/// False when the user cancelled or there is no printer.
+		/// </summary>
+		public static bool Print(string title, string text, Font font, bool prompt, bool preview) {
+			string rest = text;
+			using (PrintDocument document = new PrintDocument()) {
+				document.DocumentName = title.Length > 0 ? title : "document";
+				document.BeginPrint += delegate { rest = text; };
+				document.PrintPage += delegate(object sender, PrintPageEventArgs e) {
+					int chars, lines;
+					e.Graphics.MeasureString(rest, font, e.MarginBounds.Size, StringFormat.GenericTypographic, out chars, out lines);
+					if (chars == 0)
+						chars = rest.Length;
+					e.Graphics.DrawString(rest.Substring(0, chars), font, Brushes.Black, e.MarginBounds, StringFormat.GenericTypographic);
+					rest = rest.Substring(chars);
+					e.HasMorePages = rest.Length > 0;
+				};
+				try {
+					if (preview) {
+						using (PrintPreviewDialog dialog = new PrintPreviewDialog()) {
+							dialog.Document = document;
+							dialog.ShowDialog();
+						}
+						return true;
+					}
+					if (prompt) {
+						using (PrintDialog dialog = new PrintDialog()) {
+							dialog.Document = document;
+							dialog.UseEXDialog = true;
+							if (dialog.ShowDialog() != DialogResult.OK)
+								return false;
+						}
+					}
+					document.Print();
+					return true;
+				} catch (InvalidPrinterException e) {
+					MessageBox.Show(e.Message, document.DocumentName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+					return false;
+				}
+			}
+		}
+	}
+}
