@@ -688,7 +688,7 @@ namespace LANROTOR.Recordsets
 					return PreLoadKey( value);
 
 				case "scripture":
-					// The database holds scripture as one space-delimited string; this splits it
+					// The database holds scripture as one string, a reference a line; this splits it
 					// into the array the scripture property returns.
 					return PreLoadStrings( value as string);
 
@@ -722,7 +722,7 @@ namespace LANROTOR.Recordsets
 				case "key":
 					return PreSaveKey( (KeySignature) value);
 
-				// scriptures separated by spaces
+				// scriptures a line each
 				case "scripture":
 					return PreSaveStrings( value as string[]);
 
