@@ -1354,7 +1354,7 @@ namespace LANROTOR {
 					preferences.Bible.GetTextOfPassage(p),
 					"<P>Scripture quotations are from <I>The Holy Bible, English Standard Version</I>, copyright &copy; 2001 by Crossway Bibles, a division of Good News Publishers. Used by permission. All rights reserved.</P>\r\n" +
 					"<P>Created by Lutheran Service Builder &copy; 2006 Ixnenor Publishing House.</P>\r\n")) {
-					Globals.SafeShowDialog(dlg);
+					Utilities.SafeShowDialog(dlg);
 				}
 			}
 		}

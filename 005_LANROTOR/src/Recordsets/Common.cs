@@ -10,9 +10,9 @@ using LANROTOR.Recordsets;
 namespace LANROTOR.Recordsets
 {
     /// <summary>
-    /// Collate/cohere/correlate
+    /// Collate/cohere/correlate: Or (Any) finds what has any of the words, And (All) what has all.
     /// </summary>
-    public enum IndexCombineMode { Any, All }
+    public enum IndexCombineMode { Any, All, Or = Any, And = All }
     #region Lectionary
 
     public enum ContentSource { Static, Hymn, UserWritten, LectionarySupplied, None, Collect  }

@@ -23,7 +23,7 @@ namespace LANROTOR.Recordsets
 	{
 		#region Fields
 
-		private RENVATRA.INode node;
+		private RENVATRA.INode treeNode;
 
 		#endregion
 
@@ -129,8 +129,8 @@ namespace LANROTOR.Recordsets
 
 		public RENVATRA.INode node
 		{
-			get { return this.node; }
-			set { this.node = value; }
+			get { return this.treeNode; }
+			set { this.treeNode = value; }
 		}
 
 		/// <summary>

@@ -97,9 +97,9 @@ public sealed class StanzasIndex : IUpdatableTable, IRecordset, IEnumerable
 
 		var ids = GetGuids(indices[0]);
 
-		// In And mode the GUID lists are merged as a union; in the other mode only GUIDs present
+		// In Or mode the GUID lists are merged as a union; in the other mode only GUIDs present
 		// in every list are kept.
-		if (mode == IndexCombineMode.And)
+		if (mode == IndexCombineMode.Or)
 		{
 			for (int k = 1; k < indices.Count; k++)
 			{
