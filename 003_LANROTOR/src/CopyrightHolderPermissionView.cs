@@ -405,7 +405,7 @@ namespace LANROTOR {
             get { return this.chc.copyrights; }
         }
 
-        public LANROTOR.Recordsets.PermissionCollection Permissions {
+        public LANROTOR.PermissionCollection Permissions {
             get { return this.chc.permissions; }
         }
 

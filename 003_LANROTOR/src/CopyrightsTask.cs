@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using LANROTOR.Validation;
 using LANROTOR.Recordsets;
 using LANROTOR.UsageServices;
 using LANROTOR.Tasks;

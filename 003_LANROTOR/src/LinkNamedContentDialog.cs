@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using RENVATRA.Dialogs;
-using LANROTOR.Controls;
 using LANROTOR.Recordsets;
 
 namespace LANROTOR
@@ -25,7 +24,7 @@ namespace LANROTOR
 		private void  InitializeComponent()
 		{
 			this.labelInstructions = new System.Windows.Forms.Label();
-			this.treeLiturgies = new LANROTOR.Controls.LiturgyTree();
+			this.treeLiturgies = new LiturgyTree();
 			this.SuspendLayout();
 			//
 			//btnOK

@@ -733,7 +733,7 @@ namespace LANROTOR
 			{
 				if(this.Locations.Count == 0)
 					return true;
-				foreach(Location location in this.Locations)
+				foreach(LANROTOR.Recordsets.Location location in this.Locations)
 				{
 					if(location.name.Length == 0)
 						return true;

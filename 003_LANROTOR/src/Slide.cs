@@ -215,7 +215,7 @@ namespace LANROTOR {
 		/// Same layout as Draw, but in points. The range heights are converted from pixels before
 		/// each step.
 		/// </summary>
-		public void Export(RENVATRA.ProgressedMethodArgs e, PowerPointApplication.ppSlide ppSlide, bool overrideMaster) {	
+		public void Export(RENVATRA.ProgressedMethodArgs e, ppSlide ppSlide, bool overrideMaster) {	
 			System.Drawing.Rectangle rect = new System.Drawing.Rectangle(0, 0, (int)Width, (int)Height);
 			float height;
 			

@@ -6,7 +6,6 @@ using System.Collections.ObjectModel;
 using System.Drawing;
 using System.Text;
 
-using PowerPointApplication;
 
 using LANROTOR.Recordsets;
 using RENVATRA.Dialogs.Html;

@@ -228,12 +228,12 @@ namespace LANROTOR {
 			this.linkAddRites = new LANROTOR.ToggleLink();
 			this.treeElements = new LANROTOR.RoleTree();
 			this.panelCopyService = new System.Windows.Forms.Panel();
-			this.groupChooseMonth = new RENVATRA.CustomGroupBox();
-			this.comboMonth = new RENVATRA.CustomComboBox();
+			this.groupChooseMonth = new LANROTOR.CustomGroupBox();
+			this.comboMonth = new LANROTOR.CustomComboBox();
 			this.linkNextMonth = new System.Windows.Forms.LinkLabel();
 			this.linkPrevMonth = new System.Windows.Forms.LinkLabel();
-			this.dateTimeYear = new RENVATRA.CustomDateTimePicker();
-			this.groupChooseLocation = new RENVATRA.CustomGroupBox();
+			this.dateTimeYear = new LANROTOR.CustomDateTimePicker();
+			this.groupChooseLocation = new LANROTOR.CustomGroupBox();
 			this.comboLocations = new LANROTOR.LocationsComboBox();
 			this.listServices = new LANROTOR.ServiceList();
 			this.label8 = new System.Windows.Forms.Label();
@@ -247,11 +247,11 @@ namespace LANROTOR {
 			this.btnRenameLiturgy = new System.Windows.Forms.Button();
 			this.btnDeleteLiturgy = new System.Windows.Forms.Button();
 			this.label7 = new System.Windows.Forms.Label();
-			this.groupSubcaption = new RENVATRA.CustomGroupBox();
-			this.textScriptureSubcaption = new RENVATRA.CustomTextBox();
+			this.groupSubcaption = new LANROTOR.CustomGroupBox();
+			this.textScriptureSubcaption = new LANROTOR.CustomTextBox();
 			this.label1 = new LANROTOR.CustomLabel();
-			this.textContentSubcaption = new RENVATRA.CustomTextBox();
-			this.textCustomSubcaption = new RENVATRA.CustomTextBox();
+			this.textContentSubcaption = new LANROTOR.CustomTextBox();
+			this.textCustomSubcaption = new LANROTOR.CustomTextBox();
 			this.listServiceTimes = new LANROTOR.CustomCheckedListBox();
 			this.radioCustomSubcaption = new System.Windows.Forms.RadioButton();
 			this.radioTimesSubcaption = new System.Windows.Forms.RadioButton();
@@ -1222,7 +1222,7 @@ namespace LANROTOR {
 			this.lastSelectedService = null;
 			this.listServices.SelectedService = null;
 
-			this.SetServiceElements(OpenService.elements, this.TheApp.SelectedServiceElement);
+			this.SetServiceElements(OpenService.elements, TheApp.SelectedServiceElement);
 
 			this.linkChooseOrder.Active = false;
 			this.linkCopyService.Active = true;
@@ -1530,7 +1530,7 @@ namespace LANROTOR {
 		private bool SetServiceElements(ServiceElementCollection collection, ServiceElement selection) {
 			if ((!duringInit && !IsUndoSuspended) && (serviceOutline.ServiceElements != null && serviceOutline.ServiceElements.Count > 0) && preferences.WarnBeforeReplacingLiturgy) {
 				string text = "Selecting a new liturgy for this service will\r\nreplace any changes you have made to this service.";
-				Icon question = SystemIcons.Question;
+				System.Drawing.Icon question = SystemIcons.Question;
 				string[] args = new string[] {
 					"Don\'t warn me of this again."
 				};
@@ -1765,7 +1765,7 @@ namespace LANROTOR {
 
 		private void serviceOutline_SelectionChanged(object sender, EventArgs e) {
 			this.selectedElement = this.serviceOutline.SelectedElement;
-			this.TheApp.SelectedServiceElement = this.selectedElement;
+			TheApp.SelectedServiceElement = this.selectedElement;
 
 			bool enabled = this.selectedElement != null;
 			this.btnDeleteElement.Enabled = enabled;

@@ -106,7 +106,7 @@ namespace LANROTOR
         /// <summary>
         /// Create a new Dialog which will use the given Icon in the message. 
         /// </summary>
-        public RepairDataDialog(Icon icon)
+        public RepairDataDialog(System.Drawing.Icon icon)
         {
             InitializeComponent();
 

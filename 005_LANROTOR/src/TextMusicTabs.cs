@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using LANROTOR.Recordsets;
-using Office;
 using LANROTOR.UsageServices;
 
 namespace LANROTOR
@@ -39,10 +38,10 @@ namespace LANROTOR
 		public event EventHandler SelectedTabChanged = null;
 
 		private System.ComponentModel.IContainer components = null;
-		private Office.OfficeRadioButton radioSetting;
-		private Office.OfficeRadioButton radioMelody;
-		private Office.OfficeRadioButton radioText;
-		private Office.OfficeButton btnTitle;
+		private OfficeRadioButton radioSetting;
+		private OfficeRadioButton radioMelody;
+		private OfficeRadioButton radioText;
+		private OfficeButton btnTitle;
 
 		#endregion
 
@@ -79,10 +78,10 @@ namespace LANROTOR
 		private void InitializeComponent()
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(TextMusicTabs));
-			this.radioSetting = new Office.OfficeRadioButton();
-			this.radioMelody = new Office.OfficeRadioButton();
-			this.radioText = new Office.OfficeRadioButton();
-			this.btnTitle = new Office.OfficeButton();
+			this.radioSetting = new OfficeRadioButton();
+			this.radioMelody = new OfficeRadioButton();
+			this.radioText = new OfficeRadioButton();
+			this.btnTitle = new OfficeButton();
 			this.SuspendLayout();
 			// 
 			// radioSetting

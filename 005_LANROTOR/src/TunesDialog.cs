@@ -172,7 +172,7 @@ namespace LANROTOR
 			recordTree.Recordset = tunes;
 		}
 
-		private void recordTree_RecordSelected(object sender, LANROTOR.Recordsets.RecordTreeEventArgs e)
+		private void recordTree_RecordSelected(object sender, RecordTreeEventArgs e)
 		{
 			// Non-tune records leave the editor and OK button as they were.
 			if (e.Record is Tune)
