@@ -710,6 +710,7 @@ namespace LANROTOR
 	}
 
 	#region LANROTORCalendarEventArgs
+	public delegate void CalendarEventHandler(object sender, CalendarEventArgs e);
 	public sealed class CalendarEventArgs : EventArgs
 	{
 		/// <summary>

@@ -10,6 +10,8 @@ using LANROTOR.Recordsets;
 
 namespace LANROTOR
 {
+    public delegate bool FilterLiturgyMethod(Liturgy liturgy);
+
     /// <summary>
     /// Represents a dialog used for displaying <see cref="Liturgy"/> objects in an
     /// interface.

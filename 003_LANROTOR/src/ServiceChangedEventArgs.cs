@@ -2,6 +2,8 @@ using System;
 
 namespace LANROTOR
 {
+	public delegate void ServiceChangedEventHandler(object sender, ServiceChangedEventArgs e);
+
 	/// <summary>
 	/// Carries the service that was replaced and the one that replaced it; either may be null as
 	/// far as this class enforces.

@@ -6,6 +6,8 @@ using LANROTOR.Recordsets;
 
 namespace LANROTOR
 {
+	public delegate void ServiceOutlineCancelEventHandler(object sender, ServiceOutlineCancelEventArgs e);
+
 	#region ServiceOutlineCancelEventArgs Class
 
 	/// <summary>

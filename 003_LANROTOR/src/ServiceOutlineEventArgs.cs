@@ -6,6 +6,8 @@ using LANROTOR.Recordsets;
 
 namespace LANROTOR
 {
+	public delegate void ServiceOutlineEventHandler(object sender, ServiceOutlineEventArgs e);
+
 	#region ServiceOutlineEventArgs Class
 
 	/// <summary>

@@ -5,6 +5,8 @@ using RENVATRA;
 
 namespace LANROTOR
 {
+	public delegate void SelectedStyleChangedHandler();
+
 	/// <summary>
 	/// A <see cref="UserControl"/> that shows a preview of the styles in a <see cref="StyleCollection"/>.
 	/// </summary>

@@ -11,6 +11,7 @@ using PC = RENVATRA.DebugLog;
 using LANROTOR.Recordsets;
 
 namespace LANROTOR {
+    public delegate void PreferenceChangedEventHandler(object sender, PreferenceChangedEventArgs e);
     public sealed class PreferenceChangedEventArgs : EventArgs {
         public readonly PreferenceField Fields;
         public PreferenceChangedEventArgs(PreferenceField fields) {

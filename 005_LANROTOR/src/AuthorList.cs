@@ -351,6 +351,8 @@ namespace LANROTOR
 		}
 	}
 
+	public delegate void AuthorListEventHandler(object sender, AuthorListEventArgs e);
+
 	public sealed class AuthorListEventArgs : EventArgs
 	{
 		public readonly Author Author;

@@ -4,6 +4,8 @@ using LANROTOR.Recordsets;
 
 namespace LANROTOR;
 
+public delegate void CopyrightListEventHandler(object sender, CopyrightListEventArgs e);
+
 public sealed class CopyrightListEventArgs : EventArgs
 {
 	public readonly Copyright Copyright;

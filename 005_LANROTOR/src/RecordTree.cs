@@ -593,6 +593,9 @@ namespace LANROTOR
 		#endregion
 	}
 
+	public delegate void RecordSelectingEventHandler(object sender, RecordSelectingEventArgs e);
+	public delegate void RecordTreeEventHandler(object sender, RecordTreeEventArgs e);
+
 	public sealed class RecordSelectingEventArgs : System.ComponentModel.CancelEventArgs
 	{
 		public readonly IRecord NewRecord;
