@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 namespace LANROTOR
 {
-public sealed class CustomNumericUpDown : NumericUpDown
+public class CustomNumericUpDown : NumericUpDown
 {
 	//======================================================================
 	#region " Constructors "

@@ -1,0 +1,58 @@
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace LANROTOR
+{
+	/// <summary>
+	/// A link that stands for one section of a panel. Active, it shows ActiveText as a link to click;
+	/// inactive (its section is the one open) it shows InactiveText in bold, as a heading that is
+	/// not a link. The owner sets Active when a link is clicked.
+	/// </summary>
+	public sealed class ToggleLink : LinkLabel
+	{
+		private bool active = true;
+		private string activeText = "";
+		private string inactiveText = "";
+
+		public bool Active
+		{
+			get { return active; }
+			set
+			{
+				active = value;
+				FontStyle style = active ? FontStyle.Regular : FontStyle.Bold;
+				if (Font.Style != style)
+					Font = new Font(Font, style);
+				UpdateText();
+			}
+		}
+
+		public string ActiveText
+		{
+			get { return activeText; }
+			set
+			{
+				activeText = (value == null) ? "" : value;
+				UpdateText();
+			}
+		}
+
+		public string InactiveText
+		{
+			get { return inactiveText; }
+			set
+			{
+				inactiveText = (value == null) ? "" : value;
+				UpdateText();
+			}
+		}
+
+		private void UpdateText()
+		{
+			Text = active ? activeText : inactiveText;
+			// An empty link area leaves plain text that does not take clicks.
+			LinkArea = new LinkArea(0, active ? Text.Length : 0);
+			TabStop = active;
+		}
+	}
+}
