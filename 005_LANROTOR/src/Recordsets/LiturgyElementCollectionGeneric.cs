@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using RENVATRA;
 using RENVATRA.Dialogs;
 using RENVATRA.Recordsets;
-using LANROTOR.UI;
 
 
 namespace LANROTOR.Recordsets

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Collections.ObjectModel;
 using RENVATRA;
 using LANROTOR.UsageServices;
-using LANROTOR.Resources;
 
 namespace LANROTOR.Recordsets {
 	/// <summary>
