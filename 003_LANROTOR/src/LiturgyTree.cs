@@ -82,7 +82,7 @@ namespace LANROTOR
             {
                 // The cast is valid because only liturgy nodes can be selected.
                 get { return this.SelectedNode == null ? null : ((Liturgy)this.SelectedNode.Tag); }
-                set { this.SelectedNode = this.FindLiturgyRecursive(this.Nodes, value); }
+                set { this.SelectedNode = this.FindLiturgyRecursive((RENVATRA.Dialogs.CustomNodeCollection)this.Nodes, value); }
             }
 
         #endregion
@@ -91,7 +91,7 @@ namespace LANROTOR
 
             public RENVATRA.Dialogs.CustomNode FindLiturgy(Liturgy liturgy)
             {
-                return this.FindLiturgyRecursive(this.Nodes, liturgy);
+                return this.FindLiturgyRecursive((RENVATRA.Dialogs.CustomNodeCollection)this.Nodes, liturgy);
             }
 
             /// <summary>

@@ -15,7 +15,7 @@ using System.Runtime.CompilerServices;
 
 namespace LANROTOR
 {
-	public sealed class Preferences : LANROTOR.Recordsets.IDataSource, RENVATRA.IProxySettings
+	public sealed partial class Preferences : LANROTOR.Recordsets.IDataSource, RENVATRA.IProxySettings
 	{
 		public const long TicksPerDay = 864000000000;
 		private LANROTOR.Recordsets.Bible bible;

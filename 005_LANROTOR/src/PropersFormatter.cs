@@ -2,7 +2,6 @@ using System;
 using System.Text;
 
 using RENVATRA;
-using LANROTOR.ApplicationBlocks.Localization;
 using LANROTOR.Recordsets;
 using RENVATRA.Dialogs.Html;
 

@@ -14,18 +14,18 @@ namespace LANROTOR.Recordsets
     /// <summary>
     /// Slide Style Names
     /// </summary>
-    public enum SlideStyleName { Body = 0, Caption, Copyright };
+    public enum SlideStyleName { Heading1 = 0, Heading2, Body, Caption = Heading1, Copyright = Heading2 };
 
     /// <summary>
     /// Slide show captions
     /// </summary>
-    public enum SlidesShowCaption { None, First, All, Separate };
+    public enum SlidesShowCaption { None, First, All, Separate, NonTranslated = None, FirstSlide = First, OnAllSlides = All, TranslatedChants = Separate };
 
     /// <summary>
     /// Does background image fill the screen, tile, are centered or
     /// show a custom position on the screen.
     /// </summary>
-    public enum SlidesBgPosition { Stretched, Centered, Tiled, Absolute };
+    public enum SlidesBgPosition { Stretched, Centered, Tiled, Absolute, Custom = Absolute };
     #endregion
 
     #region INTERFACES

@@ -15,7 +15,15 @@ namespace LANROTOR.Recordsets
     public enum IndexCombineMode { Any, All, Or = Any, And = All }
     #region Lectionary
 
-    public enum ContentSource { Static, Hymn, UserWritten, LectionarySupplied, None, Collect  }
+    /// <summary>
+    /// Where an element's content comes from. Rite marks the title of a rite inserted without its
+    /// elements. The other names callers use are those of the same sources: Liturgy and RiteAction
+    /// the static text, Hymnody and UserSupplied the hymn, PlaceHolder the text the user writes,
+    /// Readings, Lectionary and LessonTheme what the lectionary supplies.
+    /// </summary>
+    public enum ContentSource { Static, Hymn, UserWritten, LectionarySupplied, None, Collect, Rite,
+        Liturgy = Static, RiteAction = Static, Hymnody = Hymn, UserSupplied = Hymn, PlaceHolder = UserWritten,
+        Readings = LectionarySupplied, Lectionary = LectionarySupplied, LessonTheme = LectionarySupplied }
 
 
     public enum LetterCase { Normal, Upper, Lower };
@@ -23,14 +31,14 @@ namespace LANROTOR.Recordsets
     /// <summary>
     /// Different title formats that can be adopted for the title of the subcaption for text files
     /// </summary>
-    public enum SubcaptionType { None, Content, Times, Scripture, Custom }
+    public enum SubcaptionType { None, Content, Times, Scripture, Custom, ServiceTime = Times }
 
     /// <summary>
     /// Music is 6, the union of Tune (2) and Setting (4). HasFlag(CreditType.Music) is true only
     /// when both bits are set, and HasFlag(Unknown) is always true because Unknown is 0.
     /// </summary>
     [FlagsAttribute]
-    public enum CreditType { Unknown = 0, Text = 0x1, Tune = 0x2, Setting = 0x4, Music = 6 }
+    public enum CreditType { Unknown = 0, Text = 0x1, Tune = 0x2, Setting = 0x4, Music = 6, TextRENVATRA = Text, MusicSettingRENVATRA = Setting }
 
     /// <summary>
     /// These values run 0 to 7 without the Flags attribute, so they must not be combined bitwise:
@@ -45,15 +53,27 @@ namespace LANROTOR.Recordsets
         SettingPreferred = 0x04,
         SettingOnly = 0x05,
         Indeterminate = 0x06,
-        Null = 0x07
+        Null = 0x07,
+        // The names callers also use: the title, the text, the text with the melody (Both, "text
+        // and melody"), the melody alone, the setting with text or alone, any (All), unset.
+        Title = TitleOnly,
+        Text = TextOnly,
+        Melody = MelodyPreferred,
+        Both = MelodyPreferred,
+        Music = MelodyOnly,
+        MusicOnly = MelodyOnly,
+        SettingTextOnly = SettingPreferred,
+        SettingPlusMusic = SettingOnly,
+        All = Indeterminate,
+        Uset = Null
     };
 
     /// <summary>
     /// The kind of holiday, or season, based on the Romanization of the Calendar
     /// </summary>
-    public enum HolidayType { Seasonal, Festival, Occasion, Secular }
+    public enum HolidayType { Seasonal, Festival, Occasion, Secular, Holiday = Seasonal }
 
-    public enum SuggestionType { HymnOfTheDay, OtherHymnForDay, OtherSuggested, UserSuggested };
+    public enum SuggestionType { HymnOfTheDay, OtherHymnForDay, OtherSuggested, UserSuggested, ForTheReadings = OtherHymnForDay, Suggested = OtherSuggested };
 
     
 

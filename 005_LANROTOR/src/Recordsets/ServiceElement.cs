@@ -3,7 +3,6 @@ using RENVATRA;
 using RENVATRA.Recordsets;
 using RENVATRA.Dialogs.Html;
 using LANROTOR.Recordsets;
-using LANROTOR.AudioServices;
 using LANROTOR.UsageServices;
 
 namespace LANROTOR.Recordsets
@@ -83,7 +82,7 @@ namespace LANROTOR.Recordsets
 				if (serviceElement.lectionaryField.Length == 0 || !(package is HtmlPackage))
 					serviceElement.package = package.Clone();
 			}
-			foreach (var p in liturgyElement.SuggestedPackages)
+			foreach (Package p in liturgyElement.SuggestedPackages)
 				if (serviceElement.lectionaryField.Length == 0 || !(p is HtmlPackage))
 					serviceElement.SuggestedPackages.Add(p.Clone());
 
@@ -115,7 +114,7 @@ namespace LANROTOR.Recordsets
 			// Unlike FromLiturgyElement, the rite's package is assigned by reference, not cloned.
 			// Suggested packages are cloned.
 			serviceElement.package = riteElement.Package;
-			foreach (var p in riteElement.SuggestedPackages)
+			foreach (Package p in riteElement.SuggestedPackages)
 				serviceElement.SuggestedPackages.Add(p.Clone());
 
 			ServiceElementCollection.Convert(riteElement.Elements, serviceElement.Elements);

@@ -22,6 +22,37 @@ namespace LANROTOR.UnlockServices {
         
         /// <remarks/>
         Chaplain,
+        
+        // The editions the program tests for besides those above. Each has its own value: a user
+        // who has not activated stays Unknown (0), and no other name shares its value, so none of
+        // the gates these names open (Basic, Full, Pro, Personal, HymnOnly) is open for him.
+        
+        /// <remarks/>
+        Basic,
+        
+        /// <remarks/>
+        Full,
+        
+        /// <remarks/>
+        Pro,
+        
+        /// <remarks/>
+        Personal,
+        
+        /// <remarks/>
+        HymnOnly,
+        
+        /// <remarks/>
+        Teacher,
+        
+        /// <remarks/>
+        SocialWorship,
+        
+        /// <remarks/>
+        Unlicensed,
+        
+        /// <remarks/>
+        None,
     }
 
  

@@ -1,0 +1,29 @@
+// Owner: hymnody
+using System;
+using System.ComponentModel;
+using System.Globalization;
+
+namespace LANROTOR.Recordsets
+{
+	/// <summary>
+	/// Shows a key in a property grid in its written form ("F#", "Bbm") and reads it back from
+	/// that form; the keys are offered as a list.
+	/// </summary>
+	public sealed class KeySignatureConverter : EnumConverter
+	{
+		public KeySignatureConverter()
+			: base(typeof(KeySignature))
+		{
+		}
+
+		public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
+		{
+			throw new NotImplementedException("skeleton");
+		}
+
+		public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
+		{
+			throw new NotImplementedException("skeleton");
+		}
+	}
+}
