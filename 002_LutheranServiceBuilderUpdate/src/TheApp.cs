@@ -661,7 +661,7 @@ namespace LutheranServiceBuilder.Update
 
 		void ExecutePatch(string patch)
 		{
-			Update.TheApp.Patch = patch;
+			TheApp.Patch = patch;
 			CloseBuilder();
 			Application.Exit();
 		}
