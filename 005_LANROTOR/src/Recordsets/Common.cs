@@ -36,9 +36,12 @@ namespace LANROTOR.Recordsets
     /// <summary>
     /// Music is 6, the union of Tune (2) and Setting (4). HasFlag(CreditType.Music) is true only
     /// when both bits are set, and HasFlag(Unknown) is always true because Unknown is 0.
+    /// TextRENVATRA and MusicSettingRENVATRA are other names of Text and Setting. They are
+    /// declared before them because ToString, which names credits to the user, gives for a value
+    /// with two names the one declared last (Mono, flags enum).
     /// </summary>
     [FlagsAttribute]
-    public enum CreditType { Unknown = 0, Text = 0x1, Tune = 0x2, Setting = 0x4, Music = 6, TextRENVATRA = Text, MusicSettingRENVATRA = Setting }
+    public enum CreditType { Unknown = 0, TextRENVATRA = Text, Text = 0x1, Tune = 0x2, MusicSettingRENVATRA = Setting, Setting = 0x4, Music = 6 }
 
     /// <summary>
     /// These values run 0 to 7 without the Flags attribute, so they must not be combined bitwise:
