@@ -6,10 +6,11 @@ using System.Drawing;
 namespace LANROTOR.Recordsets
 {
 	/// <summary>
-	/// A day of the church year on its date in one year: the holiday and its day of the year.
-	/// Two are equal when they are the same holiday on the same day.
+	/// A day of the church year on its date in one year: the holiday and its day of the year. A
+	/// value (the calendar writes a changed one back into its collection): two are equal when they
+	/// are the same holiday on the same day.
 	/// </summary>
-	public sealed class HolidayInstance
+	public struct HolidayInstance
 	{
 		/// <summary>
 		/// No day.
@@ -19,14 +20,16 @@ namespace LANROTOR.Recordsets
 		public readonly Holiday holiday;
 		public readonly int dayOfYear;
 		/// <summary>
-		/// Whether the day is kept on its date (set by the calendar when two days meet).
+		/// Whether the day is one observed near another (the calendar marks the festivals it
+		/// shows beside a day).
 		/// </summary>
-		public bool observed = true;
+		public bool observed;
 
 		public HolidayInstance(Holiday holiday, int dayOfYear)
 		{
 			this.holiday = holiday;
 			this.dayOfYear = dayOfYear;
+			this.observed = false;
 		}
 
 		public string name
