@@ -1,5 +1,6 @@
 // Owner: calendar
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
 namespace LANROTOR
@@ -37,12 +38,30 @@ namespace LANROTOR
 		/// </summary>
 		public static IntRangeCollection Parse(string text)
 		{
-			throw new NotImplementedException("skeleton");
+			IntRangeCollection ranges = new IntRangeCollection();
+			foreach (string part in (text ?? "").Split(','))
+			{
+				string[] ends = part.Split('-', '\u2013');
+				int low, high;
+				if (ends.Length > 2 || !int.TryParse(ends[0].Trim(), out low))
+					continue;
+				if (ends.Length == 1)
+					high = low;
+				else if (!int.TryParse(ends[1].Trim(), out high))
+					continue;
+				ranges.Add(new IntRange(Math.Min(low, high), Math.Max(low, high)));
+			}
+			return ranges;
 		}
 
 		public bool Contains(int value)
 		{
-			throw new NotImplementedException("skeleton");
+			foreach (IntRange range in this)
+			{
+				if (value >= range.low && value <= range.high)
+					return true;
+			}
+			return false;
 		}
 
 		/// <summary>
@@ -50,7 +69,7 @@ namespace LANROTOR
 		/// </summary>
 		public void Sort()
 		{
-			throw new NotImplementedException("skeleton");
+			((List<IntRange>)this.Items).Sort(delegate(IntRange a, IntRange b) { return a.low.CompareTo(b.low); });
 		}
 
 		/// <summary>
@@ -58,7 +77,16 @@ namespace LANROTOR
 		/// </summary>
 		public void Join()
 		{
-			throw new NotImplementedException("skeleton");
+			for (int i = 1; i < this.Count; )
+			{
+				if (this[i].low <= this[i - 1].high + 1)
+				{
+					this[i - 1].high = Math.Max(this[i - 1].high, this[i].high);
+					this.RemoveAt(i);
+				}
+				else
+					i++;
+			}
 		}
 	}
 }
