@@ -36,8 +36,8 @@ namespace LANROTOR.Recordsets
 		/// </summary>
 		public string textShort
 		{
-			get { throw new NotImplementedException("skeleton"); }
-			set { throw new NotImplementedException("skeleton"); }
+			get { return this["textShort"] as string; }
+			set { this["textShort"] = value; }
 		}
 
 		/// <summary>
@@ -45,8 +45,35 @@ namespace LANROTOR.Recordsets
 		/// </summary>
 		public string textLong
 		{
-			get { throw new NotImplementedException("skeleton"); }
-			set { throw new NotImplementedException("skeleton"); }
+			get { return this["textLong"] as string; }
+			set { this["textLong"] = value; }
+		}
+
+		/// <summary>
+		/// The texts are stored as UTF-8 bytes.
+		/// </summary>
+		protected internal override object PreLoadField(string field, object value)
+		{
+			value = base.PreLoadField(field, value);
+			switch (field)
+			{
+				case "textShort":
+				case "textLong":
+					return PreLoadString(value as byte[]);
+			}
+			return value;
+		}
+
+		protected internal override object PreSaveField(string field, object value)
+		{
+			value = base.PreSaveField(field, value);
+			switch (field)
+			{
+				case "textShort":
+				case "textLong":
+					return PreSaveString(value as string);
+			}
+			return value;
 		}
 
 		public override string ToString()

@@ -1,5 +1,6 @@
 // Owner: calendar
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using RENVATRA;
 using RENVATRA.Recordsets;
@@ -23,7 +24,7 @@ namespace LANROTOR.Recordsets
 			new Record2FieldSchema("name", typeof(string), 150),
 			new Record2FieldSchema("fullName", typeof(string), 255),
 			new Record2FieldSchema("type", typeof(int)),
-			new Record2FieldSchema("color", typeof(int)),
+			new Record2FieldSchema("color", typeof(string), 50),
 			new Record2FieldSchema("date", typeof(string), 50),
 			new Record2FieldSchema("season", typeof(string), 50),
 			new Record2FieldSchema("liturgyHymnalName", typeof(string), 255),
@@ -50,16 +51,17 @@ namespace LANROTOR.Recordsets
 		}
 
 		/// <summary>
-		/// The day's colour (Color.Empty for the season's).
+		/// The day's colour (Color.Empty for the season's), stored as LiturgicalColor writes it
+		/// ("Green", "Other: d9ca78").
 		/// </summary>
 		public Color color
 		{
-			get { object v = this["color"]; return v is int ? Color.FromArgb((int)v) : Color.Empty; }
-			set { this["color"] = value.ToArgb(); }
+			get { object v = this["color"]; return v is string ? LiturgicalColor.Parse((string)v).color : Color.Empty; }
 		}
 
 		/// <summary>
-		/// The rule that gives the day's date in a year.
+		/// The rule that gives the day's date in a year (see ChurchYear); "" for a day of no
+		/// fixed date.
 		/// </summary>
 		public string date
 		{
@@ -72,8 +74,7 @@ namespace LANROTOR.Recordsets
 		/// </summary>
 		public Season season
 		{
-			get { throw new NotImplementedException("skeleton"); }
-			set { throw new NotImplementedException("skeleton"); }
+			get { return Season.Parse(this["season"] as string); }
 		}
 
 		/// <summary>
@@ -81,8 +82,14 @@ namespace LANROTOR.Recordsets
 		/// </summary>
 		public Liturgy Liturgy
 		{
-			get { throw new NotImplementedException("skeleton"); }
-			set { throw new NotImplementedException("skeleton"); }
+			get
+			{
+				if (this.Module == null)
+					return Liturgy.Empty;
+				string hymnal = this["liturgyHymnalName"] as string;
+				object id = this["liturgyID"];
+				return this.Module.Hymnals.FindLiturgy(id is Guid ? (Guid)id : Guid.Empty, ref hymnal);
+			}
 		}
 
 		/// <summary>
@@ -90,7 +97,13 @@ namespace LANROTOR.Recordsets
 		/// </summary>
 		public ProperCollection[] propersForYear
 		{
-			get { throw new NotImplementedException("skeleton"); }
+			get
+			{
+				ProperCollection[] propers = new ProperCollection[this.Module.SeriesLength];
+				for (int i = 0; i < propers.Length; i++)
+					propers[i] = this.Module.Propers[this.id, i];
+				return propers;
+			}
 		}
 
 		/// <summary>
@@ -98,19 +111,27 @@ namespace LANROTOR.Recordsets
 		/// </summary>
 		public SuggestionCollection GetSuggestions(int year, SuggestionType type)
 		{
-			throw new NotImplementedException("skeleton");
+			SuggestionCollection suggestions = new SuggestionCollection();
+			if (this.Module == null)
+				return suggestions;
+			foreach (Suggestion suggestion in this.Module.Suggestions)
+			{
+				if (suggestion.holidayID == this.id && suggestion.year == year && suggestion.type == type)
+					suggestions.Add(suggestion);
+			}
+			return suggestions;
 		}
 
 		public override string ToString()
 		{
-			throw new NotImplementedException("skeleton");
+			return this.name;
 		}
 	}
 
 	public sealed class Holidays : ModuleRecordset<Holiday, Holidays, Lectionary>
 	{
 		public Holidays(Lectionary lectionary)
-			: base(lectionary, new string[] { "order", "name", "fullName", "type", "color", "date" }, "Holidays")
+			: base(lectionary, new string[] { "order", "name", "fullName", "type", "color", "date", "season" }, "Holidays")
 		{
 		}
 
@@ -119,7 +140,9 @@ namespace LANROTOR.Recordsets
 		/// </summary>
 		protected override Holiday[] CreateDefaults()
 		{
-			throw new NotImplementedException("skeleton");
+			Holiday.Empty = new Holiday();
+			Holiday.Empty.id = Guid.Empty;
+			return new Holiday[] { Holiday.Empty };
 		}
 
 		/// <summary>
@@ -127,7 +150,7 @@ namespace LANROTOR.Recordsets
 		/// </summary>
 		public ChurchYear GetChurchYear(int year)
 		{
-			throw new NotImplementedException("skeleton");
+			return new ChurchYear(year, this);
 		}
 
 		/// <summary>
@@ -135,7 +158,13 @@ namespace LANROTOR.Recordsets
 		/// </summary>
 		public HolidayInstance[] GetOccasions()
 		{
-			throw new NotImplementedException("skeleton");
+			List<HolidayInstance> occasions = new List<HolidayInstance>();
+			foreach (Holiday holiday in this)
+			{
+				if (holiday.type == HolidayType.Occasion)
+					occasions.Add(new HolidayInstance(holiday, 0));
+			}
+			return occasions.ToArray();
 		}
 	}
 }

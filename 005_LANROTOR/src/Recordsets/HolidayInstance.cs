@@ -34,40 +34,67 @@ namespace LANROTOR.Recordsets
 
 		public string name
 		{
-			get { throw new NotImplementedException("skeleton"); }
+			get { return this.holiday == null ? "" : this.holiday.name; }
 		}
 
 		/// <summary>
-		/// The name as a list shows it.
+		/// The name as a list shows it: the full name, or the name when the full name is empty or
+		/// starts with '{' (as PropersSet shows a day).
 		/// </summary>
 		public string displayName
 		{
-			get { throw new NotImplementedException("skeleton"); }
+			get
+			{
+				if (this.holiday == null)
+					return "";
+				string fullName = this.holiday.fullName;
+				return fullName.Length == 0 || fullName[0] == '{' ? this.holiday.name : fullName;
+			}
 		}
 
 		public HolidayType type
 		{
-			get { throw new NotImplementedException("skeleton"); }
+			get { return this.holiday == null ? HolidayType.Seasonal : this.holiday.type; }
 		}
 
+		/// <summary>
+		/// The day's own colour, else its season's; Color.Empty for none.
+		/// </summary>
 		public Color color
 		{
-			get { throw new NotImplementedException("skeleton"); }
+			get
+			{
+				if (this.holiday == null)
+					return Color.Empty;
+				Color color = this.holiday.color;
+				return color == Color.Empty ? this.holiday.season.color.color : color;
+			}
+		}
+
+		/// <summary>
+		/// The holiday's id; Guid.Empty for none.
+		/// </summary>
+		internal Guid HolidayID
+		{
+			get { return this.holiday == null ? Guid.Empty : this.holiday.id; }
 		}
 
 		public override bool Equals(object obj)
 		{
-			throw new NotImplementedException("skeleton");
+			if (!(obj is HolidayInstance))
+				return false;
+			HolidayInstance other = (HolidayInstance)obj;
+			return this.HolidayID == other.HolidayID && this.dayOfYear == other.dayOfYear;
 		}
 
 		public override int GetHashCode()
 		{
-			throw new NotImplementedException("skeleton");
+			return this.HolidayID.GetHashCode() ^ this.dayOfYear;
 		}
 
 		public override string ToString()
 		{
-			throw new NotImplementedException("skeleton");
+			return this.displayName;
 		}
 	}
 

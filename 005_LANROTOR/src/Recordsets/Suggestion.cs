@@ -54,9 +54,12 @@ namespace LANROTOR.Recordsets
 			set { this["type"] = (int)value; }
 		}
 
+		/// <summary>
+		/// The day of the suggestion, looked up in its lectionary (Holiday.Empty when it has none).
+		/// </summary>
 		public Holiday Holiday
 		{
-			get { throw new NotImplementedException("skeleton"); }
+			get { return this.Module.Holidays.Find(this.holidayID); }
 		}
 
 		/// <summary>
@@ -64,7 +67,11 @@ namespace LANROTOR.Recordsets
 		/// </summary>
 		public Hymn Hymn
 		{
-			get { throw new NotImplementedException("skeleton"); }
+			get
+			{
+				string hymnal = "";
+				return this.Module.Hymnals.FindHymn(this.hymnID, ref hymnal);
+			}
 		}
 	}
 
