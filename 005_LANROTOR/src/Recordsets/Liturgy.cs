@@ -42,12 +42,26 @@ namespace LANROTOR.Recordsets
 		{
 		}
 
+		protected internal override bool Save(Liturgy record, long timestamp)
+		{
+			record.OnSaving();
+			return base.Save(record, timestamp);
+		}
+
 		/// <summary>
 		/// Liturgy.Empty, the liturgy a lookup that finds none gives.
 		/// </summary>
 		protected override Liturgy[] CreateDefaults()
 		{
-			throw new NotImplementedException("skeleton");
+			// One Empty serves every hymnal's liturgies.
+			if ((object)Liturgy.Empty == null)
+			{
+				Liturgy.Empty = new Liturgy();
+				Liturgy.Empty.id = Guid.Empty;
+				Liturgy.Empty.name = "None";
+				Liturgy.Empty.AcceptChanges();
+			}
+			return new Liturgy[] { Liturgy.Empty };
 		}
 	}
 
@@ -58,8 +72,20 @@ namespace LANROTOR.Recordsets
 	{
 		public override Role Role
 		{
-			get { throw new NotImplementedException("skeleton"); }
-			set { throw new NotImplementedException("skeleton"); }
+			get
+			{
+				if (role == null)
+					role = LANROTOR.Package.System.Roles.Find(roleID);
+
+				return role;
+			}
+			set
+			{
+				if (value == null)
+					value = LANROTOR.Recordsets.Role.Empty;
+				role = value;
+				roleID = value.id;
+			}
 		}
 	}
 
@@ -78,7 +104,13 @@ namespace LANROTOR.Recordsets
 		/// </summary>
 		public LiturgyElementCollection(ServiceElementCollection elements)
 		{
-			throw new NotImplementedException("skeleton");
+			// Each element keeps what its script holds that a liturgy element reads: its role,
+			// name and settings, and its standard and suggested contents, not the content the
+			// user chose in its place.
+			Script script = new Script();
+			elements.WriteScript(ref script);
+			int index = 0;
+			ReadScript(Script.GetTags(script.ToString()), ref index);
 		}
 	}
 }

@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using System.Windows.Forms;
 using RENVATRA;
 using RENVATRA.Dialogs;
+using RENVATRA.Dialogs.Html;
 using RENVATRA.Recordsets;
 
 
@@ -114,6 +115,51 @@ namespace LANROTOR.Recordsets
 			{
 				elementT.OnOwnerSet();
 				OnOwnerSetRecursive(elementT.Elements);
+			}
+		}
+
+		/// <summary>
+		/// Writes the elements as the script their record stores: a tag of each element's
+		/// attributes, followed by its own elements between GROUP tags when it has any.
+		/// </summary>
+		public void WriteScript(ref Script script)
+		{
+			foreach (ElementT elementT in this)
+			{
+				script.BeginTag();
+				elementT.WriteAttributes(ref script);
+				script.EndTag();
+				if (elementT.Elements.Count > 0)
+				{
+					script.OpenGroup();
+					elementT.Elements.WriteScript(ref script);
+					script.CloseGroup();
+				}
+			}
+		}
+
+		/// <summary>
+		/// Appends the elements that WriteScript wrote, from the tag at index up to the end of the
+		/// script or of the group it is in; index is left on that group's closing tag.
+		/// </summary>
+		internal void ReadScript(string[] tags, ref int index)
+		{
+			ElementT elementT = null;
+			for (; index < tags.Length; index++)
+			{
+				if (tags[index] == "</GROUP>")
+					return;
+				if (tags[index] == "<GROUP>")
+				{
+					index++;
+					// A group with no element before it is read into this collection.
+					(elementT == null ? (CollectionT)this : elementT.Elements).ReadScript(tags, ref index);
+					continue;
+				}
+				elementT = new ElementT();
+				foreach (HtmlAttribute attribute in HtmlParser.GetTagAttributes(tags[index]))
+					elementT.ReadAttribute(attribute);
+				Add(elementT);
 			}
 		}
 

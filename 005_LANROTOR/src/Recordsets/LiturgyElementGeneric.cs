@@ -604,9 +604,8 @@ namespace LANROTOR.Recordsets
 							lectionaryField = attribute.Value;
 						break;
 					case "seasonsToHide":
-						// An empty value splits into one empty string, so this produces a one-item
-						// array from Season.Parse("").
-						string[] values = attribute.Value.Split(new char[] { '|' });
+						// An empty value (no season) gives an empty array.
+						string[] values = attribute.Value.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
 						seasonsToHide = new Season[values.Length];
 						for (int i = 0; i < values.Length; ++i)
 							seasonsToHide[i] = Season.Parse(values[i]);

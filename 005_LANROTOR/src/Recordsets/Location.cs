@@ -184,11 +184,11 @@ namespace LANROTOR.Recordsets {
 			{ get { object v = this["marginBottom"]; return v is double ? (double)this["marginBottom"] : 0.5d; }
 			  set { this["marginBottom"] = value; } }
 		public float slideWidth
-			{ get { object v = this["slideWidth"]; return v is float ? (float)this["slideWidth"] : 720.0f; }
-			  set { this["slideWidth"] = value; } }
+			{ get { object v = this["slideWidth"]; return v is double ? (float)(double)this["slideWidth"] : 720.0f; }
+			  set { this["slideWidth"] = (double)value; } }
 		public float slideHeight
-			{ get { object v = this["slideHeight"]; return v is float ? (float)this["slideHeight"] : 540.0f; }
-			  set { this["slideHeight"] = value; } }
+			{ get { object v = this["slideHeight"]; return v is double ? (float)(double)this["slideHeight"] : 540.0f; }
+			  set { this["slideHeight"] = (double)value; } }
 
 		#endregion
 

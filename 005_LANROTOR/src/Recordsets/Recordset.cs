@@ -422,6 +422,12 @@ namespace LANROTOR.Recordsets
         {
         }
 
+        protected internal override bool Save(Service record, long timestamp)
+        {
+            record.OnSaving();
+            return base.Save(record, timestamp);
+        }
+
         /// <summary>
         /// Matches location, year and month exactly; a null location matches only services whose
         /// location id is the empty Guid.

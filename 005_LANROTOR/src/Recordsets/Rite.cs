@@ -30,7 +30,19 @@ namespace LANROTOR.Recordsets
 		/// </summary>
 		public RiteElement rootElement
 		{
-			get { throw new NotImplementedException("skeleton"); }
+			get
+			{
+				RiteElementCollection elements = this.elements;
+				// A rite not given its elements yet gets its root.
+				if (elements.Count == 0)
+				{
+					RiteElement root = new RiteElement();
+					root.Role = LANROTOR.Recordsets.Role.Rite;
+					root.Name = this.name;
+					elements.Add(root);
+				}
+				return elements[0];
+			}
 		}
 
 		public override string ToString()
@@ -45,6 +57,12 @@ namespace LANROTOR.Recordsets
 			: base(hymnal, new string[] { "order", "name", "category" }, "Rites")
 		{
 		}
+
+		protected internal override bool Save(Rite record, long timestamp)
+		{
+			record.OnSaving();
+			return base.Save(record, timestamp);
+		}
 	}
 
 	/// <summary>
@@ -54,8 +72,20 @@ namespace LANROTOR.Recordsets
 	{
 		public override Role Role
 		{
-			get { throw new NotImplementedException("skeleton"); }
-			set { throw new NotImplementedException("skeleton"); }
+			get
+			{
+				if (role == null)
+					role = LANROTOR.Package.System.Roles.Find(roleID);
+
+				return role;
+			}
+			set
+			{
+				if (value == null)
+					value = LANROTOR.Recordsets.Role.Empty;
+				role = value;
+				roleID = value.id;
+			}
 		}
 	}
 

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.ObjectModel;
 using RENVATRA;
+using RENVATRA.Dialogs.Html;
 using RENVATRA.Recordsets;
 
 namespace LANROTOR.Recordsets
@@ -91,7 +92,46 @@ namespace LANROTOR.Recordsets
 		/// </summary>
 		public PackageCollection standardValues
 		{
-			get { throw new NotImplementedException("skeleton"); }
+			get { return (PackageCollection)this["standardValues"]; }
+		}
+
+		/// <summary>
+		/// The standard values are stored a tag each: &lt;Value package="the package's
+		/// attribute"&gt;.
+		/// </summary>
+		protected internal override object PreLoadField(string field, object value)
+		{
+			value = base.PreLoadField(field, value);
+			if (field != "standardValues")
+				return value;
+			PackageCollection packages = new PackageCollection();
+			foreach (string tag in Script.GetTags(value as byte[]))
+			{
+				foreach (HtmlAttribute attribute in HtmlParser.GetTagAttributes(tag))
+				{
+					if (attribute.Name != "package" || attribute.Value == null)
+						continue;
+					HtmlPackage package = Package.FromAttribute(attribute.Value) as HtmlPackage;
+					if (package != null)
+						packages.Add(package);
+				}
+			}
+			return packages;
+		}
+
+		protected internal override object PreSaveField(string field, object value)
+		{
+			value = base.PreSaveField(field, value);
+			if (field != "standardValues")
+				return value;
+			Script script = new Script();
+			foreach (Package package in (PackageCollection)value)
+			{
+				script.BeginTag("Value");
+				script.AddAttribute("package", package.ToAttribute());
+				script.EndTag();
+			}
+			return script.ToBytes();
 		}
 
 		public override string ToString()
@@ -112,7 +152,27 @@ namespace LANROTOR.Recordsets
 		/// </summary>
 		protected override Role[] CreateDefaults()
 		{
-			throw new NotImplementedException("skeleton");
+			// Each gets a fixed id, so the elements that name it find it on every run; Empty's is
+			// Guid.Empty. They are in no table and keep a role's plain values (no content source,
+			// nothing replaceable), which their elements do not write in their scripts.
+			Role.Empty = CreateDefault(0, "None");
+			Role.Heading = CreateDefault(1, "Heading");
+			Role.Subheading = CreateDefault(2, "Subheading");
+			Role.Rubric = CreateDefault(3, "Rubric");
+			Role.Rite = CreateDefault(4, "Rite");
+			Role.Options = CreateDefault(5, "Options");
+			Role.NamedContent = CreateDefault(6, "Named Content");
+			Role.LinkToNamedContent = CreateDefault(7, "Link to Named Content");
+			return new Role[] { Role.Empty, Role.Heading, Role.Subheading, Role.Rubric, Role.Rite, Role.Options, Role.NamedContent, Role.LinkToNamedContent };
+		}
+
+		private static Role CreateDefault(byte number, string name)
+		{
+			Role role = new Role();
+			role.id = new Guid(0, (short)0, (short)0, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, number);
+			role.name = name;
+			role.AcceptChanges();
+			return role;
 		}
 
 		/// <summary>
@@ -121,7 +181,14 @@ namespace LANROTOR.Recordsets
 		/// </summary>
 		public Role[] GetStandardValues(bool includeDefault)
 		{
-			throw new NotImplementedException("skeleton");
+			Collection<Role> roles = new Collection<Role>();
+			if (includeDefault)
+				roles.Add(Role.Empty);
+			foreach (Role role in this)
+				roles.Add(role);
+			Role[] values = new Role[roles.Count];
+			roles.CopyTo(values, 0);
+			return values;
 		}
 	}
 }

@@ -3,6 +3,7 @@ using System;
 using System.Drawing;
 using RENVATRA;
 using RENVATRA.Recordsets;
+using RENVATRA.Dialogs.Html;
 
 namespace LANROTOR.Recordsets
 {
@@ -41,7 +42,7 @@ namespace LANROTOR.Recordsets
 			new Record2FieldSchema("marginTop", typeof(double)),
 			new Record2FieldSchema("marginRight", typeof(double)),
 			new Record2FieldSchema("marginBottom", typeof(double)),
-			new Record2FieldSchema("bulletinMusicScale", typeof(float)),
+			new Record2FieldSchema("bulletinMusicScale", typeof(double)),
 			new Record2FieldSchema("bulletinDontAutoScale", typeof(bool))
 		};
 
@@ -57,7 +58,40 @@ namespace LANROTOR.Recordsets
 		/// </summary>
 		public Service(DateTime date, HolidayInstance holiday, Location location)
 		{
-			throw new NotImplementedException("skeleton");
+			this.date = date;
+			this.Location = location;
+			this.HolidayInstance = holiday;
+			if (holiday.holiday != null)
+				this.name = holiday.name;
+			Liturgy liturgy = holiday.holiday == null ? Liturgy.Empty : holiday.holiday.Liturgy;
+			string[] times = new string[0];
+			if (location != null)
+			{
+				// A midweek service of Advent or Lent on the location's day for them has its
+				// times and liturgy; any other, the weekly ones. The day's own liturgy comes
+				// first.
+				Season season = this.GetSeason();
+				bool advent = location.advent && date.DayOfWeek == location.adventDay && season == Season.Advent;
+				bool lent = location.lent && date.DayOfWeek == location.lentDay && season == Season.Lent;
+				times = advent ? location.adventTimes : lent ? location.lentTimes : location.weeklyTimes;
+				if (liturgy == Liturgy.Empty)
+					liturgy = advent ? location.AdventLiturgy : lent ? location.LentLiturgy : location.WeeklyLiturgy;
+				this.textMusicHymns = location.textMusicHymns;
+				this.textMusicLiturgy = location.textMusicLiturgy;
+				this["stylesheetID"] = location.stylesheetID;
+				this["masterSlideTemplateID"] = location.masterSlideTemplateID;
+				this.paperWidth = location.paperWidth;
+				this.paperHeight = location.paperHeight;
+				this.folded = location.folded;
+				this.marginLeft = location.marginLeft;
+				this.marginTop = location.marginTop;
+				this.marginRight = location.marginRight;
+				this.marginBottom = location.marginBottom;
+			}
+			this.uncheckedTimes = times == null ? new string[0] : times;
+			this.times = this.uncheckedTimes;
+			this.Liturgy = liturgy;
+			this.elements = new ServiceElementCollection(liturgy.elements);
 		}
 
 		#region Events
@@ -74,6 +108,19 @@ namespace LANROTOR.Recordsets
 				this.BeforeElementPackageChanged(this, e);
 		}
 
+		internal void OnAfterElementContentChanged(ServiceElementEventArgs e)
+		{
+			if (this.AfterElementContentChanged != null)
+				this.AfterElementContentChanged(this, e);
+		}
+
+		protected override void OnElementsChanged(EventArgs e)
+		{
+			base.OnElementsChanged(e);
+			if (this.ElementsChanged != null)
+				this.ElementsChanged(this, e);
+		}
+
 		#endregion
 
 		#region Database fields
@@ -84,16 +131,40 @@ namespace LANROTOR.Recordsets
 			set { this["date"] = value; }
 		}
 
+		/// <summary>
+		/// The times of the service that are held.
+		/// </summary>
 		public string[] times
 		{
-			get { throw new NotImplementedException("skeleton"); }
-			set { throw new NotImplementedException("skeleton"); }
+			get { string[] v = this["times"] as string[]; return v == null ? new string[0] : v; }
+			set { this["times"] = value; }
 		}
 
+		/// <summary>
+		/// All the times offered for the service, held or not.
+		/// </summary>
 		public string[] uncheckedTimes
 		{
-			get { throw new NotImplementedException("skeleton"); }
-			set { throw new NotImplementedException("skeleton"); }
+			get { string[] v = this["uncheckedTimes"] as string[]; return v == null ? new string[0] : v; }
+			set { this["uncheckedTimes"] = value; }
+		}
+
+		private Guid holidayID
+		{
+			get { object v = this["holidayID"]; return v is Guid ? (Guid)v : Guid.Empty; }
+			set { this["holidayID"] = value; }
+		}
+
+		private string liturgyHymnalName
+		{
+			get { object v = this["liturgyHymnalName"]; return v is string ? (string)v : ""; }
+			set { if (value == null) value = ""; if (value.Length > 255) value = value.Substring(0, 255); this["liturgyHymnalName"] = value; }
+		}
+
+		private Guid liturgyID
+		{
+			get { object v = this["liturgyID"]; return v is Guid ? (Guid)v : Guid.Empty; }
+			set { this["liturgyID"] = value; }
 		}
 
 		public Guid locationID
@@ -110,8 +181,8 @@ namespace LANROTOR.Recordsets
 
 		public Bitmap coverArt
 		{
-			get { throw new NotImplementedException("skeleton"); }
-			set { throw new NotImplementedException("skeleton"); }
+			get { return this["coverArt"] as Bitmap; }
+			set { this["coverArt"] = value; }
 		}
 
 		public TextMusic textMusicHymns
@@ -170,8 +241,8 @@ namespace LANROTOR.Recordsets
 
 		public float bulletinMusicScale
 		{
-			get { object v = this["bulletinMusicScale"]; return v is float ? (float)v : 1f; }
-			set { this["bulletinMusicScale"] = value; }
+			get { object v = this["bulletinMusicScale"]; return v is double ? (float)(double)v : 1f; }
+			set { this["bulletinMusicScale"] = (double)value; }
 		}
 
 		public bool bulletinDontAutoScale
@@ -190,19 +261,38 @@ namespace LANROTOR.Recordsets
 		/// </summary>
 		public bool InternalSet
 		{
-			get { throw new NotImplementedException("skeleton"); }
+			get { return this.IsInternalSet; }
 		}
 
+		/// <summary>
+		/// The location of the service (null for none).
+		/// </summary>
 		public Location Location
 		{
-			get { throw new NotImplementedException("skeleton"); }
-			set { throw new NotImplementedException("skeleton"); }
+			get { return Package.User.Locations.Find(locationID); }
+			set { locationID = value == null ? Guid.Empty : value.id; }
 		}
 
+		/// <summary>
+		/// The liturgy the service's order was taken from (Liturgy.Empty for none).
+		/// </summary>
 		public Liturgy Liturgy
 		{
-			get { throw new NotImplementedException("skeleton"); }
-			set { throw new NotImplementedException("skeleton"); }
+			get
+			{
+				string hymnal = liturgyHymnalName;
+				return Package.Hymnals.FindLiturgy(liturgyID, ref hymnal);
+			}
+			set
+			{
+				if (value == null)
+					value = Liturgy.Empty;
+				Module module = value.Module;
+				liturgyID = value.id;
+				liturgyHymnalName = module == null ? "" : module.Name;
+				if (this.LiturgyChanged != null)
+					this.LiturgyChanged(this, EventArgs.Empty);
+			}
 		}
 
 		/// <summary>
@@ -210,7 +300,14 @@ namespace LANROTOR.Recordsets
 		/// </summary>
 		public Holiday Holiday
 		{
-			get { throw new NotImplementedException("skeleton"); }
+			get
+			{
+				// Looked for in the location's lectionary first, then in every one.
+				Location location = this.Location;
+				Lectionary lectionary = location == null ? null : location.Lectionary;
+				string name = lectionary == null ? "" : lectionary.Name;
+				return Package.Lectionaries.FindHoliday(holidayID, ref name);
+			}
 		}
 
 		/// <summary>
@@ -218,20 +315,59 @@ namespace LANROTOR.Recordsets
 		/// </summary>
 		public HolidayInstance HolidayInstance
 		{
-			get { throw new NotImplementedException("skeleton"); }
-			set { throw new NotImplementedException("skeleton"); }
+			get
+			{
+				// The day is dated in the church year of the service's date; of several dates,
+				// the one nearest the service.
+				Holiday holiday = this.Holiday;
+				if ((object)holiday == null || holiday == Holiday.Empty)
+					return HolidayInstance.Empty;
+				DateTime date = this.date;
+				HolidayInstance nearest = new HolidayInstance(holiday, date.DayOfYear);
+				int distance = int.MaxValue;
+				foreach (HolidayInstance instance in holiday.Recordset.GetChurchYear(date.Year))
+				{
+					if (instance.holiday != holiday || Math.Abs(instance.dayOfYear - date.DayOfYear) >= distance)
+						continue;
+					nearest = instance;
+					distance = Math.Abs(instance.dayOfYear - date.DayOfYear);
+				}
+				return nearest;
+			}
+			set
+			{
+				holidayID = value.holiday == null ? Guid.Empty : value.holiday.id;
+				if (this.HolidayChanged != null)
+					this.HolidayChanged(this, EventArgs.Empty);
+			}
 		}
 
+		/// <summary>
+		/// The bulletin's stylesheet (Stylesheet.Default when the service names none).
+		/// </summary>
 		public Stylesheet Stylesheet
 		{
-			get { throw new NotImplementedException("skeleton"); }
-			set { throw new NotImplementedException("skeleton"); }
+			get
+			{
+				Stylesheets stylesheets = Package.User.Stylesheets;
+				object v = this["stylesheetID"];
+				return stylesheets.Find(v is Guid ? (Guid)v : Stylesheet.Default.id);
+			}
+			set { this["stylesheetID"] = value.id; }
 		}
 
+		/// <summary>
+		/// The slides' master template (SlideTemplate.Basic when the service names none).
+		/// </summary>
 		public SlideTemplate MasterSlideTemplate
 		{
-			get { throw new NotImplementedException("skeleton"); }
-			set { throw new NotImplementedException("skeleton"); }
+			get
+			{
+				SlideTemplates templates = Package.User.SlideTemplates;
+				object v = this["masterSlideTemplateID"];
+				return templates.Find(v is Guid ? (Guid)v : SlideTemplate.Basic.id);
+			}
+			set { this["masterSlideTemplateID"] = value.id; }
 		}
 
 		#endregion
@@ -243,7 +379,32 @@ namespace LANROTOR.Recordsets
 		/// </summary>
 		public Package GetLessons()
 		{
-			throw new NotImplementedException("skeleton");
+			// The lessons of the day in the lectionary's year of the date: named by their
+			// references, each under its reference.
+			ReadingPackage lessons = new ReadingPackage();
+			Holiday holiday = this.Holiday;
+			if ((object)holiday == null || holiday == Holiday.Empty)
+				return lessons;
+			string separator = "";
+			foreach (Proper proper in new PropersSet(holiday, holiday.Module.GetIndexForDate(date)).Propers)
+			{
+				if (!(proper is Lesson))
+					continue;
+				lessons.name += separator + proper.reference;
+				lessons.html += "<P><B>" + HtmlParser.UnicodeToEscapeCode(proper.reference) + "</B></P>" + GetLessonHtml(proper);
+				separator = "; ";
+			}
+			return lessons;
+		}
+
+		/// <summary>
+		/// A lesson's text: its own, else its passage of the Bible.
+		/// </summary>
+		private static string GetLessonHtml(Proper lesson)
+		{
+			if (!HtmlFormatter.IsEmptyHtml(lesson.html))
+				return lesson.html;
+			return Package.Bible.GetTextOfPassage(new Pericope(lesson.reference));
 		}
 
 		/// <summary>
@@ -251,20 +412,49 @@ namespace LANROTOR.Recordsets
 		/// </summary>
 		public PackageCollection GetPropers(string field, int max)
 		{
-			throw new NotImplementedException("skeleton");
-		}
-
-		public Season GetSeason()
-		{
-			throw new NotImplementedException("skeleton");
+			// The year of the date first, then the other years of the lectionary's series. A
+			// lesson gives its reading, named by its reference; another proper its text, named
+			// by the day and year.
+			PackageCollection packages = new PackageCollection();
+			Holiday holiday = this.Holiday;
+			if ((object)holiday == null || holiday == Holiday.Empty)
+				return packages;
+			Lectionary lectionary = holiday.Module;
+			int seriesLength = lectionary.SeriesLength, first = lectionary.GetIndexForDate(date);
+			for (int i = 0; i < seriesLength; i++)
+			{
+				PropersSet set = new PropersSet(holiday, (first + i) % seriesLength);
+				foreach (Proper proper in set.Propers)
+				{
+					if (proper.name != field || packages.Count >= max)
+						continue;
+					if (proper is Lesson)
+						packages.Add(new ReadingPackage(proper.reference, GetLessonHtml(proper)));
+					else
+						packages.Add(new ProperPackage(set.ToString(), proper.reference, proper.html));
+				}
+			}
+			return packages;
 		}
 
 		/// <summary>
-		/// The width of a bulletin page in inches: half the paper when folded.
+		/// The season of the service's day (Season.None for none).
+		/// </summary>
+		public Season GetSeason()
+		{
+			Holiday holiday = this.Holiday;
+			if ((object)holiday == null || holiday == Holiday.Empty)
+				return Season.None;
+			return holiday.season;
+		}
+
+		/// <summary>
+		/// The width of a bulletin page's text in inches: half the paper when folded, less the
+		/// margins (the right tab stops of the bulletin stand there).
 		/// </summary>
 		public double GetPageWidth()
 		{
-			throw new NotImplementedException("skeleton");
+			return (folded ? paperWidth / 2 : paperWidth) - marginLeft - marginRight;
 		}
 
 		public string ToHtml(Stylesheet stylesheet, bool htmlHighRes, bool withImages, bool allowCancel)
@@ -283,5 +473,38 @@ namespace LANROTOR.Recordsets
 		}
 
 		#endregion
+
+		/// <summary>
+		/// The times are stored a line each, the cover art as a PNG file.
+		/// </summary>
+		protected internal override object PreLoadField(string field, object value)
+		{
+			value = base.PreLoadField(field, value);
+			switch (field)
+			{
+				case "times":
+				case "uncheckedTimes":
+					return PreLoadStrings(PreLoadString(value as byte[]));
+				case "coverArt":
+					return PreLoadImage(value);
+				default:
+					return value;
+			}
+		}
+
+		protected internal override object PreSaveField(string field, object value)
+		{
+			value = base.PreSaveField(field, value);
+			switch (field)
+			{
+				case "times":
+				case "uncheckedTimes":
+					return PreSaveString(PreSaveStrings(value as string[]));
+				case "coverArt":
+					return PreSaveImage(value as Bitmap);
+				default:
+					return value;
+			}
+		}
 	}
 }

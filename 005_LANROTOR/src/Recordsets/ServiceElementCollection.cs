@@ -1,6 +1,7 @@
 // Owner: order-of-service
 using System;
 using RENVATRA;
+using RENVATRA.Dialogs;
 using RENVATRA.Recordsets;
 
 namespace LANROTOR.Recordsets
@@ -12,14 +13,16 @@ namespace LANROTOR.Recordsets
 	{
 		public ServiceElementCollection()
 		{
+			this.ElementPackageChanged += new CustomTreeViewEventHandler(this.this_ElementPackageChanged);
 		}
 
 		/// <summary>
 		/// The elements of a liturgy as a service's.
 		/// </summary>
 		public ServiceElementCollection(LiturgyElementCollection elements)
+			: this()
 		{
-			throw new NotImplementedException("skeleton");
+			Convert(elements, this);
 		}
 
 		/// <summary>
@@ -31,6 +34,16 @@ namespace LANROTOR.Recordsets
 		{
 			if (this.AfterElementContentChanged != null)
 				this.AfterElementContentChanged(this, e);
+			if (this.Owner != null)
+				this.Owner.OnAfterElementContentChanged(e);
+		}
+
+		/// <summary>
+		/// Raised by the outermost collection only, for a package changed at any depth.
+		/// </summary>
+		private void this_ElementPackageChanged(object sender, CustomTreeViewEventArgs e)
+		{
+			this.OnAfterElementContentChanged(new ServiceElementEventArgs((ServiceElement)e.Node));
 		}
 
 		/// <summary>
@@ -38,7 +51,8 @@ namespace LANROTOR.Recordsets
 		/// </summary>
 		public static void Convert(LiturgyElementCollection source, ServiceElementCollection target)
 		{
-			throw new NotImplementedException("skeleton");
+			foreach (LiturgyElement element in source)
+				target.Add(ServiceElement.FromLiturgyElement(element));
 		}
 
 		/// <summary>
@@ -46,7 +60,8 @@ namespace LANROTOR.Recordsets
 		/// </summary>
 		public static void Convert(RiteElementCollection source, ServiceElementCollection target)
 		{
-			throw new NotImplementedException("skeleton");
+			foreach (RiteElement element in source)
+				target.Add(ServiceElement.FromRiteElement(element));
 		}
 
 		/// <summary>
@@ -54,7 +69,23 @@ namespace LANROTOR.Recordsets
 		/// </summary>
 		public string FormatAll(Stylesheet stylesheet, bool htmlHighRes, float musicScale, IFormatter formatter, IProgress e)
 		{
-			throw new NotImplementedException("skeleton");
+			// What the outline hides outside layout is left out: the options not selected, the
+			// option groups themselves (their selected option is formatted) and named content.
+			System.Text.StringBuilder builder = new System.Text.StringBuilder();
+			foreach (ServiceElement element in this)
+			{
+				if (e != null && e.UserCancelled)
+					break;
+				if (element.IsOption && !element.IsOptionSelected)
+					continue;
+				if (element.Role == Role.NamedContent || element.Role == Role.LinkToNamedContent)
+					continue;
+				if (element.IsOptionGroup)
+					builder.Append(element.Elements.FormatAll(stylesheet, htmlHighRes, musicScale, formatter, e));
+				else
+					builder.Append(element.Format(stylesheet, htmlHighRes, musicScale, formatter, e));
+			}
+			return builder.ToString();
 		}
 
 		/// <summary>
@@ -62,7 +93,11 @@ namespace LANROTOR.Recordsets
 		/// </summary>
 		public void ReloadLectionaryData()
 		{
-			throw new NotImplementedException("skeleton");
+			foreach (ServiceElement element in this)
+			{
+				element.LoadLectionaryData(element.Owner);
+				element.Elements.ReloadLectionaryData();
+			}
 		}
 	}
 }
