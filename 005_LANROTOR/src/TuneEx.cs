@@ -31,12 +31,13 @@ namespace LANROTOR
 
 		public override bool Equals(object obj)
 		{
-			throw new NotImplementedException("skeleton");
+			TuneEx tuneEx = obj as TuneEx;
+			return tuneEx != null && this.name == tuneEx.name && Object.Equals(this.tune, tuneEx.tune);
 		}
 
 		public override int GetHashCode()
 		{
-			throw new NotImplementedException("skeleton");
+			return (this.name == null ? 0 : this.name.GetHashCode()) ^ (this.tune == null ? 0 : this.tune.GetHashCode());
 		}
 
 		public override string ToString()

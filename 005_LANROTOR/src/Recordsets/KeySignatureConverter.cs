@@ -18,12 +18,16 @@ namespace LANROTOR.Recordsets
 
 		public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
 		{
-			throw new NotImplementedException("skeleton");
+			if (value is string)
+				return Globals.StringToKeySignature((string)value);
+			return base.ConvertFrom(context, culture, value);
 		}
 
 		public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
 		{
-			throw new NotImplementedException("skeleton");
+			if (destinationType == typeof(string) && value is KeySignature)
+				return Globals.KeySignatureToString((KeySignature)value);
+			return base.ConvertTo(context, culture, value, destinationType);
 		}
 	}
 }

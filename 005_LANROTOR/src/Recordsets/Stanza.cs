@@ -55,8 +55,8 @@ namespace LANROTOR.Recordsets
 		/// </summary>
 		public string[] scripture
 		{
-			get { throw new NotImplementedException("skeleton"); }
-			set { throw new NotImplementedException("skeleton"); }
+			get { return this["scripture"] as string[]; }
+			set { this["scripture"] = value; }
 		}
 
 		public bool isSelectedDefault
@@ -78,17 +78,47 @@ namespace LANROTOR.Recordsets
 		}
 
 		/// <summary>
-		/// The stanza's text as HTML.
+		/// The stanza's text as HTML (stored as UTF-8).
 		/// </summary>
 		public string text
 		{
-			get { throw new NotImplementedException("skeleton"); }
-			set { throw new NotImplementedException("skeleton"); }
+			get { return this["text"] as string; }
+			set { this["text"] = value; }
 		}
 
+		/// <summary>
+		/// The stanza's name, or its number when it has none.
+		/// </summary>
 		public override string ToString()
 		{
-			throw new NotImplementedException("skeleton");
+			string name = this.name;
+			return name.Length > 0 ? name : this.number;
+		}
+
+		protected internal override object PreLoadField(string field, object value)
+		{
+			value = base.PreLoadField(field, value);
+			switch (field)
+			{
+				case "scripture":
+					return PreLoadStrings(value as string);
+				case "text":
+					return PreLoadString(value as byte[]);
+			}
+			return value;
+		}
+
+		protected internal override object PreSaveField(string field, object value)
+		{
+			value = base.PreSaveField(field, value);
+			switch (field)
+			{
+				case "scripture":
+					return PreSaveStrings(value as string[]);
+				case "text":
+					return PreSaveString(value as string);
+			}
+			return value;
 		}
 	}
 }

@@ -103,6 +103,36 @@ namespace LANROTOR.Recordsets
 			}
 			base.OnRecord2Deleted(e);
 		}
+		/// <summary>
+		/// A stanza whose text is saved new or changed is indexed under the words it gained and
+		/// taken out from under the words it lost.
+		/// </summary>
+		protected internal override bool Save(Stanza record, long timestamp)
+		{
+			RENVATRA.Recordsets.Record2Field text = record.fields[record.IndexOf("text")];
+			bool indexed = !record.IsDeleted && (record.IsAdded || text.currentValue != null);
+			System.Collections.Specialized.StringCollection oldWords = Globals.GetIndexWords(record.IsAdded ? null : text.originalValue as string);
+			System.Collections.Specialized.StringCollection newWords = Globals.GetIndexWords(record.text);
+			if (!base.Save(record, timestamp))
+				return false;
+			for (int j = 0; indexed && j < oldWords.Count; j++)
+			{
+				if (newWords.Contains(oldWords[j]))
+					continue;
+				System.Collections.ObjectModel.Collection<Guid> ids = this.Index.GetGuids(oldWords[j]);
+				if (ids.Remove(record.id))
+					this.Index.SetGuids(oldWords[j], ids);
+			}
+			for (int j = 0; indexed && j < newWords.Count; j++)
+			{
+				System.Collections.ObjectModel.Collection<Guid> ids = this.Index.GetGuids(newWords[j]);
+				if (ids.Contains(record.id))
+					continue;
+				ids.Add(record.id);
+				this.Index.SetGuids(newWords[j], ids);
+			}
+			return true;
+		}
 		protected override System.Collections.ObjectModel.Collection<Stanza> GetReorderField(Stanza me)
 		{
 			// Reordering applies only among stanzas of the same hymn, so the sibling set is every

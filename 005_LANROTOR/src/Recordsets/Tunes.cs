@@ -28,9 +28,17 @@ namespace LANROTOR.Recordsets
 		protected override Record2FieldSchema[] schema { get { return _schema; } }
 
 		/// <summary>
-		/// No tune: what a lookup that finds none gives (Tunes.CreateDefaults makes it).
+		/// No tune: what a lookup that finds none gives (HymnalCollection.FindTune); it has the
+		/// empty id and is in no recordset.
 		/// </summary>
-		public static Tune Empty;
+		public static readonly Tune Empty = CreateEmpty();
+
+		private static Tune CreateEmpty()
+		{
+			Tune empty = new Tune();
+			empty.id = Guid.Empty;
+			return empty;
+		}
 
 		public string alternate
 		{
@@ -49,19 +57,48 @@ namespace LANROTOR.Recordsets
 		/// </summary>
 		public AuthorCollection authors
 		{
-			get { throw new NotImplementedException("skeleton"); }
-			set { throw new NotImplementedException("skeleton"); }
+			get { return this["authors"] as AuthorCollection; }
+			set { this["authors"] = value; }
 		}
 
 		public CopyrightCollection copyrights
 		{
-			get { throw new NotImplementedException("skeleton"); }
-			set { throw new NotImplementedException("skeleton"); }
+			get { return this["copyrights"] as CopyrightCollection; }
+			set { this["copyrights"] = value; }
 		}
 
 		public override string ToString()
 		{
 			return this.name;
+		}
+
+		/// <summary>
+		/// The credits from their stored form; a credit stored without a type is the tune's.
+		/// </summary>
+		protected internal override object PreLoadField(string field, object value)
+		{
+			value = base.PreLoadField(field, value);
+			switch (field)
+			{
+				case "authors":
+					return PreLoadAuthors(this, PreLoadBinary(value), CreditType.Tune);
+				case "copyrights":
+					return PreLoadCopyrights(this, PreLoadBinary(value), CreditType.Tune);
+			}
+			return value;
+		}
+
+		protected internal override object PreSaveField(string field, object value)
+		{
+			value = base.PreSaveField(field, value);
+			switch (field)
+			{
+				case "authors":
+					return PreSaveAuthors(value as AuthorCollection);
+				case "copyrights":
+					return PreSaveCopyrights(value as CopyrightCollection);
+			}
+			return value;
 		}
 	}
 
@@ -70,14 +107,6 @@ namespace LANROTOR.Recordsets
 		public Tunes(Hymnal hymnal)
 			: base(hymnal, new string[] { "order", "name", "alternate", "meter" }, "Tunes")
 		{
-		}
-
-		/// <summary>
-		/// Tune.Empty, the tune a lookup that finds none gives.
-		/// </summary>
-		protected override Tune[] CreateDefaults()
-		{
-			throw new NotImplementedException("skeleton");
 		}
 	}
 
