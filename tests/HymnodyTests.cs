@@ -11,25 +11,20 @@ namespace Tests
 {
 	// Hymns, their stanzas and tunes in a hymnal made from the template, as the program keeps them;
 	// the search of their texts through the stanza index.
-	[Collection("Windows")]
+	[Collection("Library")]
 	public class HymnodyTests
 	{
-		static HymnalCollection hymnals;
+		readonly Library library;
 
-		// A new hymnal in the hymnals of a data folder of the tests' (the hymnals are read once a run;
-		// the folder goes at the end of the run).
-		static Hymnal NewHymnal()
+		public HymnodyTests(Library library)
 		{
-			if (hymnals == null)
-			{
-				string data = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()) + Path.DirectorySeparatorChar;
-				Directory.CreateDirectory(data + "Hymnals");
-				File.Copy(Path.Combine(UpdateUserDatabaseTests.Repo, "bin", "Templates", "system.mdb"), data + "system.mdb");
-				AppDomain.CurrentDomain.ProcessExit += delegate { Directory.Delete(data, true); };
-				hymnals = Hymnal.GetHymnals(data, "tester", new SystemModule(data, "tester", ModuleOpenMode.Normal), ModuleOpenMode.Normal);
-			}
-			Package.Hymnals = hymnals;
-			return hymnals.New(Path.GetRandomFileName(), Guid.NewGuid());
+			this.library = library;
+		}
+
+		// A new hymnal in the hymnals of the tests' data folder (the hymnals are read once a run).
+		Hymnal NewHymnal()
+		{
+			return library.hymnals.New(Path.GetRandomFileName(), Guid.NewGuid());
 		}
 
 		// Read again from the file.

@@ -4,6 +4,8 @@ using LANROTOR;
 using LANROTOR.Recordsets;
 using Xunit;
 
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
 	// The modules of a data folder made from the templates, as Preferences.InitDatabases joins them.
@@ -44,6 +46,7 @@ namespace Tests
 		}
 	}
 
+	// Test classes run one after another: the programs keep their modules and windows once a process.
 	[CollectionDefinition("Library")]
 	public class LibraryCollection : ICollectionFixture<Library> { }
 
