@@ -59,7 +59,17 @@ namespace LANROTOR.Recordsets
 		/// </summary>
 		public Hymn Hymn
 		{
-			get { throw new NotImplementedException("skeleton"); }
+			get
+			{
+				string hymnalName = this["hymnalName"] as string;
+				object hymnID = this["hymnID"];
+				return this.Module.Hymnals.FindHymn(hymnID is Guid ? (Guid)hymnID : Guid.Empty, ref hymnalName);
+			}
+		}
+
+		public bool reported
+		{
+			get { object v = this["reported"]; return v is bool ? (bool)v : false; }
 		}
 
 		/// <summary>
@@ -67,7 +77,8 @@ namespace LANROTOR.Recordsets
 		/// </summary>
 		public void Reported()
 		{
-			throw new NotImplementedException("skeleton");
+			this["reported"] = true;
+			this.Save();
 		}
 	}
 
@@ -82,19 +93,58 @@ namespace LANROTOR.Recordsets
 		}
 
 		/// <summary>
-		/// Queues a use of each hymn of the service, in what of it the service uses.
+		/// Queues a use of each hymn of the service (and of its elements' elements), in what of it
+		/// the service uses, on the service's day.
 		/// </summary>
 		public void Add(Service service, UsedFormat format)
 		{
-			throw new NotImplementedException("skeleton");
+			this.Add(service.elements, service.date, format);
+		}
+
+		private void Add(ServiceElementCollection elements, DateTime date, UsedFormat format)
+		{
+			foreach (ServiceElement element in elements)
+			{
+				HymnPackage package = element.Package as HymnPackage;
+				if (package != null && package.Hymn != null)
+				{
+					UsedTextMusic textMusic = package.GetUsedTextMusic(element.TextMusic);
+					// A hymn shown by its title alone is not a use of its text or music.
+					if (textMusic != UsedTextMusic.TitleOnly)
+						this.Add(package.Hymn, textMusic, format, date, HasSpanishStanzas(package.StanzaMask));
+				}
+				this.Add(element.Elements, date, format);
+			}
+		}
+
+		private static bool HasSpanishStanzas(StanzaCollection stanzas)
+		{
+			foreach (Stanza stanza in stanzas)
+				if (stanza.language.Equals("Spanish", StringComparison.OrdinalIgnoreCase))
+					return true;
+			return false;
 		}
 
 		/// <summary>
-		/// Queues a use of the hymn.
+		/// Queues a use of the hymn today.
 		/// </summary>
 		public void Add(Hymn hymn, UsedTextMusic textMusic, UsedFormat format)
 		{
-			throw new NotImplementedException("skeleton");
+			this.Add(hymn, textMusic, format, DateTime.Today, false);
+		}
+
+		private void Add(Hymn hymn, UsedTextMusic textMusic, UsedFormat format, DateTime dateUsed, bool usedSpanishStanzas)
+		{
+			ReportItem item = new ReportItem();
+			item["hymnalName"] = hymn.Module == null ? "" : hymn.Module.Name;
+			item["hymnID"] = hymn.id;
+			item.dateUsed = dateUsed;
+			item.textMusic = textMusic;
+			item.UsedSpanishStanzas = usedSpanishStanzas;
+			item.format = format;
+			item["reported"] = false;
+			this.Add(item);
+			item.Save();
 		}
 
 		/// <summary>
@@ -102,15 +152,30 @@ namespace LANROTOR.Recordsets
 		/// </summary>
 		public Collection<ReportItem> Unreported
 		{
-			get { throw new NotImplementedException("skeleton"); }
+			get
+			{
+				Collection<ReportItem> items = new Collection<ReportItem>();
+				foreach (ReportItem item in this)
+					if (!item.reported)
+						items.Add(item);
+				return items;
+			}
 		}
 
 		/// <summary>
-		/// When the last report was sent (ticks 0 for never).
+		/// When the last report was sent: when the last use was marked reported (ticks 0 for
+		/// never).
 		/// </summary>
 		public DateTime LastReport
 		{
-			get { throw new NotImplementedException("skeleton"); }
+			get
+			{
+				long last = 0;
+				foreach (ReportItem item in this)
+					if (item.reported && item.modified > last)
+						last = item.modified;
+				return last == 0 ? new DateTime(0) : DateTime.FromBinary(last).ToLocalTime();
+			}
 		}
 	}
 }

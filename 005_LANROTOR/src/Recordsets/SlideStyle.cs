@@ -1,6 +1,7 @@
 // Owner: presentation
 using System;
 using System.Drawing;
+using RENVATRA;
 
 namespace LANROTOR.Recordsets
 {
@@ -16,23 +17,25 @@ namespace LANROTOR.Recordsets
 		private Color color = Color.White;
 		private ContentAlignment align = ContentAlignment.TopLeft;
 		private LetterCase letterCase = LetterCase.Normal;
+		private Font font;
+		private float tagWidth;
 
 		public string FontFamily
 		{
 			get { return this.fontFamily; }
-			set { this.fontFamily = value; }
+			set { this.fontFamily = value; this.ClearCache(); }
 		}
 
 		public float FontSize
 		{
 			get { return this.fontSize; }
-			set { this.fontSize = value; }
+			set { this.fontSize = value; this.ClearCache(); }
 		}
 
 		public FontStyle FontStyle
 		{
 			get { return this.fontStyle; }
-			set { this.fontStyle = value; }
+			set { this.fontStyle = value; this.ClearCache(); }
 		}
 
 		public Color Color
@@ -53,14 +56,51 @@ namespace LANROTOR.Recordsets
 			set { this.letterCase = value; }
 		}
 
+		/// <summary>
+		/// The width of "000" in the style's font, in inches (as ServiceElementSlideStyle measures
+		/// it).
+		/// </summary>
 		public float TagWidth
 		{
-			get { throw new NotImplementedException("skeleton"); }
+			get
+			{
+				this.GetFont();
+				return this.tagWidth;
+			}
 		}
 
+		/// <summary>
+		/// The style's font, made once and kept until the family, size or style changes.
+		/// </summary>
 		public Font GetFont()
 		{
-			throw new NotImplementedException("skeleton");
+			if (this.font == null)
+			{
+				this.font = new Font(this.fontFamily, this.fontSize, this.fontStyle);
+				this.tagWidth = (float)Utilities.MeasureText("000", this.font, GraphicsUnit.Inch).Width;
+			}
+			return this.font;
+		}
+
+		private void ClearCache()
+		{
+			if (this.font != null)
+			{
+				this.font.Dispose();
+				this.font = null;
+			}
+		}
+
+		public SlideStyle Clone()
+		{
+			SlideStyle style = new SlideStyle();
+			style.fontFamily = this.fontFamily;
+			style.fontSize = this.fontSize;
+			style.fontStyle = this.fontStyle;
+			style.color = this.color;
+			style.align = this.align;
+			style.letterCase = this.letterCase;
+			return style;
 		}
 	}
 
@@ -76,6 +116,11 @@ namespace LANROTOR.Recordsets
 
 		private readonly SlideStyle[] styles = new SlideStyle[Count];
 
+		/// <summary>
+		/// The template whose "styles" field this is: a style assigned here marks it changed.
+		/// </summary>
+		internal SlideTemplate owner;
+
 		public SlideStyleCollection()
 		{
 			for (int i = 0; i < Count; i++)
@@ -85,13 +130,18 @@ namespace LANROTOR.Recordsets
 		public SlideStyle this[int index]
 		{
 			get { return this.styles[index]; }
-			set { this.styles[index] = value; }
+			set
+			{
+				this.styles[index] = value;
+				if (this.owner != null)
+					this.owner.MarkChanged("styles");
+			}
 		}
 
 		public SlideStyle this[SlideStyleName name]
 		{
-			get { return this.styles[(int)name]; }
-			set { this.styles[(int)name] = value; }
+			get { return this[(int)name]; }
+			set { this[(int)name] = value; }
 		}
 	}
 }

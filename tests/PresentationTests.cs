@@ -1,0 +1,113 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using LANROTOR;
+using LANROTOR.Recordsets;
+using LANROTOR.UsageServices;
+using Xunit;
+
+namespace Tests
+{
+	// Slides, slide templates, the usage report queue, PowerPoint and bulletins, on a user module made
+	// from the template user.mdb.
+	public class PresentationTests
+	{
+		// A data folder with the template user.mdb, and the user module over it (its hymnal and
+		// lectionary collections made as the program makes them, without their process-wide caches).
+		internal static UserModule NewUserModule(string data)
+		{
+			if (!File.Exists(data + "user.mdb"))
+			{
+				Directory.CreateDirectory(data + "Hymnals");
+				Directory.CreateDirectory(data + "Lectionaries");
+				File.Copy(Path.Combine(UpdateUserDatabaseTests.Repo, "bin", "Templates", "user.mdb"), data + "user.mdb");
+			}
+			BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+			SystemModule system = new SystemModule(data, "tester", ModuleOpenMode.Normal);
+			object hymnals = Activator.CreateInstance(typeof(HymnalCollection), flags, null, new object[] { data, "tester", ".mdb", system, ModuleOpenMode.Normal }, null);
+			object lectionaries = Activator.CreateInstance(typeof(LectionaryCollection), flags, null, new object[] { data, "tester", ".mdb", hymnals, ModuleOpenMode.Normal }, null);
+			UserModule user = new UserModule(data, "tester", null, (LectionaryCollection)lectionaries);
+			((HymnalCollection)hymnals).AddUser(user);
+			return user;
+		}
+
+		internal static string NewDataFolder()
+		{
+			return Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()) + Path.DirectorySeparatorChar;
+		}
+
+		[Fact]
+		public void SlideTemplatesKeepTheirLookAndStyles()
+		{
+			string data = NewDataFolder();
+			try
+			{
+				UserModule user = NewUserModule(data);
+				// The program's templates come first; an id not found (an element without a
+				// template) gives Empty.
+				SlideTemplate[] templates = user.SlideTemplates.ToArray(true);
+				Assert.Equal(new[] { SlideTemplate.Empty, SlideTemplate.Basic, SlideTemplate.Iron }, templates);
+				Assert.Same(SlideTemplate.Empty, user.SlideTemplates.Find(Guid.NewGuid()));
+
+				SlideTemplate template = new SlideTemplate();
+				template.name = "Mine";
+				template.backgroundColor = Color.FromArgb(255, 10, 20, 30);
+				template.backgroundOrigin = new Point(5, 7);
+				user.SlideTemplates.Add(template);
+				SlideStyle body = template.styles[SlideStyleName.Body];
+				body.FontFamily = "Serif";
+				body.FontSize = 24.5f;
+				body.LetterCase = LetterCase.Upper;
+				body.Align = ContentAlignment.MiddleRight;
+				template.styles[SlideStyleName.Body] = body;
+				user.SlideTemplates.Save();
+				user.Close();
+
+				user = NewUserModule(data);
+				SlideTemplate saved = user.SlideTemplates.Find(template.id);
+				Assert.Equal(new object[] { "Mine", Color.FromArgb(255, 10, 20, 30), new Point(5, 7) }, new object[] { saved.name, saved.backgroundColor, saved.backgroundOrigin });
+				body = saved.styles[SlideStyleName.Body];
+				Assert.Equal(new object[] { "Serif", 24.5f, LetterCase.Upper, ContentAlignment.MiddleRight }, new object[] { body.FontFamily, body.FontSize, body.LetterCase, body.Align });
+				user.Close();
+			}
+			finally
+			{
+				Directory.Delete(data, true);
+			}
+		}
+
+		[Fact]
+		public void HymnUsesWaitInTheQueueUntilReported()
+		{
+			string data = NewDataFolder();
+			try
+			{
+				UserModule user = NewUserModule(data);
+				Hymn hymn = new Hymn();
+				hymn.number = "12";
+				user.Hymns.Add(hymn);
+				user.ReportQueue.Add(hymn, UsedTextMusic.Text, UsedFormat.Print);
+				Assert.Equal(0, user.ReportQueue.LastReport.Ticks);
+				user.Close();
+
+				// The use is in user.mdb, waiting, until the report marks it sent.
+				UserModule again = NewUserModule(data);
+				ReportItem item = Assert.Single(again.ReportQueue.Unreported);
+				Assert.Equal(new object[] { hymn.id, DateTime.Today, UsedTextMusic.Text, UsedFormat.Print, false },
+					new object[] { item["hymnID"], item.dateUsed, item.textMusic, item.format, item.UsedSpanishStanzas });
+				item.Reported();
+				again.Close();
+				again = NewUserModule(data);
+				Assert.Empty(again.ReportQueue.Unreported);
+				Assert.Equal(1, again.ReportQueue.Count);
+				Assert.InRange(DateTime.Now - again.ReportQueue.LastReport, TimeSpan.Zero, TimeSpan.FromMinutes(1));
+				again.Close();
+			}
+			finally
+			{
+				Directory.Delete(data, true);
+			}
+		}
+	}
+}
