@@ -77,6 +77,61 @@ namespace Tests
 			}
 		}
 
+		// The PowerPoint job: each part of the service laid out in slides (caption, body split where
+		// it runs over), in order, the part left out left out, made in PowerPoint and read back
+		// from the stand-in.
+		[Fact]
+		public void PowerPointGetsEachPartsSlidesAsLaidOut()
+		{
+			string data = NewDataFolder();
+			try
+			{
+				LANROTOR.Package.User = NewUserModule(data);
+				string body = "";
+				for (int i = 1; i <= 30; i++)
+					body += "<P>Line " + i + " of the psalm, long enough to need a second line.</P>";
+				ServiceElement[] parts = { NewPart("Kyrie", null), NewPart("Psalm", new HtmlPackage("Psalm 1", body)), NewPart("Left out", null) };
+				new ServiceElementSlideStyles(parts[2]).HideSlide = true;
+				PowerPointApp app = PowerPointTask.Export(parts, new RENVATRA.ProgressedMethodArgs(null));
+
+				PowerPoint.Application host = new PowerPoint.Application();
+				PowerPoint.Presentation presentation = host.Presentations.Item(host.Presentations.Count);
+				SlideCollection kyrie = ((ServiceElementSlideStyles)parts[0].Tag).Slides, psalm = ((ServiceElementSlideStyles)parts[1].Tag).Slides;
+				Assert.Equal(1, kyrie.Count);
+				Assert.True(psalm.Count > 2);
+				Assert.Equal(kyrie.Count + psalm.Count, presentation.Slides.Count);
+				string text = "";
+				for (int i = 1; i <= presentation.Slides.Count; i++)
+				{
+					PowerPoint.Slide slide = presentation.Slides.Item(i);
+					Assert.Equal(0, (int)slide.FollowMasterBackground);
+					Assert.Equal(67 + 70 * 256 + 75 * 65536, slide.Background.Fill.ForeColor.RGB);
+					Assert.StartsWith(i + ". " + (i == 1 ? "Kyrie" : "Psalm"), slide.Name);
+					Assert.NotEqual(0, slide.Shapes.Count);
+					for (int j = 1; j <= slide.Shapes.Count; j++)
+						text += slide.Shapes.Item(j).TextFrame.TextRange.Text + "\n";
+				}
+				Assert.StartsWith("Kyrie\nPsalm\nLine 1 of the psalm", text);
+				Assert.Contains("Line 30 of the psalm, long enough to need a second line.", text);
+				Assert.DoesNotContain("Left out", text);
+				app.Quit();
+			}
+			finally
+			{
+				LANROTOR.Package.User = null;
+				Directory.Delete(data, true);
+			}
+		}
+
+		static ServiceElement NewPart(string name, Package package)
+		{
+			ServiceElement element = new ServiceElement();
+			element.Name = name;
+			element.Role = new Role();
+			element.Package = package;
+			return element;
+		}
+
 		[Fact]
 		public void HymnUsesWaitInTheQueueUntilReported()
 		{

@@ -65,7 +65,7 @@ namespace LANROTOR
 
             // A registered ProgID for PowerPoint is taken as proof the program is installed; the
             // button is still added when it is missing, but disabled and with text saying so.
-            bool detectpowerpoint = Type.GetTypeFromProgID("PowerPoint.Application") != null;
+            bool detectpowerpoint = ComRegistry.GetTypeFromProgID("PowerPoint.Application") != null;
 
             officeButton = new OfficeButton();
             officeButton.Location = new Point(left, top += spacing);

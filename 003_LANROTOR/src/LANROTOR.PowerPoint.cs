@@ -910,7 +910,7 @@ namespace LANROTOR {
             // The ProgID is resolved at run time, so the assembly builds without PowerPoint
             // references; if PowerPoint is not registered, GetTypeFromProgID returns null and
             // CreateInstance throws here.
-            this.app = System.Activator.CreateInstance(System.Type.GetTypeFromProgID("PowerPoint.Application"));
+            this.app = System.Activator.CreateInstance(ComRegistry.GetTypeFromProgID("PowerPoint.Application"));
             this.Presentations =
                 new ppPresentations(
                     this.app.GetType().InvokeMember(
