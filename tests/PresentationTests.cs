@@ -86,7 +86,8 @@ namespace Tests
 			string data = NewDataFolder();
 			try
 			{
-				LANROTOR.Package.User = NewUserModule(data);
+				UserModule user = NewUserModule(data);
+				LANROTOR.Package.User = user;
 				string body = "";
 				for (int i = 1; i <= 30; i++)
 					body += "<P>Line " + i + " of the psalm, long enough to need a second line.</P>";
@@ -115,6 +116,7 @@ namespace Tests
 				Assert.Contains("Line 30 of the psalm, long enough to need a second line.", text);
 				Assert.DoesNotContain("Left out", text);
 				app.Quit();
+				user.Close();
 			}
 			finally
 			{
@@ -140,8 +142,6 @@ namespace Tests
 			{
 				UserModule user = NewUserModule(data);
 				Hymn hymn = new Hymn();
-				hymn.number = "12";
-				user.Hymns.Add(hymn);
 				user.ReportQueue.Add(hymn, UsedTextMusic.Text, UsedFormat.Print);
 				Assert.Equal(0, user.ReportQueue.LastReport.Ticks);
 				user.Close();

@@ -10,7 +10,7 @@ namespace LANROTOR.Recordsets
 	/// A service the user plans: its day and place, its order of elements and how its bulletin
 	/// and slides are made. A new service takes its settings from its location.
 	/// </summary>
-	public sealed class Service : LiturgyRecordGeneric<ServiceElement, Service, Services, ServiceElementCollection, UserModule>
+	public sealed partial class Service : LiturgyRecordGeneric<ServiceElement, Service, Services, ServiceElementCollection, UserModule>
 	{
 		private static Record2FieldSchema[] _schema = new Record2FieldSchema[] {
 			new Record2FieldSchema("id", typeof(Guid)),
@@ -263,16 +263,6 @@ namespace LANROTOR.Recordsets
 		/// The width of a bulletin page in inches: half the paper when folded.
 		/// </summary>
 		public double GetPageWidth()
-		{
-			throw new NotImplementedException("skeleton");
-		}
-
-		public string ToHtml(Stylesheet stylesheet, bool htmlHighRes, bool withImages, bool allowCancel)
-		{
-			throw new NotImplementedException("skeleton");
-		}
-
-		public string ToRtf(Stylesheet stylesheet, bool htmlHighRes, bool allowCancel)
 		{
 			throw new NotImplementedException("skeleton");
 		}

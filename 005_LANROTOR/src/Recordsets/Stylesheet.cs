@@ -67,6 +67,10 @@ namespace LANROTOR.Recordsets
 			set { base["styles"] = value; }
 		}
 		public bool ForceText;
+		public override string ToString()
+		{
+			return this.name;
+		}
 		protected internal override object PreLoadField(string field, object value)
 		{
 			value = base.PreLoadField(field, value);
