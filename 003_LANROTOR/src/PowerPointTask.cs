@@ -259,6 +259,9 @@ namespace LANROTOR
 		{
 			if (this.service == null)
 				return;
+			// The export lays the slides out anew (off this thread): the browser lets go of the
+			// ones it shows, and shows the new ones after.
+			this.slideBrowser.Slides = null;
 			try
 			{
 				using (ProgressDialog progress = new ProgressDialog(true))
