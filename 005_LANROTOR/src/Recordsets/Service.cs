@@ -11,7 +11,7 @@ namespace LANROTOR.Recordsets
 	/// A service the user plans: its day and place, its order of elements and how its bulletin
 	/// and slides are made. A new service takes its settings from its location.
 	/// </summary>
-	public sealed class Service : LiturgyRecordGeneric<ServiceElement, Service, Services, ServiceElementCollection, UserModule>
+	public sealed partial class Service : LiturgyRecordGeneric<ServiceElement, Service, Services, ServiceElementCollection, UserModule>
 	{
 		private static Record2FieldSchema[] _schema = new Record2FieldSchema[] {
 			new Record2FieldSchema("id", typeof(Guid)),
@@ -455,16 +455,6 @@ namespace LANROTOR.Recordsets
 		public double GetPageWidth()
 		{
 			return (folded ? paperWidth / 2 : paperWidth) - marginLeft - marginRight;
-		}
-
-		public string ToHtml(Stylesheet stylesheet, bool htmlHighRes, bool withImages, bool allowCancel)
-		{
-			throw new NotImplementedException("skeleton");
-		}
-
-		public string ToRtf(Stylesheet stylesheet, bool htmlHighRes, bool allowCancel)
-		{
-			throw new NotImplementedException("skeleton");
 		}
 
 		public override string ToString()
