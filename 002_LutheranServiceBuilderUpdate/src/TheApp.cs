@@ -717,7 +717,7 @@ namespace LutheranServiceBuilder.Update
 		void progress_Closed(object sender, System.EventArgs e)
 		{
 			RENVATRA.ProgressDialog progress = (RENVATRA.ProgressDialog)sender;
-			DownloadSuccess success = DownloadSuccess.Failure;
+			DownloadSuccess success = DownloadSuccess.Error;
 			if (progress.Result is DownloadSuccess)
 				success = (DownloadSuccess)progress.Result;
 			bool minimized = progress.WindowState == FormWindowState.Minimized;
@@ -727,7 +727,7 @@ namespace LutheranServiceBuilder.Update
 
 		void DownloadUpdatesNotifySuccess(DownloadSuccess success, bool notifyFailure)
 		{
-			if (success == DownloadSuccess.Success)
+			if (success == DownloadSuccess.OK)
 			{
 				// Success!
 				MessageBox.Show("Lutheran Service Builder has been successfully updated!"
@@ -735,7 +735,7 @@ namespace LutheranServiceBuilder.Update
 					 "Lutheran Service Builder", MessageBoxButtons.OK, MessageBoxIcon.Information);
 				this.Reset(false);
 			}
-			else if (success == DownloadSuccess.Failure)
+			else if (success == DownloadSuccess.Error)
 			{
 				// Failure
 				if (notifyFailure)

@@ -2,15 +2,12 @@
 namespace LANROTOR
 {
 	/// <summary>
-	/// How a download of updates ended. UpdatePackage names the outcomes OK and Error, the updater
-	/// Success and Failure: the same two values.
+	/// How a download of updates ended (UpdatePackage.DownloadUpdates).
 	/// </summary>
 	public enum DownloadSuccess
 	{
 		OK,
 		Error,
-		UserCancelled,
-		Success = OK,
-		Failure = Error
+		UserCancelled
 	}
 }
