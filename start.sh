@@ -37,6 +37,8 @@ if [ "$program" = lanrotor ] || [ "$program" = update ]; then
 		for i in $(seq 50); do grep -q '^Listening' "$store/server.log" && break; sleep 0.2; done
 	fi
 fi
+# Windows Installer's stand-in (stubs/Msiexec/msiexec), found on PATH as the programs start "msiexec" on exit.
+export PATH="$here/stubs/Msiexec:$PATH"
 export MONO_IOMAP=all
 if [ -z "${DISPLAY:-}" ]; then
 	exec xvfb-run -a mono "$here/bin/$program.exe" "$@"
