@@ -4,8 +4,6 @@ using LANROTOR;
 using LANROTOR.Recordsets;
 using Xunit;
 
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Tests
 {
 	// The modules of a data folder made from the templates, as Preferences.InitDatabases joins them.
