@@ -2,10 +2,10 @@
 # Start command: does what the installer would, then runs a program from bin/ (the install folder).
 #   bash start.sh lanrotor|update|backup|UpdateUserDatabase [args...]
 # Install step: the data folder ($LANROTOR_DATA, else ~/lanrotor-data) with its Hymnals/ and
-# Lectionaries/ folders, the templates user.mdb and system.mdb copied there when absent (never over a
-# user's), and DataPath written to Mono's registry (HKLM). Mono keeps HKLM in /etc/mono/registry; where
-# that is not writable, in .lanrotor-registry beside the data folder (MONO_REGISTRY_PATH, for writer and
-# program).
+# Lectionaries/ folders; the templates of bin/Templates (user.mdb, system.mdb, the seeded hymnals and
+# lectionaries, the Bible esv.xml) copied there when absent (never over a user's); and DataPath written
+# to Mono's registry (HKLM). Mono keeps HKLM in /etc/mono/registry; where that is not writable, in
+# .lanrotor-registry beside the data folder (MONO_REGISTRY_PATH, for writer and program).
 set -eu
 here="$(cd "$(dirname "$0")" && pwd)"
 program="${1:-}"
@@ -16,8 +16,12 @@ esac
 data="${LANROTOR_DATA:-$HOME/lanrotor-data}"
 mkdir -p "$data/Hymnals" "$data/Lectionaries"
 data="$(cd "$data" && pwd)"
-[ -e "$data/user.mdb" ] || cp "$here/bin/Templates/user.mdb" "$data/user.mdb"
-[ -e "$data/system.mdb" ] || cp "$here/bin/Templates/system.mdb" "$data/system.mdb"
+shopt -s nullglob
+for file in user.mdb system.mdb esv.xml "$here"/bin/Templates/{Hymnals,Lectionaries}/*.mdb; do
+	file="${file#"$here/bin/Templates/"}"
+	[ -e "$data/$file" ] || cp "$here/bin/Templates/$file" "$data/$file"
+done
+shopt -u nullglob
 if [ -z "${MONO_REGISTRY_PATH:-}" ] && [ ! -w /etc/mono/registry ]; then
 	export MONO_REGISTRY_PATH="$(dirname "$data")/.lanrotor-registry"
 fi

@@ -53,7 +53,7 @@ namespace Tests
 			}
 		}
 
-		static bool IsWritable(string folder)
+		internal static bool IsWritable(string folder)
 		{
 			try
 			{
