@@ -8,7 +8,7 @@ INSERT INTO [Properties] ([name], [value]) VALUES ('Version', CAST('1.7' AS BLOB
 CREATE TABLE [Propers] ([id] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, [modified2] BINARY(8), [holidayID] UNIQUEIDENTIFIER, [year] INT, [values2] IMAGE);
 
 CREATE TABLE [Holidays] ([id] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, [created2] BINARY(8), [createdBy] VARCHAR(50), [modified2] BINARY(8), [modifiedBy] VARCHAR(50),
-	[order] INT, [name] VARCHAR(150), [fullName] VARCHAR(255), [type] INT, [color] INT, [date] VARCHAR(50), [season] VARCHAR(50),
+	[order] INT, [name] VARCHAR(150), [fullName] VARCHAR(255), [type] INT, [color] VARCHAR(50), [date] VARCHAR(50), [season] VARCHAR(50),
 	[liturgyHymnalName] VARCHAR(255), [liturgyID] UNIQUEIDENTIFIER);
 
 CREATE TABLE [Suggestions] ([id] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, [created2] BINARY(8), [createdBy] VARCHAR(50), [modified2] BINARY(8), [modifiedBy] VARCHAR(50),

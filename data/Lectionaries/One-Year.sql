@@ -17,19 +17,19 @@ INSERT INTO [Properties] ([name], [value]) VALUES
 -- The days (type: 0 a Sunday of its season, 1 a festival, 2 an occasion; color: ARGB, NULL for the
 -- season's; the liturgy each suggests, from the sample hymnal).
 INSERT INTO [Holidays] ([id], [order], [name], [fullName], [type], [color], [date], [season], [liturgyHymnalName], [liturgyID]) VALUES
-	('f233a11d-05d4-5d67-a0d5-34252e4eb890', 1, 'Advent 1', 'First Sunday in Advent', 0, NULL, 'AdventOne+0', 'Advent', 'Sample Hymnal', '0948b011-da0c-55fd-8269-6ec8cc358b38'),
-	('647d6795-4021-50ca-870d-b1f3e5a1a659', 2, 'Christmas Day', 'The Nativity of Our Lord', 1, -1, '12/25', 'Christmas', 'Sample Hymnal', '0948b011-da0c-55fd-8269-6ec8cc358b38'),
-	('48568125-27a4-5b78-94ea-4dcf6d08a5a3', 3, 'Epiphany', 'The Epiphany of Our Lord', 1, -1, '01/06', 'Epiphany', 'Sample Hymnal', '0948b011-da0c-55fd-8269-6ec8cc358b38'),
-	('03df0c39-e59c-5593-8d11-554c12e0788e', 4, 'Ash Wednesday', 'Ash Wednesday', 1, -16777216, 'Easter-46', 'Lent', 'Sample Hymnal', 'ba0ac0b6-e33e-5841-bd79-91bda0385376'),
+	('f233a11d-05d4-5d67-a0d5-34252e4eb890', 1, 'Advent 1', 'First Sunday in Advent', 0, NULL, 'Advent', 'Advent', 'Sample Hymnal', '0948b011-da0c-55fd-8269-6ec8cc358b38'),
+	('647d6795-4021-50ca-870d-b1f3e5a1a659', 2, 'Christmas Day', 'The Nativity of Our Lord', 1, 'White', '12/25', 'Christmas', 'Sample Hymnal', '0948b011-da0c-55fd-8269-6ec8cc358b38'),
+	('48568125-27a4-5b78-94ea-4dcf6d08a5a3', 3, 'Epiphany', 'The Epiphany of Our Lord', 1, 'White', '01/06', 'Epiphany', 'Sample Hymnal', '0948b011-da0c-55fd-8269-6ec8cc358b38'),
+	('03df0c39-e59c-5593-8d11-554c12e0788e', 4, 'Ash Wednesday', 'Ash Wednesday', 1, 'Black', 'Easter-46', 'Lent', 'Sample Hymnal', 'ba0ac0b6-e33e-5841-bd79-91bda0385376'),
 	('ad2c8e49-4967-5aa0-afbc-38dfeffc255b', 5, 'Lent 1', 'First Sunday in Lent', 0, NULL, 'Easter-42', 'Lent', 'Sample Hymnal', '0948b011-da0c-55fd-8269-6ec8cc358b38'),
 	('dcbe6997-fa71-5362-9419-02a71005ce6e', 6, 'Palm Sunday', 'Palm Sunday', 0, NULL, 'Easter-7', 'Lent', 'Sample Hymnal', '0948b011-da0c-55fd-8269-6ec8cc358b38'),
-	('d96b9ffe-73cc-5659-87d7-31141e8e5561', 7, 'Good Friday', 'Good Friday', 1, -16777216, 'Easter-2', 'Lent', 'Sample Hymnal', 'ba0ac0b6-e33e-5841-bd79-91bda0385376'),
-	('0c4334c6-a8df-507a-a2a8-4b03a7c65823', 8, 'Easter Day', 'The Resurrection of Our Lord', 1, -1, 'Easter+0', 'Easter', 'Sample Hymnal', '0948b011-da0c-55fd-8269-6ec8cc358b38'),
+	('d96b9ffe-73cc-5659-87d7-31141e8e5561', 7, 'Good Friday', 'Good Friday', 1, 'Black', 'Easter-2', 'Lent', 'Sample Hymnal', 'ba0ac0b6-e33e-5841-bd79-91bda0385376'),
+	('0c4334c6-a8df-507a-a2a8-4b03a7c65823', 8, 'Easter Day', 'The Resurrection of Our Lord', 1, 'White', 'Easter+0', 'Easter', 'Sample Hymnal', '0948b011-da0c-55fd-8269-6ec8cc358b38'),
 	('f6ed2b79-8204-5ebf-80d8-3621494aa026', 9, 'Easter 3', 'Third Sunday of Easter', 0, NULL, 'Easter+14', 'Easter', 'Sample Hymnal', '0948b011-da0c-55fd-8269-6ec8cc358b38'),
-	('88712ccf-427f-5416-8fa4-8db4cf712750', 10, 'Ascension', 'The Ascension of Our Lord', 1, -1, 'Easter+39', 'Easter', 'Sample Hymnal', '0948b011-da0c-55fd-8269-6ec8cc358b38'),
-	('b90c12bf-f5d2-58bb-93de-9ab519fcab67', 11, 'Pentecost', 'The Day of Pentecost', 1, -65536, 'Easter+49', 'Pentecost', 'Sample Hymnal', '0948b011-da0c-55fd-8269-6ec8cc358b38'),
-	('188c2034-b5bc-5a48-8e5b-40ed1c23c1ae', 12, 'Holy Trinity', 'The Holy Trinity', 1, -1, 'Easter+56', 'Pentecost', 'Sample Hymnal', '0948b011-da0c-55fd-8269-6ec8cc358b38'),
-	('b61af5ca-3870-5490-a2e0-bd81e8c2ba64', 13, 'All Saints'' Day', 'All Saints'' Day', 1, -1, '11/01', 'Pentecost', 'Sample Hymnal', '0948b011-da0c-55fd-8269-6ec8cc358b38'),
+	('88712ccf-427f-5416-8fa4-8db4cf712750', 10, 'Ascension', 'The Ascension of Our Lord', 1, 'White', 'Easter+39', 'Easter', 'Sample Hymnal', '0948b011-da0c-55fd-8269-6ec8cc358b38'),
+	('b90c12bf-f5d2-58bb-93de-9ab519fcab67', 11, 'Pentecost', 'The Day of Pentecost', 1, 'Red', 'Easter+49', 'Pentecost', 'Sample Hymnal', '0948b011-da0c-55fd-8269-6ec8cc358b38'),
+	('188c2034-b5bc-5a48-8e5b-40ed1c23c1ae', 12, 'Holy Trinity', 'The Holy Trinity', 1, 'White', 'Easter+56', 'Pentecost', 'Sample Hymnal', '0948b011-da0c-55fd-8269-6ec8cc358b38'),
+	('b61af5ca-3870-5490-a2e0-bd81e8c2ba64', 13, 'All Saints'' Day', 'All Saints'' Day', 1, 'White', '11/01', 'Pentecost', 'Sample Hymnal', '0948b011-da0c-55fd-8269-6ec8cc358b38'),
 	('93463f7b-a6be-5dcd-9b77-b72274fd6376', 14, 'Harvest Thanksgiving', 'Day of Harvest Thanksgiving', 2, NULL, '', 'None', 'Sample Hymnal', '0948b011-da0c-55fd-8269-6ec8cc358b38');
 
 -- Their propers: the collect and the readings.
