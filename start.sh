@@ -37,6 +37,9 @@ if [ "$program" = lanrotor ] || [ "$program" = update ]; then
 		for i in $(seq 50); do grep -q '^Listening' "$store/server.log" && break; sleep 0.2; done
 	fi
 fi
+# The desktop's browser launcher: its stand-in (stubs/browser/xdg-open) records the web addresses the
+# program opens, in $LANROTOR_BROWSER_LOG (else ~/.lanrotor-browser.log).
+export PATH="$here/stubs/browser:$PATH"
 export MONO_IOMAP=all
 if [ -z "${DISPLAY:-}" ]; then
 	exec xvfb-run -a mono "$here/bin/$program.exe" "$@"

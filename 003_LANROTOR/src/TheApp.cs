@@ -905,12 +905,13 @@ namespace LANROTOR {
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Performance", "CA1822:MarkMembersAsStatic", Justification = ".Net compatibility")]
         internal void ResetConditionalMenuItems() {
             // A non-empty string from CheckForAvailableUpdate means an update can be installed.
-            // For editions other than Basic and Full, the separator is shown only when the update
-            // item above it is visible.
+            // Activate is offered to Basic and to a user who has not activated (as the start-up
+            // warnings tell him). For the other editions but Full, the separator is shown only
+            // when the update item above it is visible.
             bool updateAvailable = preferences.CheckForAvailableUpdate().Length > 0;
             this.miInstallUpdate.Visible = updateAvailable;
 
-            if (preferences.Edition == LANROTOREdition.Basic) {
+            if (preferences.Edition == LANROTOREdition.Basic || preferences.RequiresActivation) {
                 this.miActivate.Visible = true;
                 this.miRefreshSubscriptions.Visible = false;
                 this.miActivateSeparator.Visible = true;
@@ -1019,6 +1020,11 @@ namespace LANROTOR {
             LANROTOR.Tasks.Task task = this.taskbar.CurrentTask;
             if (task != null) {
                 task.Save(false);
+            }
+            // Mono's Application.Exit (File > Exit) raises FormClosing but not the FormClosed that
+            // Windows raises next, so the preferences are disposed from here then.
+            if (e.CloseReason == CloseReason.ApplicationExitCall && !e.Cancel && Type.GetType("Mono.Runtime") != null) {
+                this.OnFormClosed(new FormClosedEventArgs(e.CloseReason));
             }
         }
 
@@ -1587,12 +1593,12 @@ namespace LANROTOR {
         }
 
         void miOnlineHelp_Click(object sender, EventArgs e) {
-            Process.Start("http://planner.example/documentation");
+            NativeMethods.ShellExecute("http://planner.example/documentation");
         }
 
         void miBuilderForum_Click(object sender, EventArgs e) {
             try {
-                Process.Start("http://forum.example/builder");
+                NativeMethods.ShellExecute("http://forum.example/builder");
             } catch (Exception ex) {
                 DebugLog.WriteLine("Program.miBuilderForum: " + ex.Message);
                 MessageBox.Show("Lutheran Service Builder was unable to navigate to the website 'http://forum.example/builder'.", "Lutheran Service Builder", MessageBoxButtons.OK, MessageBoxIcon.Hand);

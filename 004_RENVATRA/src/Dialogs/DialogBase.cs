@@ -21,8 +21,8 @@ namespace RENVATRA.Dialogs
 
 		private void InitializeComponent()
 		{
-			this.btnOK = new System.Windows.Forms.Button();
-			this.btnCancel = new System.Windows.Forms.Button();
+			this.btnOK = new DialogButton();
+			this.btnCancel = new DialogButton();
 			this.SuspendLayout();
 			// 
 			// btnOK
@@ -63,6 +63,37 @@ namespace RENVATRA.Dialogs
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 			this.Text = "Lutheran Service Builder";
 			this.ResumeLayout(false);
+		}
+
+		/// <summary>
+		/// A button that closes its dialog with its DialogResult after its Click handlers have run,
+		/// as on Windows. Mono closes a modal form (OnClosing, OnClosed) as soon as its DialogResult
+		/// is set, which a plain button does before raising Click. A handler that gives the form a
+		/// result itself keeps it.
+		/// </summary>
+		private sealed class DialogButton : System.Windows.Forms.Button
+		{
+			protected override void OnClick(EventArgs e)
+			{
+				Form form = this.FindForm();
+				DialogResult result = this.DialogResult;
+				if (form == null || !form.Modal || result == DialogResult.None)
+				{
+					base.OnClick(e);
+					return;
+				}
+				this.DialogResult = DialogResult.None;
+				try
+				{
+					base.OnClick(e);
+				}
+				finally
+				{
+					this.DialogResult = result;
+				}
+				if (form.DialogResult == DialogResult.None)
+					form.DialogResult = result;
+			}
 		}
 	}
 }

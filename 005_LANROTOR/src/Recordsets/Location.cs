@@ -98,6 +98,10 @@ namespace LANROTOR.Recordsets {
 			base.Delete();
 		}
 
+		public override string ToString() {
+			return this.name;
+		}
+
 		#region Database fields
 
 		protected string lectionaryName

@@ -20,7 +20,8 @@ namespace LANROTOR.Tasks
 		public string tooltip = "";
 		public int width;
 		/// <summary>
-		/// How far the picture is drawn left of where the icon starts.
+		/// How far right of where the icon starts the bar's moving frame stands (left when negative)
+		/// while the icon's task is shown.
 		/// </summary>
 		public int viewerOffset;
 		public TaskIcon prevIcon;
@@ -28,7 +29,8 @@ namespace LANROTOR.Tasks
 
 		public TaskIcon(Task task)
 		{
-			throw new NotImplementedException("skeleton");
+			this.task = task;
+			this.task.IsValidChanged += new EventHandler(this.task_IsValidChanged);
 		}
 
 		/// <summary>
@@ -41,7 +43,7 @@ namespace LANROTOR.Tasks
 		/// </summary>
 		public bool Enabled
 		{
-			get { throw new NotImplementedException("skeleton"); }
+			get { return this.prevIcon == null || (this.prevIcon.Enabled && this.prevIcon.EnableNext); }
 		}
 
 		/// <summary>
@@ -49,7 +51,7 @@ namespace LANROTOR.Tasks
 		/// </summary>
 		public bool EnableNext
 		{
-			get { throw new NotImplementedException("skeleton"); }
+			get { return this.task.IsValid; }
 		}
 
 		/// <summary>
@@ -57,7 +59,7 @@ namespace LANROTOR.Tasks
 		/// </summary>
 		public Rectangle GetBounds()
 		{
-			throw new NotImplementedException("skeleton");
+			return new Rectangle(0, 0, this.width, this.mouseOutImage == null ? 0 : this.mouseOutImage.Height);
 		}
 
 		/// <summary>
@@ -65,16 +67,22 @@ namespace LANROTOR.Tasks
 		/// </summary>
 		public int GetRelativePosition()
 		{
-			throw new NotImplementedException("skeleton");
+			return this.prevIcon == null ? 0 : this.prevIcon.GetRelativePosition() + this.prevIcon.width;
 		}
 
 		/// <summary>
 		/// Where the bar's moving frame stands when the icon's task is shown: the icon's position
-		/// less its viewerOffset.
+		/// moved by its viewerOffset.
 		/// </summary>
 		public int GetRelativeViewerPosition()
 		{
-			throw new NotImplementedException("skeleton");
+			return this.GetRelativePosition() + this.viewerOffset;
+		}
+
+		private void task_IsValidChanged(object sender, EventArgs e)
+		{
+			if(this.EnableNextChanged != null)
+				this.EnableNextChanged(this, e);
 		}
 	}
 }
