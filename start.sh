@@ -40,6 +40,8 @@ fi
 # The desktop's browser launcher: its stand-in (stubs/browser/xdg-open) records the web addresses the
 # program opens, in $LANROTOR_BROWSER_LOG (else ~/.lanrotor-browser.log).
 export PATH="$here/stubs/browser:$PATH"
+# Windows Installer's stand-in (stubs/Msiexec/msiexec), found on PATH as the programs start "msiexec" on exit.
+export PATH="$here/stubs/Msiexec:$PATH"
 export MONO_IOMAP=all
 if [ -z "${DISPLAY:-}" ]; then
 	exec xvfb-run -a mono "$here/bin/$program.exe" "$@"
