@@ -1,0 +1,286 @@
+extern alias lanrotor;
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using LANROTOR;
+using LANROTOR.Property_Pages;
+using LANROTOR.Recordsets;
+using lanrotor::System.Data.OleDb;
+using Xunit;
+using static Tests.UpdaterDataFolder;
+
+namespace Tests
+{
+	// J1, J2, J19, J24, J25, J26: the main program's start, its wizards, preferences, Help and Edit menus and
+	// its end, on a data folder as start.sh makes it, with a lectionary and the Bible's file.
+	[Collection("Windows")]
+	public class ShellTests
+	{
+		static void Prepare(UpdaterDataFolder data)
+		{
+			// Named by its file.
+			Lectionary.Create(data.Path + "Lectionaries/One-Year.mdb");
+			File.WriteAllText(data.Path + "esv.xml", "<Bible><verses><unit_id>43003016</unit_id></verses></Bible>");
+			// No updater started by the start.
+			File.WriteAllText(data.Path + "Lutheran Service Builder.ini", "[General]\nAutoUpdates=False\n");
+		}
+
+		// A start of the program's settings and databases (as TheApp.Initialize makes them), in a new process:
+		// the settings, hymnals and lectionaries the process kept are found anew.
+		static Preferences Start()
+		{
+			Restart();
+			Preferences preferences = new Preferences(null);
+			preferences.InitDatabases();
+			return preferences;
+		}
+
+		static void Restart()
+		{
+			foreach (FieldInfo kept in new[] { typeof(Globals).GetField("ini", BindingFlags.NonPublic | BindingFlags.Static),
+				typeof(Hymnal).GetField("hymnals", BindingFlags.NonPublic | BindingFlags.Static),
+				typeof(Lectionary).GetField("lectionaries", BindingFlags.NonPublic | BindingFlags.Static) })
+				kept.SetValue(null, null);
+		}
+
+		// Runs work while a timer does each dialog of type T (fill, then OK), on the dialog's own thread.
+		static void Doing<T>(Action<T> fill, MethodInvoker work) where T : Form
+		{
+			ArrayList done = new ArrayList();
+			using (Timer timer = new Timer())
+			{
+				timer.Interval = 100;
+				timer.Tick += delegate
+				{
+					foreach (Form form in new ArrayList(Application.OpenForms))
+						if (form is T && form.Visible && !done.Contains(form))
+						{
+							done.Add(form);
+							form.BeginInvoke(new MethodInvoker(delegate { fill((T)form); }));
+						}
+				};
+				timer.Start();
+				work();
+			}
+		}
+
+		static bool Click(Form form, string name)
+		{
+			Find<Button>(form, name).PerformClick();
+			return true;
+		}
+
+		static Location AddLocation(Preferences preferences)
+		{
+			Location location = preferences.Locations.Append();
+			location.name = "St Paul";
+			location.Lectionary = preferences.Lectionaries[0];
+			location.attendanceBracket = 2;
+			preferences.Save();
+			return location;
+		}
+
+		[Fact]
+		public void SetupWizardSavesTheLocationItsTimesAndFormatAndTheNextStartSkipsIt()
+		{
+			using (UpdaterDataFolder data = new UpdaterDataFolder())
+			{
+				Prepare(data);
+				Preferences preferences = Start();
+				Assert.True(preferences.RequiresSetup);
+				SetupWizard2 wizard = new SetupWizard2(preferences);
+				Drive(wizard,
+					() => { Doing<NameMeDialog>(d => { Find<TextBox>(d, "textName").Text = "St Paul"; Click(d, "btnOK"); }, () => Click(wizard, "btnAddLocation")); return true; },
+					() => (Find<ComboBox>(wizard, "comboLectionary").SelectedIndex = 1) == (Find<ComboBox>(wizard, "comboAttendance").SelectedIndex = 1) && Click(wizard, "btnNext"),
+					() => { Doing<ServiceTimeDialog>(d => Click(d, "btnOK"), () => Click(wizard, "btnAddWeeklyTime")); return Click(wizard, "btnNext"); },
+					() => (Find<RadioButton>(wizard, "groupHymns1").Checked = true) && Click(wizard, "btnNext"),
+					() => (Find<RadioButton>(wizard, "radioActivateLater").Checked = true) && Click(wizard, "btnNext"),
+					() => Find<Button>(wizard, "btnNext").Text == "Finish" && Click(wizard, "btnNext"));
+				Assert.Equal(DialogResult.OK, wizard.DialogResult);
+
+				preferences = Start();
+				Assert.False(preferences.RequiresSetup);
+				Location location = preferences.Locations.Single();
+				Assert.Equal(new object[] { "St Paul", "One-Year", 1, "9:00 AM", TextMusic.Text },
+					new object[] { location.name, location.Lectionary.Name, location.attendanceBracket, location.weeklyTimes.Single(), location.textMusicHymns });
+				Assert.True(preferences.RequiresActivation);
+			}
+		}
+
+		[Fact]
+		public void ActivationWithoutAKeyFinishesUnactivatedCancelEnds()
+		{
+			using (UpdaterDataFolder data = new UpdaterDataFolder())
+			{
+				Prepare(data);
+				Preferences preferences = Start();
+				Func<string, bool, string> activate = (option, cancel) =>
+				{
+					ActivationWizard2 wizard = new ActivationWizard2(preferences, false);
+					string message = null;
+					Answering(DialogResult.OK, () => Drive(wizard, () => (Find<RadioButton>(wizard, option).Checked = true) && Click(wizard, "btnNext"),
+						() => (message = Find<Label>(wizard, "labelMessageComplete").Text) != null && Click(wizard, cancel ? "btnCancel" : "btnNext")));
+					Assert.Equal(cancel ? DialogResult.Cancel : DialogResult.OK, wizard.DialogResult);
+					return message;
+				};
+				Assert.StartsWith("You have finished setting up", activate("radioDontActivate", false));
+				Assert.StartsWith("You have chosen not to activate", activate("radioActivateLater", false));
+				// The stand-in refuses (or nothing answers): the code's failure text.
+				Assert.StartsWith("Lutheran Service Builder could not be activated", activate("radioActivateInternet", true));
+				Assert.True(Start().RequiresActivation);
+				Assert.False(new RENVATRA.IniFile(data.Path + "Lutheran Service Builder.ini").Contains("Activation", "Edition"));
+			}
+		}
+
+		[Fact]
+		public void PreferencesDialogSavesChangedServiceTimesAndFormatForTheNextStart()
+		{
+			using (UpdaterDataFolder data = new UpdaterDataFolder())
+			{
+				Prepare(data);
+				Preferences preferences = Start();
+				AddLocation(preferences);
+				PreferencesDialog dialog = new PreferencesDialog(preferences);
+				TabControl tabs = Find<TabControl>(dialog, "tabPropertySheets");
+				Drive(dialog, () => (tabs.SelectedIndex = 2) == 2,
+					() => { Doing<ServiceTimeDialog>(d => Click(d, "btnOK"), () => Click(dialog, "btnAddWeeklyTime")); return true; },
+					() => (tabs.SelectedIndex = 3) == 3 && (Find<RadioButton>(dialog, "groupLiturgy0").Checked = true),
+					() => Click(dialog, "btnOK"));
+				Location location = Start().Locations.Single();
+				Assert.Equal(new object[] { "9:00 AM", TextMusic.Title }, new object[] { location.weeklyTimes.Single(), location.textMusicLiturgy });
+			}
+		}
+
+		// TheApp as the start command starts it, the activation wizard answered "activate later", shown.
+		static TheApp StartTheApp()
+		{
+			TheApp app = null;
+			Restart();
+			Doing<ActivationWizard2>(wizard =>
+			{
+				Find<RadioButton>(wizard, "radioActivateLater").Checked = true;
+				Click(wizard, "btnNext");
+				Click(wizard, "btnNext");
+			}, () => app = new TheApp());
+			app.Show();
+			Application.DoEvents();
+			return app;
+		}
+
+		[Fact]
+		public void UnactivatedStartLeavesTheCopyrightsTaskOutAndOffersActivate()
+		{
+			using (UpdaterDataFolder data = new UpdaterDataFolder())
+			{
+				Prepare(data);
+				AddLocation(Start());
+				using (TheApp app = StartTheApp())
+				{
+					Assert.Equal(5, app.planServiceTaskSet.Count);
+					Assert.DoesNotContain(app.planServiceTaskSet.Cast<LANROTOR.Tasks.Task>(), task => task is CopyrightsTask);
+					Assert.True(app.menuTools.Items["miActivate"].Available);
+					app.Close();
+				}
+			}
+		}
+
+		[Fact]
+		public void HelpMenuShowsTheVersionsAndHandsTheForumToTheBrowser()
+		{
+			string log = Path.GetTempFileName(), path = Environment.GetEnvironmentVariable("PATH");
+			Environment.SetEnvironmentVariable("PATH", Path.Combine(UpdateUserDatabaseTests.Repo, "stubs", "browser") + ":" + path);
+			Environment.SetEnvironmentVariable("LANROTOR_BROWSER_LOG", log);
+			using (UpdaterDataFolder data = new UpdaterDataFolder())
+			{
+				Prepare(data);
+				AddLocation(Start());
+				using (TheApp app = StartTheApp())
+				{
+					string[] shown = null;
+					Doing<VersionDialog>(d => { shown = Find<ListView>(d, "listModules").Items.Cast<ListViewItem>().Select(i => i.Text + " " + i.SubItems[1].Text).ToArray(); Click(d, "btnOK"); },
+						() => app.menuHelp.Items["miVersion"].PerformClick());
+					Assert.Equal(new[] { "system 1.7", "My Worship Resources 1.7", "One-Year Lectionary 1.7" }, shown);
+					Doing<AboutBox>(d => { shown = d.Controls.Cast<Control>().Select(c => c.Text).ToArray(); Click(d, "btnOK"); }, () => app.miAbout.PerformClick());
+					Assert.Contains("Version " + RENVATRA.Utilities.GetVersionString(), shown);
+					Assert.Contains("Edition: not activated", shown);
+					app.menuHelp.Items["miBuilderForum"].PerformClick();
+					for (int i = 0; i < 50 && new FileInfo(log).Length == 0; i++) System.Threading.Thread.Sleep(100);
+					Assert.Equal("http://forum.example/builder\n", File.ReadAllText(log));
+					app.Close();
+				}
+			}
+			Environment.SetEnvironmentVariable("PATH", path);
+			File.Delete(log);
+		}
+
+		[Fact]
+		public void EditMenuCutsCopiesPastesAndUndoesInTheFocusedTextBox()
+		{
+			using (Form form = new Form())
+			using (RENVATRA.EditMenuManager edit = new RENVATRA.EditMenuManager())
+			{
+				MenuStrip menu = new MenuStrip();
+				ToolStripMenuItem miEdit = new ToolStripMenuItem("Edit");
+				menu.Items.Add(miEdit);
+				TextBox text = new TextBox();
+				form.Controls.Add(text);
+				form.Controls.Add(menu);
+				edit.ConnectMenus(miEdit);
+				// The menu opened on the focused box, then its item clicked.
+				MethodInfo clicked = typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.NonPublic | BindingFlags.Instance);
+				Func<ToolStripMenuItem, bool> choose = item =>
+				{
+					text.Focus();
+					miEdit.ShowDropDown();
+					bool enabled = item.Enabled;
+					miEdit.HideDropDown();
+					text.Focus();
+					clicked.Invoke(edit.menuEdit, new object[] { new ToolStripItemClickedEventArgs(item) });
+					return enabled;
+				};
+				string[] seen = new string[4];
+				Drive(form, () => text.Focus() && (text.Text = "Amen, amen") != null,
+					() => { text.Select(0, 5); return choose(edit.miCut) && (seen[0] = text.Text) != null; },
+					() => { text.Select(text.TextLength, 0); return choose(edit.miPaste) && (seen[1] = text.Text) != null; },
+					() => { text.SelectAll(); return choose(edit.miCopy) && (seen[2] = Clipboard.GetText()) != null; },
+					() => choose(edit.miUndo) && (seen[3] = text.Text) != null);
+				Assert.Equal(new[] { " amen", " amenAmen,", " amenAmen,", " amen" }, seen);
+			}
+		}
+
+		[Fact]
+		public void ClosingDisposesTheDatabasesAndCompactsUserMdbAnUnhandledExceptionShowsTheReport()
+		{
+			using (UpdaterDataFolder data = new UpdaterDataFolder())
+			{
+				Prepare(data);
+				AddLocation(Start());
+				// Free pages in user.mdb for the compaction to drop.
+				using (OleDbConnection connection = UpdateUserDatabaseTests.Open(data.Path + "user.mdb"))
+				{
+					new OleDbCommand("CREATE TABLE [Scrap] ([data] IMAGE)", connection).ExecuteNonQuery();
+					OleDbCommand insert = new OleDbCommand("INSERT INTO [Scrap] ([data]) VALUES (?)", connection);
+					insert.Parameters.AddWithValue("@data", new byte[100000]);
+					insert.ExecuteNonQuery();
+					new OleDbCommand("DROP TABLE [Scrap]", connection).ExecuteNonQuery();
+				}
+				long size = new FileInfo(data.Path + "user.mdb").Length;
+				TheApp app = StartTheApp();
+				app.Close();
+				Assert.Null(app.Preferences.Hymnals);
+				Assert.True(new FileInfo(data.Path + "user.mdb").Length < size);
+				app.Dispose();
+			}
+			LANROTORApplication application = new LANROTORApplication();
+			var e = new Microsoft.VisualBasic.ApplicationServices.UnhandledExceptionEventArgs(false, new Exception("A fault"));
+			string report = null;
+			Doing<RENVATRA.Dialogs.ExceptionDialog>(d => { report = string.Join("\n", d.Controls.Find("textReport", true).Select(c => c.Text)); Click(d, "btnQuit"); },
+				() => typeof(LANROTORApplication).GetMethod("LANROTORApplication_UnhandledException", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(application, new object[] { null, e }));
+			Assert.Contains("A fault", report);
+			Assert.True(e.ExitApplication);
+		}
+	}
+}
