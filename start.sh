@@ -41,6 +41,9 @@ if [ "$program" = lanrotor ] || [ "$program" = update ]; then
 		for i in $(seq 50); do grep -q '^Listening' "$store/server.log" && break; sleep 0.2; done
 	fi
 fi
+# The desktop's browser launcher: its stand-in (stubs/browser/xdg-open) records the web addresses the
+# program opens, in $LANROTOR_BROWSER_LOG (else ~/.lanrotor-browser.log).
+export PATH="$here/stubs/browser:$PATH"
 # Windows Installer's stand-in (stubs/Msiexec/msiexec), found on PATH as the programs start "msiexec" on exit.
 export PATH="$here/stubs/Msiexec:$PATH"
 export MONO_IOMAP=all
