@@ -44,6 +44,9 @@ fi
 # The desktop's browser launcher: its stand-in (stubs/browser/xdg-open) records the web addresses the
 # program opens, in $LANROTOR_BROWSER_LOG (else ~/.lanrotor-browser.log).
 export PATH="$here/stubs/browser:$PATH"
+# Help > Help opens the program's help file (lanrotor.chm) with the help viewer that Mono starts: $MONO_HELP_VIEWER,
+# the desktop's launcher, as Windows opens a .chm with its viewer.
+export MONO_HELP_VIEWER="${MONO_HELP_VIEWER:-xdg-open}"
 # Windows Installer's stand-in (stubs/Msiexec/msiexec), found on PATH as the programs start "msiexec" on exit.
 export PATH="$here/stubs/Msiexec:$PATH"
 export MONO_IOMAP=all

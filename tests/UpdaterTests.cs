@@ -172,7 +172,7 @@ namespace Tests
 					}));
 					Assert.Contains("must be closed to execute the patch", asked);
 				}
-				Assert.StartsWith("An upgrade for Lutheran Service Builder is available for download.", offer);
+				Assert.StartsWith("A patch for Lutheran Service Builder is available for download.", offer);
 				Assert.Contains("Fixes the calendar.\r\nAdds hymns.", details);
 				Assert.Equal("patch 1.0.1", File.ReadAllText(local));
 				Assert.Equal(Globals.InstallPath + "Patches\\1.0.1.0.msp", TheApp.Patch);

@@ -1336,7 +1336,7 @@ namespace LANROTOR
 
 		public void CheckForUpdates(bool underCover)
 		{
-			String exe = Path.GetDirectoryName(Application.ExecutablePath) + "\\update.exe";
+			String exe = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "update.exe");
 			if(File.Exists(exe))
 			{
 				System.Diagnostics.ProcessStartInfo updater = new System.Diagnostics.ProcessStartInfo();
