@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using LANROTOR;
 using LANROTOR.Recordsets;
 using Xunit;
@@ -40,6 +41,9 @@ namespace Tests
 			system.Close();
 			foreach (Hymnal hymnal in hymnals)
 				hymnal.Close();
+			// Forgotten with their folder: a later start finds its own.
+			typeof(Hymnal).GetField("hymnals", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			typeof(Lectionary).GetField("lectionaries", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			Directory.Delete(data, true);
 		}
 	}

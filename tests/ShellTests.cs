@@ -1,6 +1,7 @@
 extern alias lanrotor;
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -8,6 +9,8 @@ using System.Windows.Forms;
 using LANROTOR;
 using LANROTOR.Property_Pages;
 using LANROTOR.Recordsets;
+using LANROTOR.Tasks;
+using LANROTOR.Tasks.ContentTask;
 using lanrotor::System.Data.OleDb;
 using Xunit;
 using static Tests.UpdaterDataFolder;
@@ -28,13 +31,15 @@ namespace Tests
 			File.WriteAllText(data.Path + "Lutheran Service Builder.ini", "[General]\nAutoUpdates=False\n");
 		}
 
-		// A start of the program's settings and databases (as TheApp.Initialize makes them), in a new process:
+		// A start of the program's settings and databases (as TheApp.Initialize makes and opens them), in a new process:
 		// the settings, hymnals and lectionaries the process kept are found anew.
 		static Preferences Start()
 		{
 			Restart();
 			Preferences preferences = new Preferences(null);
 			preferences.InitDatabases();
+			using (Splash splash = new Splash(null))
+				preferences.OpenDatabases(splash);
 			return preferences;
 		}
 
@@ -107,6 +112,48 @@ namespace Tests
 				Assert.Equal(new object[] { "St Paul", "One-Year", 1, "9:00 AM", TextMusic.Text },
 					new object[] { location.name, location.Lectionary.Name, location.attendanceBracket, location.weeklyTimes.Single(), location.textMusicHymns });
 				Assert.True(preferences.RequiresActivation);
+			}
+		}
+
+		// Step 8's rule: Next stays off until every location has a name, a lectionary and an attendance; a
+		// cancelled wizard keeps nothing, so the next start asks again.
+		[Fact]
+		public void SetupWizardGoesOnOnlyWhenEachLocationHasItsLectionaryAndAttendance()
+		{
+			using (UpdaterDataFolder data = new UpdaterDataFolder())
+			{
+				Prepare(data);
+				SetupWizard2 wizard = new SetupWizard2(Start());
+				List<bool> seen = new List<bool>();
+				Func<bool> look = () => { seen.Add(Find<Button>(wizard, "btnNext").Enabled); return true; };
+				Func<string, int, bool> choose = (combo, index) => (Find<ComboBox>(wizard, combo).SelectedIndex = index) == index && look();
+				Drive(wizard,
+					() => { look(); Doing<NameMeDialog>(d => { Find<TextBox>(d, "textName").Text = "St Paul"; Click(d, "btnOK"); }, () => Click(wizard, "btnAddLocation")); return true; },
+					() => look() && choose("comboAttendance", 1) && choose("comboLectionary", 1) && choose("comboLectionary", 0) && Click(wizard, "btnCancel"));
+				Assert.Equal(new[] { false, false, false, true, false }, seen);
+				Assert.True(Start().RequiresSetup);
+			}
+		}
+
+		// Step 8's rule: the activation wizard's pages follow the option (the phone page only for the phone,
+		// held there until its numbers are given), and Back passes over the pages that were skipped.
+		[Fact]
+		public void ActivationWizardPagesFollowTheOptionBackSkipsWhatWasSkipped()
+		{
+			using (UpdaterDataFolder data = new UpdaterDataFolder())
+			{
+				Prepare(data);
+				ActivationWizard2 wizard = new ActivationWizard2(Start(), false);
+				List<string> seen = new List<string>();
+				Func<string, bool> press = button =>
+				{
+					Click(wizard, button);
+					seen.Add(Find<TabControl>(wizard, "tabWizard").SelectedIndex + " " + Find<Button>(wizard, "btnNext").Enabled);
+					return true;
+				};
+				Drive(wizard, () => (Find<RadioButton>(wizard, "radioActivatePhone").Checked = true) && press("btnNext") && press("btnPrev"),
+					() => (Find<RadioButton>(wizard, "radioActivateLater").Checked = true) && press("btnNext") && press("btnPrev") && Click(wizard, "btnCancel"));
+				Assert.Equal(new[] { "1 False", "0 True", "3 True", "0 True" }, seen);
 			}
 		}
 
@@ -187,12 +234,74 @@ namespace Tests
 			}
 		}
 
+		// A task of the bar whose validity the test sets.
+		sealed class Step : Task
+		{
+			bool valid;
+			public override bool IsValid { get { return valid; } }
+			public bool Set(bool valid) { this.valid = valid; UpdateValidity(); return true; }
+		}
+
+		// Step 8's rule: the bar's Next is on while the shown task is valid; a task can be chosen while those
+		// before it are valid.
 		[Fact]
-		public void HelpMenuShowsTheVersionsAndHandsTheForumToTheBrowser()
+		public void TheTaskBarEnablesTheNextTaskOnlyWhileTheTasksBeforeItAreValid()
+		{
+			Step[] steps = { new Step(), new Step(), new Step() };
+			using (Taskbar bar = new Taskbar())
+			{
+				TaskSet set = new TaskSet(steps);
+				bar.SetTaskSet(set, 0);
+				Control next = bar.Controls.OfType<LANROTORMovieClip>().OrderBy(c => c.Left).Last();
+				List<string> seen = new List<string>();
+				Func<bool, bool> look = done => { seen.Add(bar.CurrentIndex + " " + next.Enabled + " " + set.IsTaskEnabled(1) + " " + set.IsTaskEnabled(2)); return done; };
+				Assert.True(look(steps[1].Set(true)) && look(steps[0].Set(true)) && look(steps[1].Set(false)));
+				bar.SetTargetIndex(1);
+				look(true);
+				look(steps[1].Set(true));
+				Assert.Equal(new[] { "0 False False False", "0 True True True", "0 True True False", "1 False True False", "1 True True True" }, seen);
+			}
+		}
+
+		// Step 8: the hymn tab lists the hymns that the lectionary suggests for the service's day, and those
+		// of the new day when the day changes.
+		[Fact]
+		public void HymnTabListsTheHymnsSuggestedForTheServicesDay()
+		{
+			using (UpdaterDataFolder data = new UpdaterDataFolder())
+			{
+				Prepare(data);
+				foreach (string module in new[] { "Hymnals/Sample.mdb", "Lectionaries/One-Year.mdb" })
+					File.Copy(Template(module), data.Path + module, true);
+				AddLocation(Start());
+				using (TheApp app = StartTheApp())
+				using (Form form = new Form())
+				{
+					ChurchYear year = app.Preferences.Lectionaries[0].Holidays.GetChurchYear(2025);
+					Func<string, HolidayInstance> day = name => year.First(d => d.name == name);
+					Service service = new Service(year.FindDate(day("Advent 1").dayOfYear), day("Advent 1"), app.Preferences.Locations[0]);
+					HymnTab tab = new HymnTab(app, new ServiceOutline());
+					form.Controls.Add(tab);
+					RENVATRA.INodeCollection results = null;
+					Func<string> shown = () => string.Join("; ", results.Cast<RENVATRA.INode>().Select(n => n.Text + ": " + string.Join(", ", n.Nodes.Cast<RENVATRA.INode>().Select(h => h.Text))));
+					string[] seen = new string[2];
+					Drive(form, () => { tab.SetService(service); tab.ShowUserSuppliedTab(service.elements[0]); return true; },
+						() => (results = ((HymnResultTree)tab.Controls.Find("listResults", true)[0]).Nodes) != null && results.Count > 0 && (seen[0] = shown()) != null,
+						() => { service.HolidayInstance = day("All Saints' Day"); tab.HolidayChanged(); return true; },
+						() => (results = ((HymnResultTree)tab.Controls.Find("listResults", true)[0]).Nodes) != null && shown() != seen[0] && (seen[1] = shown()) != null);
+					Assert.Equal(new[] { "Hymn of the Day: O Come, O Come, Emmanuel", "Other Suggested Hymns: Now Thank We All Our God" }, seen);
+					app.Close();
+				}
+			}
+		}
+
+		[Fact]
+		public void HelpMenuShowsTheVersionsAndHandsTheHelpFileAndTheForumToTheLauncher()
 		{
 			string log = Path.GetTempFileName(), path = Environment.GetEnvironmentVariable("PATH");
 			Environment.SetEnvironmentVariable("PATH", Path.Combine(UpdateUserDatabaseTests.Repo, "stubs", "browser") + ":" + path);
 			Environment.SetEnvironmentVariable("LANROTOR_BROWSER_LOG", log);
+			Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", "xdg-open");
 			using (UpdaterDataFolder data = new UpdaterDataFolder())
 			{
 				Prepare(data);
@@ -206,13 +315,15 @@ namespace Tests
 					Doing<AboutBox>(d => { shown = d.Controls.Cast<Control>().Select(c => c.Text).ToArray(); Click(d, "btnOK"); }, () => app.miAbout.PerformClick());
 					Assert.Contains("Version " + RENVATRA.Utilities.GetVersionString(), shown);
 					Assert.Contains("Edition: not activated", shown);
+					app.menuHelp.Items["miHelp"].PerformClick();
 					app.menuHelp.Items["miBuilderForum"].PerformClick();
-					for (int i = 0; i < 50 && new FileInfo(log).Length == 0; i++) System.Threading.Thread.Sleep(100);
-					Assert.Equal("http://forum.example/builder\n", File.ReadAllText(log));
+					for (int i = 0; i < 50 && File.ReadAllLines(log).Length < 2; i++) System.Threading.Thread.Sleep(100);
+					Assert.Equal(new[] { "file://" + Globals.InstallPath + "lanrotor.chm", "http://forum.example/builder" }, File.ReadAllLines(log).OrderBy(l => l));
 					app.Close();
 				}
 			}
 			Environment.SetEnvironmentVariable("PATH", path);
+			Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", null);
 			File.Delete(log);
 		}
 
