@@ -7,6 +7,8 @@ dotnet build tests/Tests.csproj -nologo -v q
 bash .ci/printer  # the printer the print test prints to
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 rm -f tests/bin/results.xml
+# The tests' own Mono registry (HKLM holds DataPath), so that no other run on the machine meets theirs.
+export MONO_REGISTRY_PATH="${MONO_REGISTRY_PATH:-$PWD/tests/bin/registry}"
 status=0
 MONO_IOMAP=all xvfb-run -a mono "$runner" tests/bin/Tests.dll -noappdomain -xml tests/bin/results.xml || status=$?
 python3 - <<'PY'
