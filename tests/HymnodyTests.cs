@@ -35,7 +35,7 @@ namespace Tests
 			hymnal.Stanzas.Close();
 		}
 
-		static Stanza Add(Hymn hymn, string number, string text)
+		internal static Stanza Add(Hymn hymn, string number, string text)
 		{
 			Stanza stanza = hymn.Stanzas.Append();
 			stanza.number = number;

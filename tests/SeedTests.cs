@@ -38,6 +38,7 @@ namespace Tests
 				Preferences preferences = new Preferences(null);
 				try
 				{
+					Forget();
 					preferences.InitDatabases();
 					using (Splash splash = new Splash(null))
 						Assert.True(preferences.OpenDatabases(splash));
@@ -62,9 +63,7 @@ namespace Tests
 				}
 				finally
 				{
-					// The collections are made once a process: forgotten, so that a later start-up makes its own.
-					typeof(Hymnal).GetField("hymnals", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-					typeof(Lectionary).GetField("lectionaries", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+					Forget();
 				}
 
 				using (OleDbConnection connection = UpdateUserDatabaseTests.Open(data + "user.mdb"))
@@ -79,6 +78,13 @@ namespace Tests
 					if (dataPath == null) key.DeleteValue("DataPath"); else key.SetValue("DataPath", dataPath);
 				Directory.Delete(root, true);
 			}
+		}
+
+		// The collections are made once a process: forgotten, so that this start-up (and a later one) makes its own.
+		static void Forget()
+		{
+			typeof(Hymnal).GetField("hymnals", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			typeof(Lectionary).GetField("lectionaries", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 
 		// bash start.sh UpdateUserDatabase, which reads user.mdb's folder from DataPath, with the data folder given.

@@ -2129,7 +2129,11 @@ namespace LANROTOR {
 			if (!this.Visible) { this.serviceChanged = true; }
 		}
 		private void Liturgies_RecordsetUpdated(object sender, EventArgs e) {
+			// Relisting sets the tree's selection anew: no choice of the user's, so the open
+			// service keeps its order (as in the undo above).
+			this.duringInit = true;
 			this.treeLiturgies.Relist();
+			this.duringInit = false;
 		}
 		/// <summary>
 		/// Clicking into an option's field selects its radio button, so the subcaption type follows
