@@ -1030,6 +1030,8 @@ namespace LANROTOR {
 
         protected override void OnFormClosed(FormClosedEventArgs e) {
             base.OnFormClosed(e);
+            // Hidden first: disposing pumps messages, and a repaint must not read the closing databases.
+            this.Hide();
             this.preferences.Dispose();
         }
 
