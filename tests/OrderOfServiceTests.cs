@@ -40,6 +40,9 @@ namespace Tests
 			system.Close();
 			foreach (Hymnal hymnal in hymnals)
 				hymnal.Close();
+			// The collections a process keeps once are this folder's: forgotten with it.
+			foreach (Type kept in new[] { typeof(Hymnal), typeof(Lectionary) })
+				kept.GetField(kept == typeof(Hymnal) ? "hymnals" : "lectionaries", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 			Directory.Delete(data, true);
 		}
 	}
