@@ -1,13 +1,19 @@
 using System;
+using System.Collections.Specialized;
+using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Windows.Forms;
 using System.Xml;
-using LANROTOR.UnlockServices;
+using LANROTOR;
+using LANROTOR.Recordsets;
 using LANROTOR.UpdateServices;
 using LANROTOR.UsageServices;
 using Xunit;
+using static Tests.UpdaterDataFolder;
 
 namespace Tests
 {
@@ -34,6 +40,13 @@ namespace Tests
 			start.RedirectStandardOutput = true;
 			process = Process.Start(start);
 			process.StandardOutput.ReadLine();
+			// The programs read the services' addresses from their .config: here the test process's settings (the
+			// runner's), which System.Web keeps once a proxy has read them, get this server's.
+			new UpdateServices().Dispose();
+			NameValueCollection settings = ConfigurationManager.AppSettings;
+			typeof(NameObjectCollectionBase).GetProperty("IsReadOnly", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(settings, false);
+			foreach (string service in new[] { "UnlockServices", "UsageServices", "UpdateServices" })
+				settings.Set("LANROTOR." + service + "." + service, Url + service);
 		}
 
 		public void Dispose()
@@ -44,7 +57,7 @@ namespace Tests
 		}
 	}
 
-	// J2, J20, J21/J22: the clients' proxies against the stand-in (their callers do not compile yet).
+	// J2, J20: the main program's online jobs against the stand-in; J21/J22: the update service's answers.
 	public class ServicesTests : IClassFixture<ServicesServer>
 	{
 		private readonly ServicesServer server;
@@ -54,36 +67,48 @@ namespace Tests
 			this.server = server;
 		}
 
-		[Fact]
-		public void ActivationIsAlwaysRefused()
+		// The settings of a new start in the data folder (the process keeps them once).
+		static Preferences Start()
 		{
-			using (UnlockServices unlock = new UnlockServices())
+			typeof(Globals).GetField("ini", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			return new Preferences(null);
+		}
+
+		// Activation over the internet, as the activation wizards ask for it: the service answers and refuses.
+		[Fact]
+		public void InternetActivationIsRefusedAndLeavesActivationRequired()
+		{
+			using (UpdaterDataFolder data = new UpdaterDataFolder())
 			{
-				unlock.Url = server.Url + "UnlockServices";
-				LANROTOREdition edition;
-				string liturgy, hymn, key;
-				Assert.NotEqual("", unlock.CheckEdition2("12345678", out edition, out liturgy, out hymn));
-				Assert.Equal(LANROTOREdition.Unknown, edition);
-				Assert.Equal("", liturgy + hymn);
-				Assert.NotEqual("", unlock.GetProductKey2("1234567", out key));
-				Assert.Equal("", key);
+				bool activated = true;
+				Assert.Equal("", Answering(DialogResult.OK, () => activated = Start().ActivateInternet(false, true)));
+				Assert.False(activated);
+				Assert.True(Start().RequiresActivation);
 			}
 		}
 
+		// The report of hymn uses, behind the hymn licence's gate: the wizard sends the queue, the service keeps
+		// each use, the queue is marked reported.
 		[Fact]
-		public void UsageReportIsStoredAsReceived()
+		public void UsageReportWizardFilesTheQueueAndMarksItReported()
 		{
-			UsedResource resource = new UsedResource { elementID = Guid.NewGuid(), hymnNumber = 633, dateUsed = new DateTime(2024, 3, 10),
-				textMusic = UsedTextMusic.Setting1, format = UsedFormat.Bulletin };
-			using (UsageServices usage = new UsageServices())
+			using (UpdaterDataFolder data = new UpdaterDataFolder())
 			{
-				usage.Url = server.Url + "UsageServices";
-				Assert.Null(usage.FileReport("12345678", new[] { resource }));
+				File.Copy(Template("Hymnals/Sample.mdb"), data.Path + "Hymnals/Sample.mdb");
+				Preferences preferences = Start();
+				preferences.InitDatabases();
+				Hymn hymn = preferences.Hymnals.FindName("Sample Hymnal").Hymns[3];
+				preferences.ReportQueue.Add(hymn, UsedTextMusic.Text, UsedFormat.Print);
+				preferences.ReportQueue.Add(hymn, UsedTextMusic.Melody, UsedFormat.Copy);
+				UsageReportWizard wizard = new UsageReportWizard(preferences);
+				Assert.Equal("", Answering(DialogResult.OK, () => Drive(wizard,
+					() => { Find<Button>(wizard, "btnNext").PerformClick(); return true; })));
+				Assert.Empty(preferences.ReportQueue.Unreported);
+				preferences.Dispose();
+				string[] reports = File.ReadAllLines(Path.Combine(server.Root, "store", "reports.xml"));
+				Assert.Equal(2, reports.Length);
+				Assert.Contains("<elementID>" + hymn.id + "</elementID><hymnNumber>" + hymn.number + "</hymnNumber>", reports[1]);
 			}
-			string[] reports = File.ReadAllLines(Path.Combine(server.Root, "store", "reports.xml"));
-			Assert.Single(reports);
-			Assert.Contains("customerNumber=\"12345678\"", reports[0]);
-			Assert.Contains("<elementID>" + resource.elementID + "</elementID><hymnNumber>633</hymnNumber>", reports[0]);
 		}
 
 		// Messages name a choice with ToString(): the plain name whichever of its names the code used.

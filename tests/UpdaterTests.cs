@@ -1,14 +1,10 @@
-extern alias lanrotor;
 using System;
-using System.Collections.Specialized;
-using System.Configuration;
 using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using LANROTOR;
 using LANROTOR.UpdateServices;
-using lanrotor::System.Data.OleDb;
 using TheApp = LutheranServiceBuilder.Update.TheApp;
 using Microsoft.Win32;
 using Xunit;
@@ -124,12 +120,6 @@ namespace Tests
 		public UpdaterTests(ServicesServer server)
 		{
 			this.server = server;
-			// update.exe reads the service's address from its .config: here the test process's settings (the
-			// runner's), which System.Web keeps once a proxy has read them, get the test server's.
-			new LANROTOR.UpdateServices.UpdateServices().Dispose();
-			NameValueCollection settings = ConfigurationManager.AppSettings;
-			typeof(NameObjectCollectionBase).GetProperty("IsReadOnly", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(settings, false);
-			settings.Set("LANROTOR.UpdateServices.UpdateServices", server.Url + "UpdateServices");
 		}
 
 		[Fact]
@@ -203,25 +193,18 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TableChangesForAHymnalChangeItsRow()
+		public void TableChangesForTheSeededHymnalChangeAHymnsText()
 		{
-			Guid id = Guid.NewGuid();
-			string hymn = "{guid {0f8fad5b-d9cb-469f-a165-70867728950e}}";
-			string changes = Path.Combine(server.Root, "updates", "Tables", "RENVATRA_LANROTOR_HYMNAL_" + id.ToString("N"), "Hymns");
+			// The Sample Hymnal's id (data/Hymnals/Sample.sql) and the first stanza of its first hymn.
+			string changes = Path.Combine(server.Root, "updates", "Tables", "RENVATRA_LANROTOR_HYMNAL_c6717afa189057bf8213a3b57ed7f84f", "Stanzas");
 			Directory.CreateDirectory(changes);
 			File.WriteAllText(Path.Combine(changes, "20240301000000.sql"),
-				"UPDATE [{0}] SET [name]='A Mighty Fortress Is Our God' WHERE [id]=" + hymn.Replace("{", "{{").Replace("}", "}}") + ";");
+				"UPDATE [{0}] SET [text]='<P>O come, O come, Emmanuel!</P>' WHERE [id]={{guid {{d0b55047-9b93-5063-9d27-166a8dbade2f}}}};");
 			try
 			{
 				using (UpdaterDataFolder data = new UpdaterDataFolder())
 				{
-					string hymnal = data.Path + "Hymnals/Test Hymnal.mdb";
-					File.Copy(Template("hymnal.mdb"), hymnal);
-					using (OleDbConnection connection = UpdateUserDatabaseTests.Open(hymnal))
-						foreach (string sql in new[] { "INSERT INTO [Properties] ([name], [value]) VALUES ('id', 0x" + BitConverter.ToString(id.ToByteArray()).Replace("-", "") + ")",
-							"INSERT INTO [Hymns] ([id], [name], [number]) VALUES (" + hymn + ", 'A Mighty Fortress', '656')" })
-							new OleDbCommand(sql, connection).ExecuteNonQuery();
-
+					File.Copy(Template("Hymnals/Sample.mdb"), data.Path + "Hymnals/Sample.mdb");
 					TheApp app = new TheApp();
 					string offer = null, told = Answering(DialogResult.OK, () => Drive(app, () =>
 					{
@@ -231,8 +214,12 @@ namespace Tests
 					}, () => Find<Label>(app, "labelNone").Visible));
 					Assert.StartsWith("There is 1 updated record available for download.", offer);
 					Assert.Contains("successfully updated", told);
-					using (OleDbConnection connection = UpdateUserDatabaseTests.Open(hymnal))
-						Assert.Equal("A Mighty Fortress Is Our God", new OleDbCommand("SELECT [name] FROM [Hymns] WHERE [number]='656'", connection).ExecuteScalar());
+					// The program's next start reads the new text.
+					typeof(Hymnal).GetField("hymnals", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+					Hymnal hymnal = Hymnal.GetHymnals(data.Path, "", new SystemModule(data.Path, "", ModuleOpenMode.Normal), ModuleOpenMode.Normal).FindName("Sample Hymnal");
+					hymnal.OpenConnection();
+					Assert.Equal("<P>O come, O come, Emmanuel!</P>", hymnal.Hymns[0].Stanzas[0].text);
+					hymnal.Close();
 				}
 			}
 			finally

@@ -1336,7 +1336,8 @@ namespace LANROTOR
 
 		public void CheckForUpdates(bool underCover)
 		{
-			String exe = Path.GetDirectoryName(Application.ExecutablePath) + "\\update.exe";
+			// The system's separator: Mono runs a program named with a backslash, but finds neither its assemblies nor its .config.
+			String exe = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "update.exe");
 			if(File.Exists(exe))
 			{
 				System.Diagnostics.ProcessStartInfo updater = new System.Diagnostics.ProcessStartInfo();

@@ -1022,8 +1022,10 @@ namespace LANROTOR {
                 task.Save(false);
             }
             // Mono's Application.Exit (File > Exit) raises FormClosing but not the FormClosed that
-            // Windows raises next, so the preferences are disposed from here then.
+            // Windows raises next, so the preferences are disposed from here then, the window hidden
+            // first: Mono still passes it the mouse (the task icons then read the closing databases).
             if (e.CloseReason == CloseReason.ApplicationExitCall && !e.Cancel && Type.GetType("Mono.Runtime") != null) {
+                this.Hide();
                 this.OnFormClosed(new FormClosedEventArgs(e.CloseReason));
             }
         }
