@@ -39,16 +39,22 @@ namespace Tests
 			}
 		}
 
+		// A damaged user.mdb is backed up, compacted, then given to JETCOMP (Restore); a damaged library module
+		// is put back from the installed copy (Reinstall).
 		[Fact]
-		public void DamagedUserDatabaseIsBackedUpCompactedThenGivenToJetcomp()
+		public void DamagedDatabasesAreRepairedAsTheCodeSays()
 		{
 			string tmpdir = Environment.GetEnvironmentVariable("TMPDIR");
 			using (UpdaterDataFolder data = new UpdaterDataFolder())
 			{
 				File.WriteAllText(data.Path + "user.mdb", new string('x', 4096));
-				UserModule user = new UserModule(data.Path, "", null, Lectionary.GetLectionaries(data.Path, "",
-					new SystemModule(data.Path, "", ModuleOpenMode.Builder), ModuleOpenMode.Builder));
-				// The repair dialog: Restore (JETCOMP) the first time, Cancel the second.
+				File.WriteAllText(data.Path + "Hymnals/Sample.mdb", new string('x', 4096));
+				// The installed copy, in the install folder's templates (here the tests' folder).
+				Directory.CreateDirectory(Globals.InstallPath + "Templates/Hymnals");
+				File.Copy(Template("Hymnals/Sample.mdb"), Globals.InstallPath + "Templates/Hymnals/Sample.mdb");
+				LectionaryCollection lectionaries = Lectionary.GetLectionaries(data.Path, "", new SystemModule(data.Path, "", ModuleOpenMode.Builder), ModuleOpenMode.Builder);
+				UserModule user = new UserModule(data.Path, "", null, lectionaries);
+				// The repair dialog: Restore (JETCOMP) the first time, Cancel the second, Reinstall the third.
 				int asked = 0;
 				Timer timer = new Timer();
 				timer.Interval = 100;
@@ -56,22 +62,26 @@ namespace Tests
 				{
 					foreach (Form form in new ArrayList(Application.OpenForms))
 						if (form is RepairDataDialog && form.DialogResult == DialogResult.None)
-							Find<Button>(form, ++asked == 1 ? "btnRepair" : "btnCancel").PerformClick();
+							Find<Button>(form, ++asked == 2 ? "btnCancel" : "btnRepair").PerformClick();
 				};
 				timer.Start();
 				Environment.SetEnvironmentVariable("TMPDIR", data.Path);
 				try
 				{
 					Assert.False(user.OpenConnection());
+					Assert.True(lectionaries.Hymnals[0].OpenConnection());
 				}
 				finally
 				{
 					Environment.SetEnvironmentVariable("TMPDIR", tmpdir);
 					timer.Dispose();
+					Directory.Delete(Globals.InstallPath + "Templates", true);
 				}
-				Assert.Equal(2, asked);
+				Assert.Equal(3, asked);
 				Assert.Equal(new string('x', 4096), File.ReadAllText(Assert.Single(Directory.GetFiles(Globals.BackupPath, "*.bak"))));
 				Assert.Contains("JETCOMP.exe: could not compact " + data.Path + "user.mdb: ", File.ReadAllText(data.Path + "JETCOMP.log"));
+				Assert.Equal(File.ReadAllBytes(Template("Hymnals/Sample.mdb")), File.ReadAllBytes(data.Path + "Hymnals/Sample.mdb"));
+				lectionaries.Hymnals[0].Close();
 			}
 		}
 

@@ -197,12 +197,14 @@ namespace LANROTOR
 		}
 
 		/// <summary>
-		/// Puts the installed copy of a library module back in place of a damaged one; false when
-		/// the installation has no copy of it.
+		/// Puts the installed copy of a library module back in place of a damaged one (the templates
+		/// hold them as the data folder does: system.mdb, Hymnals, Lectionaries); false when the
+		/// installation has no copy of it.
 		/// </summary>
 		public static bool ReinstallDatabase(string path)
 		{
-			return CopyFile(InstallPath + "Templates" + Path.DirectorySeparatorChar + Path.GetFileName(path), path, null);
+			string name = path.StartsWith(DataPath) ? path.Substring(DataPath.Length) : Path.GetFileName(path);
+			return CopyFile(InstallPath + "Templates" + Path.DirectorySeparatorChar + name, path, null);
 		}
 
 		/// <summary>
