@@ -165,7 +165,7 @@ namespace Tests
 				Assert.StartsWith("A patch for Lutheran Service Builder is available for download.", offer);
 				Assert.Contains("Fixes the calendar.\r\nAdds hymns.", details);
 				Assert.Equal("patch 1.0.1", File.ReadAllText(local));
-				Assert.Equal(Globals.InstallPath + "Patches\\1.0.1.0.msp", TheApp.Patch);
+				Assert.Equal(local, TheApp.Patch);
 				// The other channels' newer patches are for other editions and settings: asked behind that check.
 				using (UpdatePackage package = new UpdatePackage())
 					foreach (UpdatePath channel in new[] { UpdatePath.ChaplainPatches, UpdatePath.Betas })

@@ -651,7 +651,7 @@ namespace LutheranServiceBuilder.Update
 
 		string GetLocalPatch()
 		{
-			string path = Globals.InstallPath + "Patches\\";
+			string path = Globals.InstallPath + "Patches" + Path.DirectorySeparatorChar;
 			if (!Directory.Exists(path))
 				Directory.CreateDirectory(path);
 			string name = path + Path.GetFileName(

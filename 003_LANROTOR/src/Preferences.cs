@@ -1372,7 +1372,7 @@ namespace LANROTOR
 
 		public String CheckForAvailableUpdate()
 		{
-			String patchFolder = this.InstallPath + "Patches\\";
+			String patchFolder = this.InstallPath + "Patches" + Path.DirectorySeparatorChar;
 			if(!Directory.Exists(patchFolder))
 				return "";
 			String[] patches = Directory.GetFiles(patchFolder);
