@@ -2260,7 +2260,7 @@ namespace LANROTOR {
 				get { return this.index >= 0 && this.index < this.history.Count - 1; }
 			}
 			/// <summary>
-			/// Only the baseline is cloned here, so it stays fixed while the live outline changes.
+			/// Each state is cloned, so it stays fixed while the live outline changes.
 			/// </summary>
 			public void Reset(State initialState) {
 				this.history.Clear();
@@ -2297,6 +2297,7 @@ namespace LANROTOR {
 				while (this.index < this.history.Count) {
 					this.history.RemoveAt(this.index);
 				}
+				state.elements = state.elements.Clone();
 				this.history.Add(state);
 			}
 			public State Undo() {

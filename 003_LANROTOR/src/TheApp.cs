@@ -1013,6 +1013,16 @@ namespace LANROTOR {
             Environment.Exit(Environment.ExitCode);
         }
 
+        /// <summary>
+        /// Mono's ShowDialog turns off the Enabled of the windows behind a dialog, where Windows only
+        /// locks them, and each control would take itself for disabled and back again (the list of
+        /// services drops its selection, the text and music tabs their choice). The controls are
+        /// not told; the dialog's loop locks the window.
+        /// </summary>
+        protected override void OnEnabledChanged(EventArgs e) {
+            this.Refresh();
+        }
+
         protected override void OnFormClosing(FormClosingEventArgs e) {
             base.OnFormClosing(e);
             // The current task is saved before the form closes, and the preferences are disposed
@@ -1030,6 +1040,8 @@ namespace LANROTOR {
 
         protected override void OnFormClosed(FormClosedEventArgs e) {
             base.OnFormClosed(e);
+            // Hidden first: a paint while the databases close would read the open service's records.
+            this.Hide();
             this.preferences.Dispose();
         }
 

@@ -86,6 +86,9 @@ namespace LANROTOR
 
         private void menu_SelectedItemChanged(object sender, EventArgs e)
         {
+            // Closed before the handlers run: under Mono a menu stays open after a click whose
+            // handler shows a dialog (the feast's question).
+            menu.Close();
             object obj = menu.SelectedItem != null ? menu.SelectedItem.Tag : null;
             if (obj == null)
                 obj = "";

@@ -1449,7 +1449,7 @@ namespace RENVATRA.Dialogs
 						collection				= dropTarget.Parent.Nodes;
 					}
 					int index;
-					if ( this.dropAction == DropAction.Before ) {
+					if ( dropAction == DropAction.Before ) {
 						index					= dropTarget.Index;
 					}
 					else if ( dropTarget.Nodes.Count > 0 && dropTarget.IsExpanded ) {

@@ -631,6 +631,11 @@ namespace LANROTOR.Recordsets
 			this.category = category;
 		}
 
+		public override string ToString()
+		{
+			return this.name;
+		}
+
 		#endregion
 
 		#region Protected Methods

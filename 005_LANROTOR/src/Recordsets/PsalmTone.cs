@@ -48,6 +48,10 @@ namespace LANROTOR.Recordsets {
 
 		// Public Methods (2) 
 
+		public override string ToString() {
+			return this.name;
+		}
+
 		public PsalmTonePackage ToPackage() {
             // The placeholder tone has no package; callers get null for it.
             if(this == PsalmTone.Empty) {

@@ -326,7 +326,6 @@ namespace LANROTOR.Tasks.ContentTask
             this.linkLabelSelectCollect.TabIndex = 4;
             this.linkLabelSelectCollect.TabStop = true;
             this.linkLabelSelectCollect.Text = "Select this collect.";
-            this.linkLabelSelectCollect.TextAlign = System.Drawing.ContentAlignment.BottomRight;
             this.linkLabelSelectCollect.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabelSelectCollect_LinkClicked);
             // 
             // linkCollectsAlternate
@@ -342,7 +341,6 @@ namespace LANROTOR.Tasks.ContentTask
             this.linkCollectsAlternate.TabIndex = 5;
             this.linkCollectsAlternate.TabStop = true;
             this.linkCollectsAlternate.Text = "Search for special collects.";
-            this.linkCollectsAlternate.TextAlign = System.Drawing.ContentAlignment.BottomRight;
             this.linkCollectsAlternate.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkCollectsAlternate_LinkClicked);
             // 
             // labelCollectsCurrent
@@ -369,7 +367,6 @@ namespace LANROTOR.Tasks.ContentTask
             this.linkCustomCollect.TabIndex = 6;
             this.linkCustomCollect.TabStop = true;
             this.linkCustomCollect.Text = "I would like to write my own Collect.";
-            this.linkCustomCollect.TextAlign = System.Drawing.ContentAlignment.BottomRight;
             // 
             // htmlPreviewCollect
             // 

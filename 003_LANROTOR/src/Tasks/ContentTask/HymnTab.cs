@@ -61,7 +61,6 @@ namespace LANROTOR.Tasks.ContentTask
             link.TabIndex = tabIndex;
             link.TabStop = true;
             link.Text = text;
-            link.TextAlign = ContentAlignment.BottomRight;
             return link;
         }
 

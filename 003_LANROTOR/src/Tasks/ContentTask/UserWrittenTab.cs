@@ -285,7 +285,6 @@ namespace LANROTOR.Tasks.ContentTask
             this.linkSelectUserWrittenResource.TabIndex = 2;
             this.linkSelectUserWrittenResource.TabStop = true;
             this.linkSelectUserWrittenResource.Text = "Select this resource.";
-            this.linkSelectUserWrittenResource.TextAlign = ContentAlignment.BottomRight;
             this.linkSelectUserWrittenResource.LinkClicked += new LinkLabelLinkClickedEventHandler(this.linkSelectUserWrittenResource_LinkClicked);
             // 
             // setUserWritten
@@ -311,7 +310,6 @@ namespace LANROTOR.Tasks.ContentTask
             this.linkUserWrittenNew.TabIndex = 3;
             this.linkUserWrittenNew.TabStop = true;
             this.linkUserWrittenNew.Text = "Create a new user resource.";
-            this.linkUserWrittenNew.TextAlign = ContentAlignment.BottomRight;
             this.linkUserWrittenNew.Visible = false;
             this.linkUserWrittenNew.LinkClicked += new LinkLabelLinkClickedEventHandler(this.linkUserWrittenNew_LinkClicked);
             // 
@@ -328,7 +326,6 @@ namespace LANROTOR.Tasks.ContentTask
             this.linkUserWrittenRevert.TabIndex = 5;
             this.linkUserWrittenRevert.TabStop = true;
             this.linkUserWrittenRevert.Text = "Revert.";
-            this.linkUserWrittenRevert.TextAlign = ContentAlignment.BottomRight;
             this.linkUserWrittenRevert.Visible = false;
             // 
             // elementEditor
