@@ -154,6 +154,9 @@ namespace LANROTOR
 				string[] times = null;
 				if (date.DayOfWeek == DayOfWeek.Sunday)
 				{
+					// A Sunday without a day of its own is a service of no day, as are the weekdays after it.
+					if (days.Count == 0)
+						holiday = lastSunday = HolidayInstance.Empty;
 					foreach (HolidayInstance day in days)
 					{
 						if (day.type == HolidayType.Holiday)
