@@ -88,10 +88,13 @@ namespace Tests
 			using (UpdaterDataFolder data = new UpdaterDataFolder())
 			using (TheApp app = Start(data))
 			{
+				app.Preferences.Locations[0].weeklyTimes = new[] { "8:00 AM" };
 				Service service = PlanAdvent1(app);
 				CalendarTask calendar = (CalendarTask)app.taskbar.CurrentTask;
 				Assert.Equal(new object[] { new DateTime(2024, 12, 1), "Advent 1", "Service of the Word", 15 },
 					new object[] { service.date, service.HolidayInstance.name, service.Liturgy.name, service.elements.Count });
+				// The Sundays after it, which the lectionary has no day for, are offered as services of no day.
+				Assert.Equal(new[] { 8, 15, 22, 29 }, Get<ServiceList>(calendar, "listServices").DefaultServices.Where(s => s.Holiday == Holiday.Empty).Select(s => s.date.Day));
 
 				// Another feast offers its order of service: No keeps the outline, Yes replaces it.
 				service.elements.RemoveAt(0);
@@ -107,7 +110,7 @@ namespace Tests
 				app.taskbar.SetTargetIndex(2);
 				Assert.IsType<StructureTask>(app.taskbar.CurrentTask);
 				Service saved = Saved(app, service);
-				Assert.Equal(new object[] { "Advent Sunday", "Advent 1", "9:00 AM", 15 }, new object[] { saved.name, saved.HolidayInstance.name, saved.times.Single(), saved.elements.Count });
+				Assert.Equal(new object[] { "Advent Sunday", "Advent 1", "8:00 AM,9:00 AM", 15 }, new object[] { saved.name, saved.HolidayInstance.name, string.Join(",", saved.times), saved.elements.Count });
 
 				app.taskbar.SetTargetIndex(1);
 				Assert.Contains("\"Advent Sunday\"", Answering(DialogResult.Yes, () => Get<Button>(calendar, "btnDeleteService").PerformClick()));
