@@ -9,6 +9,9 @@ runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tool
 rm -f tests/bin/results.xml
 # The tests' own Mono registry (HKLM holds DataPath), so that no other run on the machine meets theirs.
 export MONO_REGISTRY_PATH="${MONO_REGISTRY_PATH:-$PWD/tests/bin/registry}"
+# Mono's file dialogs open in the desktop folder when the folder they last showed is gone (a test's
+# deleted temporary folder), and stop on a message box when there is no desktop folder either.
+mkdir -p "$HOME/Desktop"
 status=0
 MONO_IOMAP=all xvfb-run -a mono "$runner" tests/bin/Tests.dll -noappdomain -xml tests/bin/results.xml || status=$?
 python3 - <<'PY'

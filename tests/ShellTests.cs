@@ -78,7 +78,7 @@ namespace Tests
 			return true;
 		}
 
-		static Location AddLocation(Preferences preferences)
+		internal static Location AddLocation(Preferences preferences)
 		{
 			Location location = preferences.Locations.Append();
 			location.name = "St Paul";
