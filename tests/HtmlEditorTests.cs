@@ -136,7 +136,7 @@ namespace Tests
 			Assert.Contains("Lord, have mercy.", text);
 		}
 
-		static string PdfText(string pdf)
+		internal static string PdfText(string pdf)
 		{
 			System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo("gs",
 				"-q -dNOPAUSE -dBATCH -sDEVICE=txtwrite -sOutputFile=- \"" + pdf + "\"");

@@ -40,6 +40,9 @@ namespace Tests
 			system.Close();
 			foreach (Hymnal hymnal in hymnals)
 				hymnal.Close();
+			// Forgotten with the folder, so that a later start-up finds its own.
+			foreach (Type kept in new[] { typeof(Hymnal), typeof(Lectionary) })
+				kept.GetField(kept == typeof(Hymnal) ? "hymnals" : "lectionaries", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 			Directory.Delete(data, true);
 		}
 	}

@@ -30,7 +30,7 @@ namespace Tests
 
 		// A start of the program's settings and databases (as TheApp.Initialize makes them), in a new process:
 		// the settings, hymnals and lectionaries the process kept are found anew.
-		static Preferences Start()
+		internal static Preferences Start()
 		{
 			Restart();
 			Preferences preferences = new Preferences(null);
@@ -47,7 +47,7 @@ namespace Tests
 		}
 
 		// Runs work while a timer does each dialog of type T (fill, then OK), on the dialog's own thread.
-		static void Doing<T>(Action<T> fill, MethodInvoker work) where T : Form
+		internal static void Doing<T>(Action<T> fill, MethodInvoker work) where T : Form
 		{
 			ArrayList done = new ArrayList();
 			using (Timer timer = new Timer())
@@ -73,7 +73,7 @@ namespace Tests
 			return true;
 		}
 
-		static Location AddLocation(Preferences preferences)
+		internal static Location AddLocation(Preferences preferences)
 		{
 			Location location = preferences.Locations.Append();
 			location.name = "St Paul";
@@ -155,7 +155,7 @@ namespace Tests
 		}
 
 		// TheApp as the start command starts it, the activation wizard answered "activate later", shown.
-		static TheApp StartTheApp()
+		internal static TheApp StartTheApp()
 		{
 			TheApp app = null;
 			Restart();

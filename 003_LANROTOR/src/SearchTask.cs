@@ -1319,8 +1319,9 @@ namespace LANROTOR
 
         private void splitHymns_Panel1_SizeChanged(object sender, EventArgs e) {
             // This keeps the sort options right-aligned in Panel1 as the splitter moves. For
-            // example, a panel 280 wide and a control 82 wide give Left = 198.
-            hymnSortOptions.Left = splitHymns.Panel1.Width - hymnSortOptions.Width;
+            // example, a panel 280 wide and a control 82 wide give Left = 198. (Panel1's width is
+            // its splitter distance; Mono's panel reads 0 wide while its tab is hidden.)
+            hymnSortOptions.Left = splitHymns.SplitterDistance - hymnSortOptions.Width;
         }
 
         private void treeBibleVerses_WindowPosChanged(object sender, EventArgs e) {

@@ -1059,8 +1059,10 @@ namespace LANROTOR
 
         protected override void OnEnter(EventArgs e)
         {
-            // Focus entering the control goes straight to the document view.
-            if (this.htmlBox != null) this.htmlBox.Select();
+            // Focus entering the control goes straight to the document view, once the entry is
+            // done (Mono raises Enter before the form's active control is set, so a selection
+            // made at once enters this control again).
+            if (this.htmlBox != null) this.BeginInvoke(new MethodInvoker(this.htmlBox.Select));
         }
 
         protected override void OnLeave(EventArgs e)

@@ -1,14 +1,15 @@
 namespace LANROTOR
 {
 	/// <summary>
-	/// How a proper is written by PropersFormatter: left out, shown, run into one paragraph, or
-	/// only its title (TitleOnly, also called Title).
+	/// How a proper is written by PropersFormatter: shown (its title and text, also called Paragraph:
+	/// the value a new formatter has, as the designers write it), left out, or only its title
+	/// (TitleOnly, also called Title).
 	/// </summary>
 	public enum ProperFormat
 	{
-		Hidden,
-		Shown,
 		Paragraph,
+		Shown = Paragraph,
+		Hidden,
 		TitleOnly,
 		Title = TitleOnly
 	}

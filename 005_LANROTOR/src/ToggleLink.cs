@@ -27,6 +27,12 @@ namespace LANROTOR
 			}
 		}
 
+		/// <summary>
+		/// Kept, not given to the label: Mono's LinkLabel places its link a padding lower than the text
+		/// it draws, so that only a sliver of the text shows and the clicks miss it.
+		/// </summary>
+		public new Padding Padding { get; set; }
+
 		public string ActiveText
 		{
 			get { return activeText; }
@@ -50,8 +56,13 @@ namespace LANROTOR
 		private void UpdateText()
 		{
 			Text = active ? activeText : inactiveText;
-			// An empty link area leaves plain text that does not take clicks.
-			LinkArea = new LinkArea(0, active ? Text.Length : 0);
+			// The link is kept, disabled and drawn as plain text while inactive: Mono's LinkLabel reads
+			// the link that last had the focus when the focus leaves, which an empty link area lacks.
+			LinkArea = new LinkArea(0, Text.Length);
+			if (Links.Count > 0)
+				Links[0].Enabled = active;
+			DisabledLinkColor = ForeColor;
+			LinkBehavior = active ? LinkBehavior.SystemDefault : LinkBehavior.NeverUnderline;
 			TabStop = active;
 		}
 	}

@@ -1,7 +1,7 @@
 // Stands in for MSHTML's printing (with HTMLDocument.cs): the document's text, paged, goes to Mono's
-// printing (System.Drawing.Printing over CUPS), with the print dialog or the print preview when the
-// caller asks. On this project's machines CUPS has the cups-pdf printer, which writes each job as a
-// PDF file (.ci/printer sets it up; see the README).
+// printing (System.Drawing.Printing over CUPS), with the print dialog or the print preview (whose print
+// button prints) when the caller asks. On this project's machines CUPS has the cups-pdf printer, which
+// writes each job as a PDF file (.ci/printer sets it up; see the README).
 using System;
 using System.Drawing;
 using System.Drawing.Printing;
@@ -32,6 +32,18 @@ namespace RENVATRA.Dialogs.Html
 					if (preview) {
 						using (PrintPreviewDialog dialog = new PrintPreviewDialog()) {
 							dialog.Document = document;
+							// The preview's print button (tag 0) prints the document and closes the
+							// preview, which Mono's preview leaves undone.
+							foreach (Control control in dialog.Controls)
+								if (control is ToolBar)
+									((ToolBar)control).ButtonClick += delegate(object sender, ToolBarButtonClickEventArgs e) {
+										if (0.Equals(e.Button.Tag)) {
+											// To the printer, not to the preview that drew it.
+											document.PrintController = new StandardPrintController();
+											document.Print();
+											dialog.Close();
+										}
+									};
 							dialog.ShowDialog();
 						}
 						return true;

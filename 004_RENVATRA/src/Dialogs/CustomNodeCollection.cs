@@ -64,8 +64,9 @@ namespace RENVATRA.Dialogs
 		}
 
 		/// <summary>
-		/// Adds the node under the path; the sorter, when given, places the nodes made for the path
-		/// and the node itself.
+		/// Adds the node under the path; the sorter, when given, places the node itself (the nodes
+		/// made for the path follow one another: the sorters compare the nodes they are given, as
+		/// the hymn numbers of results).
 		/// </summary>
 		public CustomNode AddUsingPath(CustomNode node, string path, INodeSorter sorter)
 		{
@@ -82,7 +83,7 @@ namespace RENVATRA.Dialogs
 				if (parent == null)
 				{
 					parent = new CustomNode(level);
-					collection.Add(parent, sorter);
+					collection.Add(parent);
 				}
 				collection = parent.Nodes;
 			}
