@@ -74,6 +74,22 @@ namespace LANROTOR
 			return node != this.nodeNew && base.CanDeleteNode(node, prompt);
 		}
 
+		/// <summary>
+		/// First shown, the tree's window is made anew in its parent's: a tree measures its nodes
+		/// (a Graphics of its window) as it is laid out, so a hidden one has a window before its
+		/// parent, which Mono leaves under its parking window when the tree is shown.
+		/// </summary>
+		protected override void OnVisibleChanged(EventArgs e)
+		{
+			if (this.Visible && this.IsHandleCreated && !this.shown) {
+				this.shown = true;
+				this.RecreateHandle();
+			}
+			base.OnVisibleChanged(e);
+		}
+
+		private bool shown;
+
 		protected override void OnDrawNode(DrawNodeEventArgs2 e)
 		{
 			if (e.node == this.nodeNew) {

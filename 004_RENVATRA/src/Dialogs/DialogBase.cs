@@ -58,6 +58,8 @@ namespace RENVATRA.Dialogs
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
 			this.Name = "DialogBase";
+			// The margin the dialogs' docked contents keep, the buttons' row below them.
+			this.Padding = new System.Windows.Forms.Padding(16, 16, 16, 40);
 			this.ShowIcon = false;
 			this.ShowInTaskbar = false;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;

@@ -51,6 +51,12 @@ namespace LANROTOR.Recordsets
 			name = "New Copyright Holder";
 		}
 
+		// Shown by its name (CopyrightHoldersConverter reads a holder back by the name shown).
+		public override string ToString()
+		{
+			return name;
+		}
+
 		#endregion
 
 		#region Field Logic

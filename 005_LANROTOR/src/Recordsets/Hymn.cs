@@ -80,6 +80,14 @@ namespace LANROTOR.Recordsets
 		}
 
 		/// <summary>
+		/// Shown by its name (as in the trees of records).
+		/// </summary>
+		public override string ToString()
+		{
+			return this.name;
+		}
+
+		/// <summary>
 		/// Gets the text (markup only) and music (markup and notes) to display for this hymn, using fallbacks as required.
 		/// </summary>
 		/// <param name="textMusic">Indicates whether text or music is preferred. Pass TextMusic.Indeterminate to use this hymn's TextMusicMode.</param>
