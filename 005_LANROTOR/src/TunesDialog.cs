@@ -55,6 +55,7 @@ namespace LANROTOR
 			this.panelLeft.SuspendLayout();
 			this.SuspendLayout();
 			this.btnOK.Location = new System.Drawing.Point(361, 430);
+			this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
 			this.btnCancel.Location = new System.Drawing.Point(442, 430);
 			this.btnCancel.TabIndex = 2;
 			// 

@@ -29,8 +29,13 @@ namespace LANROTOR.Dialogs
 			this.authorsEditor = new LANROTOR.UITypeEditors.AuthorsEditor();
 			this.SuspendLayout();
 			// 
+			// btnOK
+			// 
+			this.btnOK.Location = new System.Drawing.Point(371, 249);
+			// 
 			// btnCancel
 			// 
+			this.btnCancel.Location = new System.Drawing.Point(452, 249);
 			this.btnCancel.TabIndex = 2;
 			// 
 			// authorsEditor
