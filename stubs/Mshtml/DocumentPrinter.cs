@@ -30,25 +30,26 @@ namespace RENVATRA.Dialogs.Html
 				};
 				try {
 					if (preview) {
+						bool printing = false;
 						using (PrintPreviewDialog dialog = new PrintPreviewDialog()) {
 							dialog.Document = document;
-							// The preview's print button (tag 0) prints the document and closes the
-							// preview, which Mono's preview leaves undone.
+							// The preview's print button (tag 0) closes the preview and prints the
+							// document, which Mono's preview leaves undone.
 							foreach (Control control in dialog.Controls)
 								if (control is ToolBar)
 									((ToolBar)control).ButtonClick += delegate(object sender, ToolBarButtonClickEventArgs e) {
 										if (0.Equals(e.Button.Tag)) {
-											// To the printer, not to the preview that drew it.
-											document.PrintController = new StandardPrintController();
-											document.Print();
+											printing = true;
 											dialog.Close();
 										}
 									};
 							dialog.ShowDialog();
 						}
-						return true;
-					}
-					if (prompt) {
+						if (!printing)
+							return true;
+						// To the printer, not to the preview that drew it.
+						document.PrintController = new StandardPrintController();
+					} else if (prompt) {
 						using (PrintDialog dialog = new PrintDialog()) {
 							dialog.Document = document;
 							dialog.UseEXDialog = true;
