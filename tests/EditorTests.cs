@@ -84,7 +84,7 @@ namespace Tests
 		}
 
 		// A hymn of the user's that a service uses is deleted on the user's yes; the service, read again,
-		// keeps its hymn element, without a hymn.
+		// keeps its hymn element, without a hymn; the hymn and its stanzas are gone from user.mdb.
 		[Fact]
 		public void AUserHymnThatAServiceUsesIsDeletedTheServiceKeepsItsElementWithoutAHymn()
 		{
@@ -106,7 +106,8 @@ namespace Tests
 
 				Assert.Equal("Do you want to delete the Hymn \"Praise to the Lamb\"?\n", Answering(DialogResult.Yes, () => tree.DeleteNode(hymn.node, true)));
 				Assert.True(editor.Save(true));
-				Assert.Empty(new Hymns(Package.User).ToArray(false));
+				foreach (IRecordset records in new IRecordset[] { new Hymns(Package.User), new Stanzas(Package.User) })
+					Assert.True(records.Open() && records.Count == 0, records.Name);
 				Services services = new Services(Package.User);
 				services.Open();
 				ServiceElementCollection kept = services.Find(service.id).elements;

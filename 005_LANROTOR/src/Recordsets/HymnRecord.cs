@@ -872,11 +872,14 @@ namespace LANROTOR.Recordsets
 			"Hymns") { }
 		/// <summary>
 		/// Stanzas are saved before the hymn record itself so both are written in the same save
-		/// pass.
+		/// pass. A deleted hymn's stanzas, deleted with it, are no longer among its Stanzas: the
+		/// hymnal's stanzas are saved.
 		/// </summary>
 		protected internal override bool Save(Hymn record, long timestamp) {
 			foreach (Stanza stanza in record.Stanzas)
 				stanza.Save();
+			if (record.IsDeleted)
+				((Recordset2<Stanza, Stanzas>)record.Module.Stanzas).Save();
 			return base.Save(record, timestamp);
 		}
 	}
