@@ -54,11 +54,22 @@ namespace Tests
 				EditorTask editor = Task<EditorTask>(app.editorTaskSet);
 				editor.EditHymns();
 				ShellTests.Doing<HymnWizard2>(MakeHymn, () => New(Field<RecordTreeEx>(editor, "treeHymns")));
-				foreach (string kind in new[] { "Elements", "Collects", "Tunes" })
+				foreach (string kind in new[] { "Elements", "Collects" })
 				{
 					typeof(EditorTask).GetMethod("Edit" + kind).Invoke(editor, null);
 					New(Field<RecordTreeEx>(editor, "tree" + kind));
 				}
+				// A tune through Edit My Tunes..., given the hymn's credits and a meter; OK saves it.
+				Hymn made = app.Preferences.Hymnals.User.Hymns[0];
+				ShellTests.Doing<TunesDialog>(d =>
+				{
+					Find<Button>(d, "btnAdd").PerformClick();
+					Tune tune = (Tune)Field<RecordTree>(d, "recordTree").SelectedRecord;
+					tune.authors = made.GetAuthors();
+					tune.copyrights = made.GetCopyrights();
+					Field<TuneEditor>(d, "tuneEditor").textMeter.Text = "8.7.8.7";
+					Find<Button>(d, "btnOK").PerformClick();
+				}, () => typeof(EditorTask).GetMethod("btnEditTunes_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor, new object[] { null, EventArgs.Empty }));
 				Assert.True(editor.Save(true));
 				Assert.Equal(new[] { "New Hymn...", "Praise to the Lamb" }, Results(Field<RecordTreeEx>(editor, "treeHymns").Nodes));
 				Assert.Equal(new[] { "New Element...", "New Element" }, Results(Field<RecordTreeEx>(editor, "treeElements").Nodes));
@@ -69,7 +80,7 @@ namespace Tests
 				Hymn hymn = user.Hymns.ToArray(false).Single();
 				Assert.Equal(new object[] { "Praise to the Lamb", "Text: Jane Doe, st. 1", CopyrightHolder.PublicDomain.name },
 					new object[] { hymn.name, hymn.GetAuthors()[0].ToString(), hymn.GetCopyrights()[0].CopyrightHolder.name });
-				Assert.Equal(new[] { "New Element", "New Collect", "New Tune" }, new[] { user.Elements[0].name, user.Collects[0].name, user.Tunes[0].name });
+				Assert.Equal(new[] { "New Element", "New Collect", "New Tune", "8.7.8.7" }, new[] { user.Elements[0].name, user.Collects[0].name, user.Tunes[0].name, user.Tunes[0].meter });
 
 				app.miFindHymn.PerformClick();
 				SearchTask search = Task<SearchTask>(app.searchTaskSet);
