@@ -639,11 +639,6 @@ namespace LANROTOR.Recordsets
 			this.category = category;
 		}
 
-		public override string ToString()
-		{
-			return this.name;
-		}
-
 		#endregion
 
 		#region Protected Methods
