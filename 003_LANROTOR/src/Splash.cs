@@ -13,7 +13,8 @@ namespace LANROTOR
 	public delegate void SplashMethod(Splash splash);
 
 	/// <summary>
-	/// The start-up screen: shown as a dialog, it runs its method on a worker thread, shows the
+	/// The start-up screen: shown as a dialog, it runs its method on a worker thread (under Mono on its
+	/// own thread, see OnShown), shows the
 	/// method's progress (the label and bar may be set from the worker; a timer on the screen's own
 	/// thread shows them) and closes when the method returns. An exception the method meets is kept
 	/// in Exception.
@@ -134,7 +135,16 @@ namespace LANROTOR
 		public int Value
 		{
 			get { return this.value; }
-			set { this.value = value; }
+			set
+			{
+				this.value = value;
+				// On the screen's own thread the timer waits for the method: the progress is shown now.
+				if (!this.InvokeRequired && this.IsHandleCreated)
+				{
+					this.timerUpdate_Tick(this, EventArgs.Empty);
+					this.Update();
+				}
+			}
 		}
 
 		/// <summary>
@@ -149,6 +159,14 @@ namespace LANROTOR
 		{
 			base.OnShown(e);
 			this.timerUpdate.Start();
+			// Mono's X11 driver reads every thread's events from one connection, and a window is not
+			// safe between threads (the screen's loop and the worker's dialogs or DoEvents met in a
+			// window's invalid area): under Mono the method runs on the screen's own thread.
+			if (Type.GetType("Mono.Runtime") != null)
+			{
+				this.BeginInvoke(new MethodInvoker(this.Work));
+				return;
+			}
 			// The worker is a single-threaded apartment, because the method may show dialogs (the
 			// setup and activation wizards).
 			Thread worker = new Thread(new ThreadStart(this.Work));

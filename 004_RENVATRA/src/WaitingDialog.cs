@@ -6,8 +6,8 @@ using System.Windows.Forms;
 namespace RENVATRA
 {
 	/// <summary>
-	/// A "please wait" window with a message, shown on a thread of its own, so that it stays alive
-	/// while the program's own thread is busy. One shows at a time.
+	/// A "please wait" window with a message, shown on a thread of its own (under Mono, on the
+	/// caller's), so that it stays alive while the program's own thread is busy. One shows at a time.
 	/// </summary>
 	public sealed class WaitingDialog : System.Windows.Forms.Form
 	{
@@ -75,6 +75,15 @@ namespace RENVATRA
 					dialog.Invoke(new MethodInvoker(delegate { dialog.labelText.Text = text; }));
 					return;
 				}
+				// Mono's X11 driver is not safe for windows on two threads (see LANROTOR.Splash): there it
+				// shows on the caller's thread.
+				if (Type.GetType("Mono.Runtime") != null)
+				{
+					current = new WaitingDialog(text);
+					current.Show();
+					current.Update();
+					return;
+				}
 				ManualResetEvent shown = new ManualResetEvent(false);
 				thread = new Thread(new ThreadStart(delegate
 				{
@@ -100,7 +109,8 @@ namespace RENVATRA
 				if (current == null)
 					return;
 				current.BeginInvoke(new MethodInvoker(current.Close));
-				thread.Join();
+				if (thread != null)
+					thread.Join();
 				current = null;
 				thread = null;
 			}
