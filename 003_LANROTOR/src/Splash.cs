@@ -33,6 +33,7 @@ namespace LANROTOR
 		private int minimum;
 		private int maximum = 100;
 		private int value;
+		private int shown;
 
 		public Splash(SplashMethod method)
 		{
@@ -138,9 +139,11 @@ namespace LANROTOR
 			set
 			{
 				this.value = value;
-				// On the screen's own thread the timer waits for the method: the progress is shown now.
-				if (!this.InvokeRequired && this.IsHandleCreated)
+				// On the screen's own thread the timer waits for the method: the progress is shown here,
+				// as often as the timer would (it is set for each record loaded).
+				if (!this.InvokeRequired && this.IsHandleCreated && Environment.TickCount - this.shown >= this.timerUpdate.Interval)
 				{
+					this.shown = Environment.TickCount;
 					this.timerUpdate_Tick(this, EventArgs.Empty);
 					this.Update();
 				}

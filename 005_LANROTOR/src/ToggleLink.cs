@@ -53,18 +53,6 @@ namespace LANROTOR
 			}
 		}
 
-		/// <summary>
-		/// Mono moves a link label's links (where it is clicked and drawn) by its padding twice, off
-		/// its text: the label keeps no padding.
-		/// </summary>
-		protected override void OnPaddingChanged(System.EventArgs e)
-		{
-			if (Padding != Padding.Empty)
-				Padding = Padding.Empty;
-			else
-				base.OnPaddingChanged(e);
-		}
-
 		private void UpdateText()
 		{
 			// Mono keeps the index of a focused link when the links go, and fails when the label
