@@ -182,6 +182,28 @@ namespace Tests
 			}
 		}
 
+		// J2: a made-up unlock code on the phone page is refused there: the wizard stays on the page and no edition is kept.
+		[Fact]
+		public void PhoneActivationWithAWrongCodeStaysOnThePageAndKeepsNoEdition()
+		{
+			using (UpdaterDataFolder data = new UpdaterDataFolder())
+			{
+				Prepare(data);
+				ActivationWizard2 wizard = new ActivationWizard2(Start(), false);
+				string message = null;
+				int page = -1;
+				Drive(wizard, () => (Find<RadioButton>(wizard, "radioActivatePhone").Checked = true) && Click(wizard, "btnNext"),
+					() => (Find<TextBox>(wizard, "textCustomerNumber").Text = "12345678") != null && (Find<TextBox>(wizard, "textLitLicNumber").Text = "123456789") != null
+						&& (Find<TextBox>(wizard, "textLitLicCode").Text = "12345678") != null && Find<Button>(wizard, "btnNext").Enabled,
+					() => (message = Answering(DialogResult.OK, () => Click(wizard, "btnNext"))) != null
+						&& (page = Find<TabControl>(wizard, "tabWizard").SelectedIndex) >= 0 && Click(wizard, "btnCancel"));
+				Assert.Equal("Invalid key.\n", message);
+				Assert.Equal(1, page);
+				Assert.False(new RENVATRA.IniFile(data.Path + "Lutheran Service Builder.ini").Contains("Activation", "Edition"));
+				Assert.True(Start().RequiresActivation);
+			}
+		}
+
 		[Fact]
 		public void PreferencesDialogSavesChangedServiceTimesAndFormatForTheNextStart()
 		{

@@ -44,8 +44,7 @@ namespace LANROTOR
 		private bool ValidateAndSave() {
 			switch (tabWizard.SelectedIndex) {
 				case 1: // Phone Activation
-					pageActivatePhone.Save();
-					return true;
+					return pageActivatePhone.Save();
 				case 2: // Final Agreement
 					// Declining the agreement clears the hymn licence number, while activation
 					// still counts as done.

@@ -50,7 +50,6 @@ namespace LANROTOR.Property_Pages
 				try
 				{
 					preferences.CustomerNumber        = this.CustomerNumber;
-					preferences.Edition               = LANROTOREdition.SocialWorship;
 
 					preferences.LiturgyLicenseNumber  = this.LiturgyLicenseNumber;
 					preferences.LiturgyLicenseKey     = this.LiturgyLicenseCode;
@@ -63,6 +62,8 @@ namespace LANROTOR.Property_Pages
 					}
 					else
 						preferences.HymnLicenseNumber = "";
+
+					preferences.Edition               = LANROTOREdition.SocialWorship;
 				}
 				catch (Exception exc)
 				{
