@@ -124,9 +124,9 @@ namespace Tests
 		{
 			string patches = Path.Combine(server.Root, "updates", "Patches");
 			Directory.CreateDirectory(patches);
-			File.WriteAllText(Path.Combine(patches, "1.0.1.0.msp"), "patch 1.0.1");
-			File.WriteAllText(Path.Combine(patches, "1.0.2.0.msp"), "patch 1.0.2");
-			File.WriteAllText(Path.Combine(patches, "1.0.2.0.txt"), "Fixes\nthings");
+			File.WriteAllText(Path.Combine(patches, "setup.1.0.1.msp"), "patch 1.0.1");
+			File.WriteAllText(Path.Combine(patches, "setup.1.0.2.msp"), "patch 1.0.2");
+			File.WriteAllText(Path.Combine(patches, "setup.1.0.2.txt"), "Fixes\nthings");
 			Guid hymnal = Guid.NewGuid();
 			string prefix = "RENVATRA_LANROTOR_HYMNAL_" + hymnal.ToString("N");
 			string tunes = Path.Combine(server.Root, "updates", "Tables", prefix, "Tunes");
@@ -141,7 +141,7 @@ namespace Tests
 			{
 				updates.Url = server.Url + "UpdateServices";
 				LANROTORPatch patch = updates.GetURLOfUpdate("1.0.0.0", UpdatePath.Patches);
-				Assert.Equal(server.Url + "updates/Patches/1.0.2.0.msp", patch.url);
+				Assert.Equal(server.Url + "updates/Patches/setup.1.0.2.msp", patch.url);
 				Assert.Equal("patch 1.0.2", web.DownloadString(patch.url));
 				Assert.Equal(new object[] { 11L, false, "Fixes\nthings" }, new object[] { patch.sizeInBytes, patch.isUpgrade, patch.details });
 				Assert.Equal("", updates.GetURLOfUpdate("1.0.2.0", UpdatePath.Patches).url);

@@ -17,8 +17,8 @@ using static Tests.UpdaterDataFolder;
 
 namespace Tests
 {
-	// J1, J2, J19, J24, J25, J26: the main program's start, its wizards, preferences, Help and Edit menus and
-	// its end, on a data folder as start.sh makes it, with a lectionary and the Bible's file.
+	// J1, J2, J19, J22, J24, J25, J26: the main program's start, its wizards, preferences, Install Updates, Help and
+	// Edit menus and its end, on a data folder as start.sh makes it, with a lectionary and the Bible's file.
 	[Collection("Windows")]
 	public class ShellTests
 	{
@@ -325,6 +325,32 @@ namespace Tests
 			Environment.SetEnvironmentVariable("PATH", path);
 			Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", null);
 			File.Delete(log);
+		}
+
+		// A patch that update.exe downloaded (named as it names it, newer than the running program: here the test
+		// runner) is offered under Tools > Install Updates..., which ends the program and leaves the patch for
+		// Windows Installer after its loop (TheApp.Main).
+		[Fact]
+		public void InstallUpdatesOffersTheDownloadedPatchAndLeavesItForTheInstallerOnExit()
+		{
+			int[] running = RENVATRA.Utilities.GetVersionNumber();
+			string patch = Globals.InstallPath + "Patches/setup." + running[0] + "." + running[1] + "." + (running[2] + 1) + ".msp";
+			Directory.CreateDirectory(Globals.InstallPath + "Patches");
+			File.WriteAllText(patch, "patch");
+			using (UpdaterDataFolder data = new UpdaterDataFolder())
+			{
+				Prepare(data);
+				AddLocation(Start());
+				using (TheApp app = StartTheApp())
+				{
+					ToolStripItem install = app.menuTools.Items["miInstallUpdate"];
+					Assert.True(install.Available);
+					// Clicked in a message loop, as the menu is: the program's exit ends it.
+					Drive(new Form(), () => { install.PerformClick(); return true; });
+					Assert.Equal(new object[] { patch, false }, new object[] { Preferences.PatchOnExit, app.Visible });
+				}
+			}
+			Directory.Delete(Globals.InstallPath + "Patches", true);
 		}
 
 		[Fact]

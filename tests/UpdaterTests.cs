@@ -137,14 +137,14 @@ namespace Tests
 		{
 			string patches = Path.Combine(server.Root, "updates", "Patches");
 			Directory.CreateDirectory(patches);
-			File.WriteAllText(Path.Combine(patches, "1.0.1.0.msp"), "patch 1.0.1");
-			File.WriteAllText(Path.Combine(patches, "1.0.1.0.txt"), "Fixes the calendar.\nAdds hymns.");
+			File.WriteAllText(Path.Combine(patches, "setup.1.0.1.msp"), "patch 1.0.1");
+			File.WriteAllText(Path.Combine(patches, "setup.1.0.1.txt"), "Fixes the calendar.\nAdds hymns.");
 			foreach (string channel in new[] { "ChaplainPatches", "Betas" })
 			{
 				Directory.CreateDirectory(Path.Combine(server.Root, "updates", channel));
-				File.WriteAllText(Path.Combine(server.Root, "updates", channel, "1.0.2.0.msp"), channel);
+				File.WriteAllText(Path.Combine(server.Root, "updates", channel, "setup.1.0.2.msp"), channel);
 			}
-			string local = Globals.InstallPath + "Patches/1.0.1.0.msp", temp = Path.Combine(server.Root, "temp");
+			string local = Globals.InstallPath + "Patches/setup.1.0.1.msp", temp = Path.Combine(server.Root, "temp");
 			Directory.CreateDirectory(temp);
 			string path = Environment.GetEnvironmentVariable("PATH"), tmpdir = Environment.GetEnvironmentVariable("TMPDIR");
 			try
@@ -169,7 +169,7 @@ namespace Tests
 				// The other channels' newer patches are for other editions and settings: asked behind that check.
 				using (UpdatePackage package = new UpdatePackage())
 					foreach (UpdatePath channel in new[] { UpdatePath.ChaplainPatches, UpdatePath.Betas })
-						Assert.EndsWith(channel + "/1.0.2.0.msp", package.Server.GetURLOfUpdate("0.0.0.0", channel).url);
+						Assert.EndsWith(channel + "/setup.1.0.2.msp", package.Server.GetURLOfUpdate("0.0.0.0", channel).url);
 
 				// J22: after the window, Program.Main gives the patch to Windows Installer (here its stand-in).
 				Environment.SetEnvironmentVariable("PATH", Path.Combine(UpdateUserDatabaseTests.Repo, "stubs", "Msiexec") + ":" + path);

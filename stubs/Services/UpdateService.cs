@@ -1,6 +1,7 @@
 // Stands in for the maker's update service (the UpdateServices web service). Every answer is computed
 // from the request and the updates folder given at start (layout in the README, "Updates folder"):
-// - GetURLOfUpdate: the patch of the highest version above the program's in the update path's folder;
+// - GetURLOfUpdate: the patch of the highest version above the program's in the update path's folder,
+//   its name read as the program reads it (Utilities.GetVersionFromFilename): <name>.<major>.<minor>.<build>.msp or .exe;
 // - QueryChanges3: for each table asked for, its change files made after the table's last update,
 //   counted by statement; module folders not asked for are new modules;
 // - BeginGetTableChanges4 / BeginGetTableAll: those change files (or all of them) as one download,
@@ -35,7 +36,7 @@ namespace Stubs.Services
 			if (!Version.TryParse(fileVersion, out running) || !Directory.Exists(folder))
 				return patch;
 			foreach (string file in Directory.GetFiles(folder))
-				if (Path.GetExtension(file) != ".txt" && Version.TryParse(Path.GetFileNameWithoutExtension(file), out version)
+				if (Version.TryParse(Regex.Match(Path.GetFileName(file), @"^[^.]*\.(\d+\.\d+\.\d+)\.(msp|exe)$").Groups[1].Value, out version)
 					&& version > running && (best == null || version > best))
 				{
 					best = version;
