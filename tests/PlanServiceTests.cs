@@ -227,6 +227,42 @@ namespace Tests
 			}
 		}
 
+		// The seeded orders of service offer their fixed texts as suggestions: one chosen, or the element of another liturgy taken.
+		[Fact]
+		public void StaticTabOffersTheSeededTextsAndTheElementOfAnotherLiturgy()
+		{
+			using (UpdaterDataFolder data = new UpdaterDataFolder())
+			using (TheApp app = Start(data))
+			{
+				Service service = PlanAdvent1(app);
+				ServiceElement invocation = service.elements[1], benediction = service.elements[13];
+				app.taskbar.SetTargetIndex(3);
+				ContentTask content = (ContentTask)app.taskbar.CurrentTask;
+				ServiceOutline outline = Get<ServiceOutline>(content, "serviceOutline");
+				outline.SelectedElement = benediction;
+				HtmlPreview preview = Get<HtmlPreview>(content, "htmlPreviewStatic");
+				RadioButton[] texts = Get<Control>(content, "groupStaticOptions").Controls.OfType<RadioButton>().ToArray();
+				Assert.Equal(new[] { "Benediction", "Apostolic Benediction" }, texts.Select(r => r.Text));
+				texts[1].Checked = true;
+				Assert.Contains("The grace of the Lord Jesus Christ", preview.HtmlText);
+
+				outline.SelectedElement = invocation;
+				ShellTests.Doing<ReplaceStaticElementDialog>(d =>
+				{
+					RENVATRA.INode node = Get<CustomTreeView2>(d, "treeResults").Nodes[0];
+					while (node.Text != "Evening Prayer (Dismissal)")
+						node = node.Next;
+					node.TreeView.SelectedNode = node;
+					ShellTests.Click(d, "btnOK");
+				}, () => Link(content, "linkOtherLiturgies"));
+				Assert.Contains("Go in peace and serve the Lord.", preview.HtmlText);
+				app.taskbar.SetTargetIndex(4);
+				Service saved = Saved(app, service);
+				Assert.Equal(new[] { "Dismissal", "Apostolic Benediction" }, new[] { saved.elements[1].Package.Name, saved.elements[13].Package.Name });
+				app.Close();
+			}
+		}
+
 		[Fact]
 		public void HymnTabOffersTheDaysHymnsSearchesAndWarnsOfADuplicateHymnOrTune()
 		{

@@ -28,15 +28,20 @@ INSERT INTO [Elements] ([id], [order], [name], [category], [liturgyID], [roleID]
 	('c18c8b18-5a94-545d-b80d-a08de4167ebb', 6, 'Opening Versicle', '', 'ba0ac0b6-e33e-5841-bd79-91bda0385376', 'd26a358f-8382-5b4d-87e8-f52f4a73680b',
 		CAST('<P>O Lord, open thou our lips.</P><P><B>And our mouth shall shew forth thy praise.</B></P>' AS BLOB)),
 	('2bd8fa4c-66f2-5c65-a3cc-e77a42c0da45', 7, 'Dismissal', '', '902f0b4c-3070-558e-852f-5c2596949ba6', 'd26a358f-8382-5b4d-87e8-f52f4a73680b',
-		CAST('<P>Go in peace and serve the Lord.</P><P><B>Thanks be to God.</B></P>' AS BLOB));
+		CAST('<P>Go in peace and serve the Lord.</P><P><B>Thanks be to God.</B></P>' AS BLOB)),
+	('fc7f107d-fb88-53ff-aa33-1c79544a3de8', 8, 'Apostolic Benediction', '', '0948b011-da0c-55fd-8269-6ec8cc358b38', 'd26a358f-8382-5b4d-87e8-f52f4a73680b',
+		CAST('<P>The grace of the Lord Jesus Christ, and the love of God, and the communion of the Holy Ghost, be with you all.</P><P><B>Amen.</B></P>' AS BLOB)),
+	('2ce7d8c5-c1e8-5180-9758-38c541c4a8d5', 9, 'Let Us Bless the Lord', '', 'ba0ac0b6-e33e-5841-bd79-91bda0385376', 'd26a358f-8382-5b4d-87e8-f52f4a73680b',
+		CAST('<P>Let us bless the Lord.</P><P><B>Thanks be to God.</B></P>' AS BLOB));
 
 -- Orders of service: each element a tag (LiturgyElementGeneric.WriteAttributes after the name Element),
--- the elements under an element between <GROUP> and </GROUP>.
+-- the elements under an element between <GROUP> and </GROUP>. A fixed text is the element's package and
+-- its suggestions package0, package1, … (the texts the Content task offers to choose from).
 INSERT INTO [Liturgies] ([id], [order], [name], [category], [elements]) VALUES ('0948b011-da0c-55fd-8269-6ec8cc358b38', 1, 'Service of the Word', 'Sunday', CAST(
 	'<Element roleID="56101bed-af7c-527a-b7d1-690494275a77" display="Opening Hymn" replaceable contentSource="1" subheadingType="1" seasonsToHide="">' || char(13,10) ||
-	'<Element roleID="d26a358f-8382-5b4d-87e8-f52f4a73680b" display="Invocation" replaceable canSubstituteHymn rewriteable contentSource="0" subheadingType="0" seasonsToHide="" package="element,Sample Hymnal,f338ed59-4fc2-5ad0-99d3-0b8f66be2cbb,">' || char(13,10) ||
-	'<Element roleID="d26a358f-8382-5b4d-87e8-f52f4a73680b" display="Confession of Sins" replaceable canSubstituteHymn rewriteable contentSource="0" subheadingType="0" seasonsToHide="" package="element,Sample Hymnal,5a6ab6fd-532e-595e-9279-204c35ec4b55,">' || char(13,10) ||
-	'<Element roleID="d26a358f-8382-5b4d-87e8-f52f4a73680b" display="Absolution" replaceable canSubstituteHymn rewriteable contentSource="0" subheadingType="0" seasonsToHide="" package="element,Sample Hymnal,e6b09586-99fe-5a79-bbc4-a9e69a257182,">' || char(13,10) ||
+	'<Element roleID="d26a358f-8382-5b4d-87e8-f52f4a73680b" display="Invocation" replaceable canSubstituteHymn rewriteable contentSource="0" subheadingType="0" seasonsToHide="" package="element,Sample Hymnal,f338ed59-4fc2-5ad0-99d3-0b8f66be2cbb," package0="element,Sample Hymnal,f338ed59-4fc2-5ad0-99d3-0b8f66be2cbb,">' || char(13,10) ||
+	'<Element roleID="d26a358f-8382-5b4d-87e8-f52f4a73680b" display="Confession of Sins" replaceable canSubstituteHymn rewriteable contentSource="0" subheadingType="0" seasonsToHide="" package="element,Sample Hymnal,5a6ab6fd-532e-595e-9279-204c35ec4b55," package0="element,Sample Hymnal,5a6ab6fd-532e-595e-9279-204c35ec4b55,">' || char(13,10) ||
+	'<Element roleID="d26a358f-8382-5b4d-87e8-f52f4a73680b" display="Absolution" replaceable canSubstituteHymn rewriteable contentSource="0" subheadingType="0" seasonsToHide="" package="element,Sample Hymnal,e6b09586-99fe-5a79-bbc4-a9e69a257182," package0="element,Sample Hymnal,e6b09586-99fe-5a79-bbc4-a9e69a257182,">' || char(13,10) ||
 	'<Element roleID="03e0f93f-6c42-5038-a40a-dd0d4570dd8e" display="Collect of the Day" contentSource="5" subheadingType="0" seasonsToHide="" lectionaryField="Collect">' || char(13,10) ||
 	'<Element roleID="34570102-6db1-5d7a-a488-4cdb0f5e0010" display="Old Testament Reading" contentSource="3" subheadingType="1" seasonsToHide="" lectionaryField="Old Testament">' || char(13,10) ||
 	'<Element roleID="42af537d-ade4-5b4b-bb96-f731d58cd8e3" display="Psalm" canSubstituteHymn contentSource="3" subheadingType="1" seasonsToHide="" lectionaryField="Psalm">' || char(13,10) ||
@@ -45,32 +50,32 @@ INSERT INTO [Liturgies] ([id], [order], [name], [category], [elements]) VALUES (
 	'<Element roleID="56101bed-af7c-527a-b7d1-690494275a77" display="Hymn of the Day" replaceable contentSource="1" subheadingType="1" seasonsToHide="">' || char(13,10) ||
 	'<Element roleID="51409ef6-261a-50c6-a0a6-955860e4d429" display="Sermon" contentSource="4" subheadingType="4" seasonsToHide="">' || char(13,10) ||
 	'<Element roleID="e221b66b-c63f-5078-83a3-8957fa22b0ac" display="Prayers" replaceable rewriteable contentSource="2" subheadingType="0" seasonsToHide="">' || char(13,10) ||
-	'<Element roleID="d26a358f-8382-5b4d-87e8-f52f4a73680b" display="The Lord''s Prayer" replaceable canSubstituteHymn rewriteable contentSource="0" subheadingType="0" seasonsToHide="" package="element,Sample Hymnal,5061adc4-0aa3-58ec-a58a-bbcc459955b4,">' || char(13,10) ||
-	'<Element roleID="d26a358f-8382-5b4d-87e8-f52f4a73680b" display="Benediction" replaceable canSubstituteHymn rewriteable contentSource="0" subheadingType="0" seasonsToHide="" package="element,Sample Hymnal,9b0553d3-a5d3-5538-b7a3-9d683c2633ca,">' || char(13,10) ||
+	'<Element roleID="d26a358f-8382-5b4d-87e8-f52f4a73680b" display="The Lord''s Prayer" replaceable canSubstituteHymn rewriteable contentSource="0" subheadingType="0" seasonsToHide="" package="element,Sample Hymnal,5061adc4-0aa3-58ec-a58a-bbcc459955b4," package0="element,Sample Hymnal,5061adc4-0aa3-58ec-a58a-bbcc459955b4,">' || char(13,10) ||
+	'<Element roleID="d26a358f-8382-5b4d-87e8-f52f4a73680b" display="Benediction" replaceable canSubstituteHymn rewriteable contentSource="0" subheadingType="0" seasonsToHide="" package="element,Sample Hymnal,9b0553d3-a5d3-5538-b7a3-9d683c2633ca," package0="element,Sample Hymnal,9b0553d3-a5d3-5538-b7a3-9d683c2633ca," package1="element,Sample Hymnal,fc7f107d-fb88-53ff-aa33-1c79544a3de8,">' || char(13,10) ||
 	'<Element roleID="56101bed-af7c-527a-b7d1-690494275a77" display="Closing Hymn" replaceable contentSource="1" subheadingType="1" seasonsToHide="">' AS BLOB));
 INSERT INTO [Liturgies] ([id], [order], [name], [category], [elements]) VALUES ('ba0ac0b6-e33e-5841-bd79-91bda0385376', 2, 'Evening Prayer', 'Weekday', CAST(
-	'<Element roleID="d26a358f-8382-5b4d-87e8-f52f4a73680b" display="Opening Versicle" replaceable canSubstituteHymn rewriteable contentSource="0" subheadingType="0" seasonsToHide="" package="element,Sample Hymnal,c18c8b18-5a94-545d-b80d-a08de4167ebb,">' || char(13,10) ||
+	'<Element roleID="d26a358f-8382-5b4d-87e8-f52f4a73680b" display="Opening Versicle" replaceable canSubstituteHymn rewriteable contentSource="0" subheadingType="0" seasonsToHide="" package="element,Sample Hymnal,c18c8b18-5a94-545d-b80d-a08de4167ebb," package0="element,Sample Hymnal,c18c8b18-5a94-545d-b80d-a08de4167ebb,">' || char(13,10) ||
 	'<Element roleID="56101bed-af7c-527a-b7d1-690494275a77" display="Evening Hymn" replaceable contentSource="1" subheadingType="1" seasonsToHide="">' || char(13,10) ||
 	'<Element roleID="42af537d-ade4-5b4b-bb96-f731d58cd8e3" display="Psalm" canSubstituteHymn contentSource="3" subheadingType="1" seasonsToHide="" lectionaryField="Psalm">' || char(13,10) ||
 	'<Element roleID="34570102-6db1-5d7a-a488-4cdb0f5e0010" display="Reading" contentSource="3" subheadingType="1" seasonsToHide="" lectionaryField="Gospel">' || char(13,10) ||
 	'<Element roleID="e221b66b-c63f-5078-83a3-8957fa22b0ac" display="Prayers" replaceable rewriteable contentSource="2" subheadingType="0" seasonsToHide="">' || char(13,10) ||
 	'<Element roleID="03e0f93f-6c42-5038-a40a-dd0d4570dd8e" display="Collect" contentSource="5" subheadingType="0" seasonsToHide="" lectionaryField="Collect">' || char(13,10) ||
-	'<Element roleID="d26a358f-8382-5b4d-87e8-f52f4a73680b" display="The Lord''s Prayer" replaceable canSubstituteHymn rewriteable contentSource="0" subheadingType="0" seasonsToHide="" package="element,Sample Hymnal,5061adc4-0aa3-58ec-a58a-bbcc459955b4,">' || char(13,10) ||
-	'<Element roleID="d26a358f-8382-5b4d-87e8-f52f4a73680b" display="Dismissal" replaceable canSubstituteHymn rewriteable contentSource="0" subheadingType="0" seasonsToHide="" package="element,Sample Hymnal,2bd8fa4c-66f2-5c65-a3cc-e77a42c0da45,">' AS BLOB));
+	'<Element roleID="d26a358f-8382-5b4d-87e8-f52f4a73680b" display="The Lord''s Prayer" replaceable canSubstituteHymn rewriteable contentSource="0" subheadingType="0" seasonsToHide="" package="element,Sample Hymnal,5061adc4-0aa3-58ec-a58a-bbcc459955b4," package0="element,Sample Hymnal,5061adc4-0aa3-58ec-a58a-bbcc459955b4,">' || char(13,10) ||
+	'<Element roleID="d26a358f-8382-5b4d-87e8-f52f4a73680b" display="Dismissal" replaceable canSubstituteHymn rewriteable contentSource="0" subheadingType="0" seasonsToHide="" package="element,Sample Hymnal,2bd8fa4c-66f2-5c65-a3cc-e77a42c0da45," package0="element,Sample Hymnal,2bd8fa4c-66f2-5c65-a3cc-e77a42c0da45," package1="element,Sample Hymnal,2ce7d8c5-c1e8-5180-9758-38c541c4a8d5,">' AS BLOB));
 
 -- Rites: the root element (role Rite) holds the rite's elements.
 INSERT INTO [Rites] ([id], [order], [name], [category], [elements]) VALUES ('3d1783ab-1e14-5f8c-a247-667c8a4f29b4', 1, 'Confession and Forgiveness', 'Preparation', CAST(
 	'<Element roleID="00000000-0000-0000-0000-000000000004" display="Confession and Forgiveness">' || char(13,10) ||
 	'<GROUP>' || char(13,10) ||
-	'<Element roleID="d26a358f-8382-5b4d-87e8-f52f4a73680b" display="Confession of Sins" replaceable canSubstituteHymn rewriteable contentSource="0" subheadingType="0" seasonsToHide="" package="element,Sample Hymnal,5a6ab6fd-532e-595e-9279-204c35ec4b55,">' || char(13,10) ||
-	'<Element roleID="d26a358f-8382-5b4d-87e8-f52f4a73680b" display="Absolution" replaceable canSubstituteHymn rewriteable contentSource="0" subheadingType="0" seasonsToHide="" package="element,Sample Hymnal,e6b09586-99fe-5a79-bbc4-a9e69a257182,">' || char(13,10) ||
+	'<Element roleID="d26a358f-8382-5b4d-87e8-f52f4a73680b" display="Confession of Sins" replaceable canSubstituteHymn rewriteable contentSource="0" subheadingType="0" seasonsToHide="" package="element,Sample Hymnal,5a6ab6fd-532e-595e-9279-204c35ec4b55," package0="element,Sample Hymnal,5a6ab6fd-532e-595e-9279-204c35ec4b55,">' || char(13,10) ||
+	'<Element roleID="d26a358f-8382-5b4d-87e8-f52f4a73680b" display="Absolution" replaceable canSubstituteHymn rewriteable contentSource="0" subheadingType="0" seasonsToHide="" package="element,Sample Hymnal,e6b09586-99fe-5a79-bbc4-a9e69a257182," package0="element,Sample Hymnal,e6b09586-99fe-5a79-bbc4-a9e69a257182,">' || char(13,10) ||
 	'</GROUP>' AS BLOB));
 INSERT INTO [Rites] ([id], [order], [name], [category], [elements]) VALUES ('902f0b4c-3070-558e-852f-5c2596949ba6', 2, 'Closing Rite', 'Sending', CAST(
 	'<Element roleID="00000000-0000-0000-0000-000000000004" display="Closing Rite">' || char(13,10) ||
 	'<GROUP>' || char(13,10) ||
-	'<Element roleID="d26a358f-8382-5b4d-87e8-f52f4a73680b" display="The Lord''s Prayer" replaceable canSubstituteHymn rewriteable contentSource="0" subheadingType="0" seasonsToHide="" package="element,Sample Hymnal,5061adc4-0aa3-58ec-a58a-bbcc459955b4,">' || char(13,10) ||
-	'<Element roleID="d26a358f-8382-5b4d-87e8-f52f4a73680b" display="Benediction" replaceable canSubstituteHymn rewriteable contentSource="0" subheadingType="0" seasonsToHide="" package="element,Sample Hymnal,9b0553d3-a5d3-5538-b7a3-9d683c2633ca,">' || char(13,10) ||
-	'<Element roleID="d26a358f-8382-5b4d-87e8-f52f4a73680b" display="Dismissal" replaceable canSubstituteHymn rewriteable contentSource="0" subheadingType="0" seasonsToHide="" package="element,Sample Hymnal,2bd8fa4c-66f2-5c65-a3cc-e77a42c0da45,">' || char(13,10) ||
+	'<Element roleID="d26a358f-8382-5b4d-87e8-f52f4a73680b" display="The Lord''s Prayer" replaceable canSubstituteHymn rewriteable contentSource="0" subheadingType="0" seasonsToHide="" package="element,Sample Hymnal,5061adc4-0aa3-58ec-a58a-bbcc459955b4," package0="element,Sample Hymnal,5061adc4-0aa3-58ec-a58a-bbcc459955b4,">' || char(13,10) ||
+	'<Element roleID="d26a358f-8382-5b4d-87e8-f52f4a73680b" display="Benediction" replaceable canSubstituteHymn rewriteable contentSource="0" subheadingType="0" seasonsToHide="" package="element,Sample Hymnal,9b0553d3-a5d3-5538-b7a3-9d683c2633ca," package0="element,Sample Hymnal,9b0553d3-a5d3-5538-b7a3-9d683c2633ca,">' || char(13,10) ||
+	'<Element roleID="d26a358f-8382-5b4d-87e8-f52f4a73680b" display="Dismissal" replaceable canSubstituteHymn rewriteable contentSource="0" subheadingType="0" seasonsToHide="" package="element,Sample Hymnal,2bd8fa4c-66f2-5c65-a3cc-e77a42c0da45," package0="element,Sample Hymnal,2bd8fa4c-66f2-5c65-a3cc-e77a42c0da45,">' || char(13,10) ||
 	'</GROUP>' AS BLOB));
 
 -- A made-up copyright holder; contacts: Int32 count, then office, address, phone, fax, email as
