@@ -212,6 +212,42 @@ namespace Tests
 			}
 		}
 
+		// J10: the service exported, renamed, then its file imported in the same data folder and the location
+		// cancelled: the service stays in user.mdb (read anew) and in the program as it was, not as the file has it.
+		[Fact]
+		public void AServiceAlreadyHereStaysAsItWasWhenItsImportIsCancelled()
+		{
+			string files = Path.GetTempPath() + Path.GetRandomFileName().Replace(".", "") + "/";
+			Directory.CreateDirectory(files);
+			try
+			{
+				using (UpdaterDataFolder data = new UpdaterDataFolder())
+				{
+					Seed(data, "St Paul", "St John");
+					using (TheApp app = StartTheApp())
+					{
+						Service service = Plan(app);
+						Choosing(files + "advent", app.ExportService);
+						service.name = "Advent 1, with the choir";
+						service.Save();
+						string script = service.WriteToScript(service.elements);
+						Doing<ChooseLocationDialog>(d => Click(d, "btnCancel"), () => Choosing(files + "advent.lanrotor", app.ImportService));
+
+						Services services = new Services(Package.User);
+						services.Open();
+						Service kept = services.ToArray().Single();
+						Assert.Equal(new object[] { service.id, "Advent 1, with the choir", new DateTime(2026, 11, 29), "St Paul", script, "Advent 1, with the choir" },
+							new object[] { kept.id, kept.name, kept.date, kept.Location.name, kept.WriteToScript(kept.elements), app.Preferences.Services.ToArray().Single().name });
+						Close(app);
+					}
+				}
+			}
+			finally
+			{
+				Directory.Delete(files, true);
+			}
+		}
+
 		// The task appended and shown, as the Export task's buttons do (behind the licence gate: made here).
 		static void Show(TheApp app, LANROTOR.Tasks.Task task)
 		{

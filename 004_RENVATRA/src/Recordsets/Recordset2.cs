@@ -46,6 +46,11 @@ namespace RENVATRA.Recordsets
         /// </summary>
         private List<RecordT> saved = new List<RecordT>();
         private RecordT[] defaults = new RecordT[0];
+        /// <summary>
+        /// The record FromStream last read over, unsaved, for an importer that places it first
+        /// (IsPlacedOnImport): deleting it takes the reading back.
+        /// </summary>
+        private RecordT readOver;
 
         #endregion fields
 
@@ -311,10 +316,18 @@ namespace RENVATRA.Recordsets
 
         /// <summary>
         /// Takes the record out of the recordset; it is deleted from the table at the next save.
-        /// A record added since the last save is only let go.
+        /// A record added since the last save is only let go; one FromStream has just read over for
+        /// its importer (readOver) keeps its place and loses the values read.
         /// </summary>
         internal bool Remove(RecordT record)
         {
+            if (Object.ReferenceEquals(record, this.readOver))
+            {
+                // Each value read is dropped through the record, so that what shows it is told.
+                this.readOver = null;
+                for (int i = 0; i < record.fields.Length; i++) { if (record.fields[i].currentValue != null) { record[i] = null; } }
+                return false;
+            }
             int index = this.list.IndexOf(record);
             if (index < 0) { return false; }
             this.list.RemoveAt(index);
@@ -384,6 +397,7 @@ namespace RENVATRA.Recordsets
         protected internal virtual bool Save(RecordT record, long timestamp)
         {
             if (this.isReadOnly) { return false; }
+            if (Object.ReferenceEquals(record, this.readOver)) { this.readOver = null; }
             if (record._isDeleted)
             {
                 this.Execute("DELETE FROM [" + this.name + "] WHERE [id]=?", new object[] { this.GetStoredId(record) });
@@ -497,7 +511,8 @@ namespace RENVATRA.Recordsets
 
         /// <summary>
         /// Reads a record that ToStream wrote, after its type name (which the caller has read),
-        /// and saves it: as a new record, or over the record with its id.
+        /// and saves it: as a new record, or over the record with its id (left unsaved when the
+        /// importer places it first: IsPlacedOnImport).
         /// </summary>
         public RecordT FromStream(BinaryReader reader)
         {
@@ -522,6 +537,7 @@ namespace RENVATRA.Recordsets
                     existing[index] = record[index];
                 }
                 record = existing;
+                if (this.IsPlacedOnImport) { this.readOver = record; return record; }
             }
             else
             {
@@ -573,6 +589,15 @@ namespace RENVATRA.Recordsets
         #endregion IO support
 
         #region overridables
+
+        /// <summary>
+        /// Whether the importer places each record it reads, then saves it or, when it cannot be
+        /// placed, deletes it (as a service is placed at a location).
+        /// </summary>
+        protected virtual bool IsPlacedOnImport
+        {
+            get { return false; }
+        }
 
         /// <summary>
         /// The records every user has without their being in the table (a recordset's empty

@@ -428,6 +428,11 @@ namespace LANROTOR.Recordsets
             return base.Save(record, timestamp);
         }
 
+        protected override bool IsPlacedOnImport
+        {
+            get { return true; }
+        }
+
         /// <summary>
         /// Matches location, year and month exactly; a null location matches only services whose
         /// location id is the empty Guid.
