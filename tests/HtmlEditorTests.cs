@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Printing;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using RENVATRA.Dialogs.Html;
@@ -134,6 +138,58 @@ namespace Tests
 			if (printed != null)
 				File.Delete(printed);
 			Assert.Contains("Lord, have mercy.", text);
+		}
+
+		[Fact]
+		public void PrintPutsEveryWordOnThePagesInOrder()
+		{
+			// Words of one to four strokes ("l" in a sans face), more than a page of them; the pages are
+			// read back from the preview's print controller, stroke by stroke, row by row, within the margins
+			// (a preview's page is drawn in hundredths of an inch, the unit of the margins).
+			List<int> words = new List<int>(), read = new List<int>();
+			for (int i = 0; i < 1500; i++)
+				words.Add(1 + i * 7 % 4);
+			string html = "<html><head><style>BODY { font-family: DejaVu Sans; font-size: 24pt; }</style></head><body><p>"
+				+ string.Join(" ", words.ConvertAll(n => new string('l', n))) + "</p></body></html>";
+			// The program's windows hold date pickers, which Mono draws with its one generic typographic
+			// format, set not to wrap.
+			using (DateTimePicker picker = new DateTimePicker())
+			using (Bitmap image = new Bitmap(200, 30))
+				picker.DrawToBitmap(image, new Rectangle(0, 0, 200, 30));
+			PreviewPageInfo[] pages = null;
+			Rectangle margins = Rectangle.Empty;
+			ShellTests.Doing<PrintPreviewDialog>(delegate(PrintPreviewDialog dialog)
+			{
+				PreviewPrintController controller = new PreviewPrintController();
+				dialog.Document.PrintController = controller;
+				dialog.Document.PrintPage += (sender, e) => margins = e.MarginBounds;
+				dialog.Document.Print();
+				pages = controller.GetPreviewPageInfo();
+				dialog.Close();
+			}, () => HtmlEditor.Print(html, true));
+			Assert.True(pages.Length > 1);
+			foreach (PreviewPageInfo page in pages)
+			{
+				Bitmap image = (Bitmap)page.Image;
+				Func<int, int, bool> ink = (x, y) => image.GetPixel(x, y).GetBrightness() < 0.5f;
+				for (int top = margins.Top, bottom; top < margins.Bottom; top = bottom + 1)
+				{
+					for (bottom = top; bottom < margins.Bottom && Enumerable.Range(margins.Left, margins.Width).Any(x => ink(x, bottom)); bottom++) ;
+					for (int x = margins.Left, gap = 1000; bottom > top && x < margins.Right; x++)
+						if (!Enumerable.Range(top, bottom - top).Any(y => ink(x, y)))
+							gap++;
+						else
+						{
+							// A stroke begins: after a word space, a new word.
+							if (gap > 10)
+								read.Add(0);
+							if (gap > 0)
+								read[read.Count - 1]++;
+							gap = 0;
+						}
+				}
+			}
+			Assert.Equal(words, read);
 		}
 
 		internal static string PdfText(string pdf)

@@ -16,15 +16,25 @@ namespace RENVATRA.Dialogs.Html
 		/// </summary>
 		public static bool Print(string title, string text, Font font, bool prompt, bool preview) {
 			string rest = text;
+			// Wrapped at words, in whole lines, unclipped: Mono's generic typographic format is one format
+			// that its date pickers set not to wrap.
+			using (StringFormat format = new StringFormat(StringFormatFlags.LineLimit | StringFormatFlags.NoClip))
 			using (PrintDocument document = new PrintDocument()) {
 				document.DocumentName = title.Length > 0 ? title : "document";
 				document.BeginPrint += delegate { rest = text; };
 				document.PrintPage += delegate(object sender, PrintPageEventArgs e) {
+					// Mono measures and draws text in the device's units whatever the page unit: a printer's
+					// points, a preview's pixels (hundredths of an inch, the margins' unit). Margins and font
+					// are given in those, and the text that fits the margins is the text drawn.
+					float k = document.PrintController.IsPreview ? 1f : 0.72f;
 					int chars, lines;
-					e.Graphics.MeasureString(rest, font, e.MarginBounds.Size, StringFormat.GenericTypographic, out chars, out lines);
-					if (chars == 0)
-						chars = rest.Length;
-					e.Graphics.DrawString(rest.Substring(0, chars), font, Brushes.Black, e.MarginBounds, StringFormat.GenericTypographic);
+					RectangleF margins = new RectangleF(e.MarginBounds.X * k, e.MarginBounds.Y * k, e.MarginBounds.Width * k, e.MarginBounds.Height * k);
+					using (Font sized = new Font(font.FontFamily, font.SizeInPoints * k / 0.72f, font.Style, GraphicsUnit.World)) {
+						e.Graphics.MeasureString(rest, sized, margins.Size, format, out chars, out lines);
+						if (chars == 0)
+							chars = rest.Length;
+						e.Graphics.DrawString(rest.Substring(0, chars), sized, Brushes.Black, margins, format);
+					}
 					rest = rest.Substring(chars);
 					e.HasMorePages = rest.Length > 0;
 				};
