@@ -359,20 +359,26 @@ namespace Tests
 			string patch = Globals.InstallPath + "Patches/setup." + running[0] + "." + running[1] + "." + (running[2] + 1) + ".msp";
 			Directory.CreateDirectory(Globals.InstallPath + "Patches");
 			File.WriteAllText(patch, "patch");
-			using (UpdaterDataFolder data = new UpdaterDataFolder())
+			try
 			{
-				Prepare(data);
-				AddLocation(Start());
-				using (TheApp app = StartTheApp())
+				using (UpdaterDataFolder data = new UpdaterDataFolder())
 				{
-					ToolStripItem install = app.menuTools.Items["miInstallUpdate"];
-					Assert.True(install.Available);
-					// Clicked in a message loop, as the menu is: the program's exit ends it.
-					Drive(new Form(), () => { install.PerformClick(); return true; });
-					Assert.Equal(new object[] { patch, false }, new object[] { Preferences.PatchOnExit, app.Visible });
+					Prepare(data);
+					AddLocation(Start());
+					using (TheApp app = StartTheApp())
+					{
+						ToolStripItem install = app.menuTools.Items["miInstallUpdate"];
+						Assert.True(install.Available);
+						// Clicked in a message loop, as the menu is: the program's exit ends it.
+						Drive(new Form(), () => { install.PerformClick(); return true; });
+						Assert.Equal(new object[] { patch, false }, new object[] { Preferences.PatchOnExit, app.Visible });
+					}
 				}
 			}
-			Directory.Delete(Globals.InstallPath + "Patches", true);
+			finally
+			{
+				Directory.Delete(Globals.InstallPath + "Patches", true);
+			}
 		}
 
 		[Fact]
