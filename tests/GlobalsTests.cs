@@ -146,5 +146,14 @@ namespace Tests
 				File.Delete(path);
 			}
 		}
+
+		[Fact]
+		public void TheNewestPatchAboveTheRunningVersionIsPickedWhereverItsFolderIs()
+		{
+			string folder = Path.Combine("/tmp/tmp.D8Cnds67mV/inst.2/bin", "Patches");
+			string[] patches = Array.ConvertAll(new[] { "setup.1.0.0.msp", "setup.1.0.3.exe", "setup.1.0.2.msp", "setup.0.9.9.msp", "setup.1.0.3.txt" }, name => Path.Combine(folder, name));
+			Assert.Equal(patches[1], Utilities.GetMostRecentFile(patches, new[] { 1, 0, 0 }));
+			Assert.Equal("", Utilities.GetMostRecentFile(patches, new[] { 1, 0, 3 }));
+		}
 	}
 }

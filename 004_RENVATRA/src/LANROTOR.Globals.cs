@@ -965,13 +965,12 @@ namespace RENVATRA
 
 		/// <summary>
 		/// The name must split into exactly five parts on '.', for example "setup.2.5.17.msp" gives
-		/// {2, 5, 17}; otherwise the result is 0.0.0. Dots anywhere in the string, including folder
-		/// names, count toward the five.
+		/// {2, 5, 17}; otherwise the result is 0.0.0. Only the file's name is read, not its folders.
 		/// </summary>
 		public static int[] GetVersionFromFilename(string filename)
 		{
 			int[] output = new int[3];
-			string[] versionComponents = filename.Split(new Char[] { '.' });
+			string[] versionComponents = Path.GetFileName(filename).Split(new Char[] { '.' });
 			if (versionComponents.Length != 5)
 				return output;
 			for (int i = 1; i < 4; i++)
