@@ -102,6 +102,11 @@ namespace Tests
 				HolidayInstance harvest = service.Location.Lectionary.Holidays.GetOccasions().Single();
 				Assert.Contains("\"Service of the Word\"", Answering(DialogResult.No, () => calendar.comboHolidays.SelectedObject = harvest));
 				Assert.Equal(new object[] { "Harvest Thanksgiving", 14 }, new object[] { service.HolidayInstance.name, service.elements.Count });
+				// The occasion is shown again when the service is selected again after another one.
+				ServiceList list = Get<ServiceList>(calendar, "listServices");
+				list.SelectedService = list.DefaultServices.First(s => s.date.Day == 8);
+				list.SelectedService = service;
+				Assert.Equal(new object[] { service, harvest }, new[] { app.OpenService, calendar.comboHolidays.SelectedObject });
 				Answering(DialogResult.Yes, () => calendar.comboHolidays.SelectedObject = advent1);
 				Assert.Equal(new object[] { "Advent 1", 15 }, new object[] { service.HolidayInstance.name, service.elements.Count });
 

@@ -318,12 +318,12 @@ namespace LANROTOR.Recordsets
 			get
 			{
 				// The day is dated in the church year of the service's date; of several dates,
-				// the one nearest the service.
+				// the one nearest the service. An occasion has no date, as GetOccasions gives it.
 				Holiday holiday = this.Holiday;
 				if ((object)holiday == null || holiday == Holiday.Empty)
 					return HolidayInstance.Empty;
 				DateTime date = this.date;
-				HolidayInstance nearest = new HolidayInstance(holiday, date.DayOfYear);
+				HolidayInstance nearest = new HolidayInstance(holiday, holiday.type == HolidayType.Occasion ? 0 : date.DayOfYear);
 				int distance = int.MaxValue;
 				foreach (HolidayInstance instance in holiday.Recordset.GetChurchYear(date.Year))
 				{
