@@ -248,6 +248,45 @@ namespace Tests
 			}
 		}
 
+		// J11 then J10: my hymn, its author credited with a stanza, exported as data and renamed; the file imported
+		// again in the same data folder writes the hymn's row (read anew) as the file has it.
+		[Fact]
+		public void AHymnAlreadyHereIsWrittenAsTheImportedDataFileHasIt()
+		{
+			string file = Path.GetTempPath() + Path.GetRandomFileName().Replace(".", "");
+			try
+			{
+				using (UpdaterDataFolder data = new UpdaterDataFolder())
+				{
+					Seed(data, "St Paul");
+					using (TheApp app = StartTheApp())
+					{
+						Hymn hymn = app.Preferences.Hymnals.User.Hymns.Append();
+						hymn.name = "Morning Light";
+						Author writer = new Author { Type = CreditType.Text, Line = "Jane Doe" };
+						writer.Stanzas.Add(HymnodyTests.Add(hymn, "1", "Morning light, arise"));
+						hymn.SetAuthors(new AuthorCollection { writer });
+						hymn.Save();
+						Doing<ExportDataDialog>(d => Click(d, "btnOK"), () => Choosing(file, app.ExportData));
+						hymn.name = "Evening Light";
+						hymn.SetAuthors(new AuthorCollection());
+						hymn.Save();
+						Assert.Equal("", Answering(DialogResult.OK, () => Choosing(file + ".lsbd", () => app.ImportData(false))));
+
+						Hymns hymns = new Hymns(Package.User);
+						hymns.Open();
+						Hymn kept = hymns.ToArray().Single();
+						Assert.Equal(new object[] { "Morning Light", "Text: Jane Doe, st. 1" }, new object[] { kept.name, kept.GetAuthors()[0].ToString() });
+						Close(app);
+					}
+				}
+			}
+			finally
+			{
+				File.Delete(file + ".lsbd");
+			}
+		}
+
 		// The task appended and shown, as the Export task's buttons do (behind the licence gate: made here).
 		static void Show(TheApp app, LANROTOR.Tasks.Task task)
 		{
