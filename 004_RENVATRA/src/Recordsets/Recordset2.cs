@@ -517,7 +517,7 @@ namespace RENVATRA.Recordsets
         public RecordT FromStream(BinaryReader reader)
         {
             RecordT record = new RecordT();
-            Dictionary<int, object> read = new Dictionary<int, object>();
+            List<int> read = new List<int>();
             int count = reader.ReadInt32();
             for (int i = 0; i < count; i++)
             {
@@ -526,17 +526,17 @@ namespace RENVATRA.Recordsets
                 int index = record.IndexOf(field);
                 if (index < 0) { continue; }
                 record.SetFieldValueInitial(index, value);
-                read[index] = value;
+                read.Add(index);
             }
             RecordT existing = this.FindRecord(record.id);
             if (existing != null)
             {
-                // Each value read is loaded by the existing record, which has the recordset (and
-                // module) that its loading may need.
-                foreach (KeyValuePair<int, object> pair in read)
+                // Each value read (still raw in the new record) is loaded by the existing record,
+                // which has the recordset (and module) that its loading may need.
+                foreach (int index in read)
                 {
-                    if (this.Schema[pair.Key].name == "id") { continue; }
-                    existing[pair.Key] = existing.PreLoadField(this.Schema[pair.Key], pair.Value);
+                    if (this.Schema[index].name == "id") { continue; }
+                    existing[index] = existing.PreLoadField(this.Schema[index], record.fields[index].raw);
                 }
                 record = existing;
                 if (this.IsPlacedOnImport) { this.readOver = record; return record; }
