@@ -128,9 +128,17 @@ namespace backup
                 // Backup file names hold whole seconds, and 10,000,000 ticks make one second, so
                 // "63500000000.bak" gives 635000000000000000 ticks. A name that isn't a whole
                 // number makes long.Parse throw.
-                long binToWrite = long.Parse(sPath) * 10000000;
+                DateTime dateFromPath;
+                try
+                {
+                    long binToWrite = long.Parse(sPath) * 10000000;
 
-                DateTime dateFromPath = new DateTime(binToWrite);
+                    dateFromPath = new DateTime(binToWrite);
+                }
+                catch (Exception)
+                {
+                    continue;
+                }
                 // The "F" text is the only thing kept per entry; DoRestore parses it back with
                 // DateTime.TryParse, so this format must round-trip under the same culture.
                 listBackups.Items.Add(dateFromPath.ToString("F"));
@@ -259,6 +267,13 @@ namespace backup
 
             if (index == 1) // restore tab
             {
+                if (radioRestore.Checked && !CanOpenUserExclusively)
+                {
+                    MessageBox.Show("The file \"user.mdb\" is in use. Please close any programs using it before backing up or restoring it.",
+                        "Lutheran Service Builder - Backup/Restore",
+                        MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    return;
+                }
                 // if restoring yes/no to make sure they want to erase the current database.
                 if (radioRestore.Checked && MessageBox.Show(
                     "Warning: restoring your user database will overwrite your current user database. " +
