@@ -676,13 +676,20 @@ namespace LutheranServiceBuilder.Update
 					name.ToLower() == "backup" ||
 					name.ToLower() == "editor")
 				{
-					if (processes[i].Modules.Count > 0
-						&& processes[i].Modules[0]
-						.FileVersionInfo.CompanyName.Trim()
-						== "Ixnenor Publishing House")
+					try
 					{
-						processes[i].Kill();
-						DebugLog.WriteLine("Update: closing \""+ name + "\"");
+						if (processes[i].Modules.Count > 0
+							&& (processes[i].Modules[0]
+							.FileVersionInfo.CompanyName ?? "").Trim()
+							== "Ixnenor Publishing House")
+						{
+							processes[i].Kill();
+							DebugLog.WriteLine("Update: closing \""+ name + "\"");
+						}
+					}
+					catch (Exception exp)
+					{
+						DebugLog.WriteLine("Update.CloseBuilder: " + exp.Message);
 					}
 				}
 			}
