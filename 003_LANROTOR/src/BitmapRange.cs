@@ -34,7 +34,7 @@ namespace LANROTOR
 
 			this.bitmap=bitmap;
 			// Export writes to this name, so a .png source file is not overwritten.
-			this.filename=filename.Replace(".png", "_pp.png");
+			this.filename=System.IO.Path.ChangeExtension(filename, null)+"_pp.png";
 			this.internalBounds=bounds;
 		}
 		public void Dispose()
