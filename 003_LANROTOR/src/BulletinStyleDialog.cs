@@ -446,6 +446,8 @@ namespace LANROTOR {
                     case DialogResult.Yes:
                         if (!Add())
                             e.Cancel = true;   // don't close since user cancelled
+                        else
+                            stylesheets.Save();
                         break;
                     
                     case DialogResult.No:
@@ -472,10 +474,12 @@ namespace LANROTOR {
                 }
             }
 
-            // The built-in sheets are reverted whenever a close is attempted, so their edits last
+            // The built-in sheets are reverted whenever the dialog closes, so their edits last
             // only through a copy made by Add.
-            Stylesheet.Default.Revert();
-            Stylesheet.TimesNewRoman.Revert();
+            if (!e.Cancel) {
+                Stylesheet.Default.Revert();
+                Stylesheet.TimesNewRoman.Revert();
+            }
 
             base.OnClosing (e);
         }
