@@ -892,12 +892,12 @@ namespace LANROTOR
                                     string html = this.OpenService.ToHtml(this.CurrentStylesheet,
                                         this.saveHtmlDialog.HighResImages, true, true);
                                     // Images go in a folder beside the file, and every dot in the
-                                    // whole path becomes an underscore.
+                                    // file name becomes an underscore.
                                     // "C:\Bulletins\Easter.v2.html" gives
                                     // "C:\Bulletins\Easter_v2_images".
                                     string imagesFolder = String.Format("{0}\\{1}_images",
                                         Path.GetDirectoryName(this.saveHtmlDialog.FileName),
-                                        Path.GetFileNameWithoutExtension(pathname)).Replace(".", "_");
+                                        Path.GetFileNameWithoutExtension(pathname).Replace(".", "_"));
                                     // The returned HTML is what gets written, so its image
                                     // references must match the folder the images were copied to.
                                     html = Globals.CopyImagesToPath(html, imagesFolder);
