@@ -811,8 +811,8 @@ namespace LANROTOR
 			blockLocationRefresh = true;
 				this.comboLocations.SelectedLocation = e.NewService.Location;
 			blockLocationRefresh = false;
-			// A service in another month moves the calendar to that month without a redraw of its
-			// own. SelectDayOfService runs next and works on the calendar's current month.
+			// A service in another month moves the calendar to that month with a single redraw.
+			// SelectDayOfService runs next and works on the calendar's current month.
 			if (e.NewService.date.Year != lanrotorCalendar.CurrentYear ||
 				e.NewService.date.Month != lanrotorCalendar.CurrentMonth)
 			{
@@ -820,6 +820,7 @@ namespace LANROTOR
 				this.dateTimeYear.Value = e.NewService.date;
 				this.comboMonth.SelectedIndex = e.NewService.date.Month - 1;
 				blockCalendarRefresh = false;
+				DisplayMonth();
 			}
 			LANROTORCalendarDay day = this.lanrotorCalendar.SelectDayOfService(e.NewService);
 			// Filling the combo and setting its selection would otherwise count as user choices
