@@ -147,7 +147,7 @@ namespace LANROTOR
 				bool isElectronicOnly = true;
 				if (hymn.Module.IsUser)
 				{
-					isElectronicOnly = true;
+					isElectronicOnly = false;
 				}
 				else
 				{
@@ -163,7 +163,7 @@ namespace LANROTOR
 				}
 
 				// if electronic	only hymn, ask not to show				
-				if (!isElectronicOnly)
+				if (isElectronicOnly && preferences.CheckForElectronicOnlyHymns)
 				{
 					MessageBoxWithCheckBox mbcb = null;
 					try
