@@ -1592,6 +1592,11 @@ namespace LANROTOR
 				{
 					MessageBox.Show("You do not have permission to access this file.");
 				}
+				catch (ArgumentException)
+				{
+					MessageBox.Show("The selected file is not a valid image.");
+					break;
+				}
 			}
 			return null;
 		}
