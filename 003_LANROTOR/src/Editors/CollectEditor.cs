@@ -352,6 +352,12 @@ namespace LANROTOR.Editors
                     case '<':
                         // This is a tag
                         length = (e.PasteHtml.IndexOf('>', i) - i);
+                        if (length < 0)
+                        {
+                            // No closing '>' follows, so keep the '<' as text
+                            builder.Append("&lt;");
+                            break;
+                        }
                         tag = e.PasteHtml.Substring(i, length + 1);
                         // Upper-cased so the tag-name cases below match regardless of the source's
                         // casing.
