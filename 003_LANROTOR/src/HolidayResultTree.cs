@@ -125,9 +125,10 @@ namespace LANROTOR
         {
             get { return this.scriptureFilter; }
             set {
-                // Unlike the other array setters this one does not replace null with an empty
-                // array; a null value here would make the PericopeCollection and later the Length
-                // check in UseScriptureFilter work on null.
+                // Like the other array setters this one replaces null with an empty array, so the
+                // PericopeCollection and later the Length check in UseScriptureFilter never work
+                // on null.
+                if (value == null) value = new string[0];
                 if (!this.scriptureFilter.Equals(value))
                 {
                     this.scriptureFilter = value;
