@@ -594,7 +594,7 @@ namespace LANROTOR {
 				// Notes are saved here one last time because ContentChanged may not fire for the
 				// final edit before the control goes away. The hymn and the preferences must both
 				// still be set.
-				if(this.hymn != null && this.preferences != null && this.htmlEditorNotes != null) {
+				if(this.hymn != null && this.preferences != null && this.htmlEditorNotes != null && this.isTabValid[4]) {
 					Comments comments = this.preferences.Comments;
 					if(comments != null) {
 						comments.SetHymnComments(hymn, this.htmlEditorNotes.Html);
