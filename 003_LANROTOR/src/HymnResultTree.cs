@@ -489,6 +489,7 @@ namespace LANROTOR
             {
                 // Array Equals compares references. A new array with the same contents still
                 // counts as a change and rebuilds pericopeFilter.
+                if (value == null) value = new string[0];
                 if (!(this.scriptureFilter.Equals(value)))
                 {
                     this.scriptureFilter = value;
@@ -658,6 +659,21 @@ namespace LANROTOR
                 // rejecting anything.
                 if (this.Restrictions == RestrictHymnSearch.Suggested)
                 {
+                    if (this.UseTextFilter && !this.TextSearchTitle)
+                    {
+                        // Suggested hymns may come from any hymnal, so the stanza IDs of every
+                        // hymnal are gathered before ProcessResult reads them.
+                        Collection<Guid> ids = new Collection<Guid>();
+                        foreach (Hymnal hymnal in this.hymnals)
+                        {
+                            foreach (Guid id in hymnal.Stanzas.Index.GetGuids(Globals.GetIndexWords(this.textFilter.Filter), (this.TextExactMatch ? IndexCombineMode.And : IndexCombineMode.Or)))
+                            {
+                                ids.Add(id);
+                            }
+                        }
+                        this.filteredStanzaIDs = ids;
+                    }
+
                     node = new CustomNode("Built-in Suggestions");
                     foreach (Package package in this.packages)
                     {
