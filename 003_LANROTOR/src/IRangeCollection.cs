@@ -285,12 +285,11 @@ namespace LANROTOR {
 			format.Trimming = StringTrimming.Word;
 			format.LineAlignment = StringAlignment.Near;
 			format.Alignment = StringAlignment.Near;
-			size = graphics.MeasureString(content, style.GetFont(), (int)remainingRect.Width, format);
-
 			Font ff2 = style.GetFont();
 			if (isBold) {
 			    ff2 = new Font(ff2, FontStyle.Bold);
 			}
+			size = graphics.MeasureString(content, ff2, (int)remainingRect.Width, format);
 			Add(new TableRange(
 			    new TextRange(tag, f, format, style.Color, tagRect, RangeStyle.Body),
 			    new TextRange(content, ff2, format, style.Color, new RectangleF(remainingRect.Left, remainingRect.Top, remainingRect.Width, size.Height), RangeStyle.Body)
