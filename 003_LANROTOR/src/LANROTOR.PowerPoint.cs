@@ -923,12 +923,12 @@ namespace LANROTOR {
 
         public bool Visible {
             get {
-                return (bool)this.app.GetType().InvokeMember(
+                return (MsoTriState)this.app.GetType().InvokeMember(
                     "Visible",
                     System.Reflection.BindingFlags.GetProperty,
                     null,
                     this.app,
-                    null);
+                    null) != MsoTriState.msoFalse;
             }
 
             set {

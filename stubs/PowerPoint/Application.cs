@@ -23,12 +23,12 @@ namespace PowerPoint
 			get { return presentations; }
 		}
 
-		public bool Visible
+		public object Visible
 		{
-			get { return window != null && !window.IsDisposed && window.Visible; }
+			get { return window != null && !window.IsDisposed && window.Visible ? -1 : 0; }
 			set
 			{
-				if (value)
+				if (Convert.ToBoolean(value))
 					GetWindow().ShowPresentations();
 				else if (window != null && !window.IsDisposed)
 					window.Hide();
