@@ -606,7 +606,7 @@ namespace LANROTOR
         {
             // The chosen Advent day is passed to the dialog along with the flag true.
             using (ServiceTimeDialog dialog =
-                    new ServiceTimeDialog((DayOfWeek)comboAdventDay.SelectedItem, true))
+                    new ServiceTimeDialog((DayOfWeek?)comboAdventDay.SelectedItem ?? DayOfWeek.Sunday, true))
             {
                 if (dialog.ShowDialog() == DialogResult.OK)
                 {
@@ -657,6 +657,7 @@ namespace LANROTOR
         /// </summary>
         private void comboAdventDay_SelectedIndexChanged(object sender, System.EventArgs e)
         {
+            if (this.comboAdventDay.SelectedItem == null) { return; }
             foreach (Location location in locationArray)
             {
                 location.adventDay = (DayOfWeek)this.comboAdventDay.SelectedItem;
@@ -673,7 +674,7 @@ namespace LANROTOR
         private void btnAddLentTime_Click(object sender, System.EventArgs e)
         {
             using (ServiceTimeDialog dialog =
-                    new ServiceTimeDialog((DayOfWeek)comboLentDay.SelectedItem, true))
+                    new ServiceTimeDialog((DayOfWeek?)comboLentDay.SelectedItem ?? DayOfWeek.Sunday, true))
             {
                 if (dialog.ShowDialog() == DialogResult.OK)
                 {
@@ -721,6 +722,7 @@ namespace LANROTOR
 
         private void comboLentDay_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (this.comboLentDay.SelectedItem == null) { return; }
             foreach (Location location in locationArray)
             {
                 location.lentDay = (DayOfWeek)this.comboLentDay.SelectedItem;
