@@ -75,6 +75,7 @@ namespace LANROTOR
         private Button btnBiblePrint;
 
         private PropersFormatter formatter = new PropersFormatter();
+        private Pericope shownPericope;
 
         public SearchTask(TheApp theApp) :
             base(theApp)
@@ -1377,7 +1378,7 @@ namespace LANROTOR
 
                 labelPericopeCount.Text = treeBibleVerses.Nodes.Count.ToString();
                 // The preview is cleared because none of the new nodes is selected yet.
-                htmlBible.Html = "";
+                SelectPericope(null);
             }
         }
 
@@ -1389,6 +1390,7 @@ namespace LANROTOR
 
         private void SelectPericope(Pericope pericope)
         {
+            shownPericope = pericope;
             if (pericope != null)
             {
                 htmlBible.Html = Globals.ConcatTitleAndText(
@@ -1396,7 +1398,7 @@ namespace LANROTOR
                     preferences.Bible.GetTextOfPassage(pericope));
 
                 // The lookup links only appear while a passage is shown, because their handlers
-                // re-read the selected node.
+                // read the passage that is shown.
                 linkBibleSearchPericope.Visible = true;
                 linkBibleSearchHymns.Visible = true;
             }
@@ -1411,11 +1413,10 @@ namespace LANROTOR
         private void linkBibleSearchPericope_LinkClicked(object sender,
             LinkLabelLinkClickedEventArgs e)
         {
-            INode node = treeBibleVerses.SelectedNode;
-            if (node != null && node.Tag is Pericope) {
+            if (shownPericope != null) {
                 holidaySearch.Restrictions = RestrictHolidaySearch.Scripture;
                 holidaySearch.ScriptureFilter = new string[] {
-                    ((Pericope)node.Tag).WellFormatedPassage};
+                    shownPericope.WellFormatedPassage};
                 // The results are filled before switching tabs, so the propers tab never appears
                 // with stale results from an earlier search.
                 ShowHolidayResults();
@@ -1425,11 +1426,10 @@ namespace LANROTOR
 
         private void linkBibleSearchHymns_LinkClicked(object sender,
             LinkLabelLinkClickedEventArgs e) {
-            INode node = treeBibleVerses.SelectedNode;
-            if (node != null && node.Tag is Pericope) {
+            if (shownPericope != null) {
                 hymnSearch.Restrictions = RestrictHymnSearch.Scripture;
                 hymnSearch.ScriptureFilter = new string[] {
-                    ((Pericope)node.Tag).WellFormatedPassage};
+                    shownPericope.WellFormatedPassage};
                 // The order is the same as for propers: the results are built first, then
                 // SearchHymns shows the hymn tab and its side controls.
                 ShowHymnResults();
@@ -1496,12 +1496,8 @@ namespace LANROTOR
 
         private void btnBibleCopy_Click(object sender, EventArgs e) {
             string pedicopeName = "";
-            INode node = treeBibleVerses.SelectedNode;
-            // When a reference search leaves no node selected, the label is empty even though text
-            // is shown.
-            Pericope p = (node == null) ? null : node.Tag as Pericope;
-            if (p != null)
-                pedicopeName = p.WellFormatedPassage;
+            if (shownPericope != null)
+                pedicopeName = shownPericope.WellFormatedPassage;
 
             Globals.CopyToClipboard(htmlBible.Html,
                 "<P>Scripture quotations are from <I>The Holy Bible, English Standard Version</I>, copyright &copy; 2001 by Crossway Bibles, a division of Good News Publishers. Used by permission. All rights reserved.</P>\r\n" +
