@@ -315,6 +315,9 @@ namespace LANROTOR
 
 			if (owner != null)
 				owner.AfterFieldChanged += new Record2FieldChangedEventHandler(Owner_AfterFieldChanged);
+
+			ResetTemplate();
+			ClearCache();
 		}
 
 		void Owner_AfterFieldChanged(object sender, Record2FieldChangedEventArgs e)
