@@ -240,11 +240,15 @@ namespace LANROTOR {
 					ppSlide.Background.Fill.UserTextured(bmpPath);
 				} else {
 					System.Drawing.Point bmpPt = new System.Drawing.Point(0, 0);
-					System.Drawing.Size bmpSz = bmp.Size;
+					System.Drawing.Size bmpSz = new System.Drawing.Size(
+						(int)ConvertToPPTWidth(bmp.Width),
+						(int)ConvertToPPTHeight(bmp.Height));
 					
 					switch (sess.BackgroundPosition) {
 						case LANROTOR.Recordsets.SlidesBgPosition.Custom:
-							bmpPt = sess.BackgroundOrigin;
+							bmpPt = new System.Drawing.Point(
+								(int)ConvertToPPTWidth(sess.BackgroundOrigin.X),
+								(int)ConvertToPPTHeight(sess.BackgroundOrigin.Y));
 							break;
 						case LANROTOR.Recordsets.SlidesBgPosition.Centered:
 							bmpPt = new System.Drawing.Point(
