@@ -129,10 +129,12 @@ namespace LANROTOR
 					case "<HEADING>":
 						// The +9 lands on the closing '>' of "</HEADING>", and the loop's ++ moves
 						// past it. The same applies to +5 for SUP and +7 for TABLE.
-						idx1 = html.IndexOf("</HEADING>", idx1) + 9;
+						idx1 = html.IndexOf("</HEADING>", idx1);
+						idx1 = idx1 < 0 ? html.Length : idx1 + 9;
 						continue;
 					case "<SUP>":
-						idx1 = html.IndexOf("</SUP>", idx1) + 5;
+						idx1 = html.IndexOf("</SUP>", idx1);
+						idx1 = idx1 < 0 ? html.Length : idx1 + 5;
 						continue;
 					
 					case "<P>":
@@ -153,7 +155,8 @@ namespace LANROTOR
 						prev = tag;
 						if (!tag.StartsWith("<TABLE CLASS=STANZA") &&
 						    !tag.StartsWith("<TABLE CLASS=RESPONSORIAL")) {
-							idx1 = html.IndexOf("</TABLE>", idx1) + 7;
+							idx1 = html.IndexOf("</TABLE>", idx1);
+							idx1 = idx1 < 0 ? html.Length : idx1 + 7;
 							continue;
 						}
 					}
@@ -250,7 +253,7 @@ namespace LANROTOR
 			int slidesCount = 1;
 			
 			float heightLeft = captionWithTranslationHeight;
-			while (totalHeight > heightLeft) {
+			while (totalHeight > heightLeft && captionOnlyHeight > 0) {
 				slidesCount = slidesCount + 1;
 				heightLeft = heightLeft + captionOnlyHeight;
 			}
