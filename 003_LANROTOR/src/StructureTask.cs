@@ -1233,13 +1233,14 @@ namespace LANROTOR {
 			this.serviceChanged = false;
 
 			string[] times = OpenService.times;
+			this.duringShowElement = true;
 			listServiceTimes.Items.Clear();
-			// Every service time starts out checked. The selected element's exclusions are applied
-			// when it is selected.
+			// Every service time starts out checked, except those the selected element excludes.
 			for (int i = 0; i < times.Length; i++) {
 				listServiceTimes.Items.Add(times[i]);
-				listServiceTimes.SetItemChecked(i, true); // default all checked
+				listServiceTimes.SetItemChecked(i, this.selectedElement == null || !this.selectedElement.IsTimeExcluded(times[i]));
 			}
+			this.duringShowElement = false;
 
 			undoHistory.Reset(this.GetState());
 			this.EnableUndoRedo();
@@ -1250,8 +1251,8 @@ namespace LANROTOR {
 
 		/// <summary>
 		/// Called when leaving the task. Undo is suspended again and drawing is turned off before
-		/// the validity check. A validation failure returns false after these steps have already
-		/// run.
+		/// the validity check. A validation failure resumes undo and returns false after the other
+		/// steps have already run.
 		/// </summary>
 		public override bool Save(bool validate) {
 			this.SuspendUndo(true);
@@ -1271,6 +1272,7 @@ namespace LANROTOR {
 						"Lutheran Service Builder",
 						System.Windows.Forms.MessageBoxButtons.OK,
 						System.Windows.Forms.MessageBoxIcon.Exclamation);
+					this.SuspendUndo(false);
 					return false;
 				}
 			}
