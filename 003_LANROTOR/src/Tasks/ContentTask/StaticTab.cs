@@ -533,12 +533,13 @@ namespace LANROTOR.Tasks.ContentTask
 				htmlPreviewStatic.HtmlSetting = selectedElement.ApplyTemplate(UsedTextMusic.Setting, p.ToHtml(UsedTextMusic.Setting), false);
 				htmlPreviewStatic.TextMusic = selectedElement.TextMusic;
 				if (p is ElementPackage) {
-					panelStaticMidi.Visible = true;
 					Element e = ((ElementPackage)p).Element;
 					String midiFile = (e == null ? "" : e.Midi);
-					// File.Exists is false for an empty path, so an element without MIDI leaves
-					// Path unchanged.
-					if (System.IO.File.Exists(midiFile)) {
+					// File.Exists is false for an empty path, so an element without MIDI hides
+					// the player.
+					bool hasMidi = System.IO.File.Exists(midiFile);
+					panelStaticMidi.Visible = hasMidi;
+					if (hasMidi) {
 						midiPlayer.Path = midiFile;
 					}
 				} else {
