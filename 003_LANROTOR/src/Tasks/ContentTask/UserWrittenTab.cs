@@ -128,7 +128,10 @@ namespace LANROTOR.Tasks.ContentTask
 
         private void treeUserElements_DoubleClick(object sender, RENVATRA.Dialogs.CustomTreeViewEventArgs e)
         {
-            selectedElement.Package = new ElementPackage(this.element);
+            if (element != null)
+            {
+                selectedElement.Package = new ElementPackage(this.element);
+            }
         }
 
         private void treeUserElements_NewRecord(object sender, EventArgs e)
