@@ -570,6 +570,11 @@ namespace LANROTOR.Tasks
 			taskSet.Revert();
 			int index = tasks.Length > 0 ? taskSet.Count : -1;
 			taskSet.AddRange(tasks);
+			for (int i = taskSet.Count - tasks.Length; i < taskSet.Icons.Count; i++)
+			{
+				taskSet.Icons[i].EnableNextChanged -= new EventHandler(task_EnableNextChanged);
+				taskSet.Icons[i].EnableNextChanged += new EventHandler(task_EnableNextChanged);
+			}
 			RepositionNext();
 
 			movPrevTask.Enabled = (currentIndex > 0);
@@ -994,7 +999,7 @@ namespace LANROTOR.Tasks
 
 		private void task_EnableNextChanged(object sender, System.EventArgs e)
 		{
-			TaskIcon currentIcon = taskSet.Icons[currentIndex];
+			TaskIcon currentIcon = (currentIndex >= 0 && currentIndex < taskSet.Icons.Count) ? taskSet.Icons[currentIndex] : null;
 			bool enable = currentIndex >= 0 && currentIndex < (taskSet.Icons.Count - 1) && currentIcon.EnableNext;
 			movNextTask.Enabled = enable;
 			Refresh();
