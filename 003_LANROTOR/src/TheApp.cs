@@ -1238,8 +1238,8 @@ namespace LANROTOR {
             this.exportFileDialog.FileName = fileName;
 
             // The save dialog is shown again after an access or I/O error until the user saves,
-            // cancels the dialog or presses Cancel on the error box. Any other exception is only
-            // logged, and the file may then be left partly written.
+            // cancels the dialog or presses Cancel on the error box. Any other exception is logged
+            // and reported to the user, and the file may then be left partly written.
             while (true) {
                 try {
                     if (this.exportFileDialog.ShowDialog() == DialogResult.OK) {
@@ -1272,6 +1272,7 @@ namespace LANROTOR {
                         } catch (Exception ex) {
                             DebugLog.WriteLine("Program.Export: " + ex.Message);
                             DebugLog.WriteLine(ex.StackTrace);
+                            MessageBox.Show("Lutheran Service Builder was unable to export the file: " + filePath + "\r\n\r\n" + ex.Message, "Lutheran Service Builder", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                         } finally {
                             if (writer != null) {
                                 writer.Close();
