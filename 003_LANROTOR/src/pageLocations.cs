@@ -732,7 +732,7 @@ namespace LANROTOR
 			comboLocations.Items.Clear();
 			comboLocations.Items.AddRange(this.localLocationArray);
 
-			if (selectedItem == null)
+			if (selectedItem == null && comboLocations.Items.Count > 0)
 				comboLocations.SelectedIndex = 0;
 			else comboLocations.SelectedItem = selectedItem;
 
