@@ -18,7 +18,7 @@ namespace RENVATRA
 	[StructLayout(LayoutKind.Sequential)]
 	public struct CopyDataStruct
 	{
-		public Int32 dwData;
+		public IntPtr dwData;
 		/// <summary>
 		/// This must hold the byte count of the buffer that data points to.
 		/// </summary>
@@ -232,7 +232,7 @@ namespace RENVATRA
 	public struct NMHDR
 	{
 		public IntPtr hwndFrom;
-		public UInt32 idFrom;
+		public UIntPtr idFrom;
 		public Int32 code;
 	}
 
