@@ -129,7 +129,8 @@ namespace RENVATRA
                 command.Connection = connection;
                 command.ExecuteNonQuery();
 
-                AddPrimaryKey(connection, tableName, schema.PrimaryKey);
+                if (!AddPrimaryKey(connection, tableName, schema.PrimaryKey))
+                    return false;
             }
             catch (Exception ex)
             {
@@ -452,7 +453,7 @@ namespace RENVATRA
             // Reset primary key, or set it new.
             if (primaryKeyRemoved)
             {
-                AddPrimaryKey(destConnection, destTableName, schema.PrimaryKey);
+                return AddPrimaryKey(destConnection, destTableName, schema.PrimaryKey);
             }
             return true;
         }
@@ -1305,10 +1306,10 @@ namespace RENVATRA
                 case "UInt16":
                 case "UInt32":
                 case "UInt64":
-                    return value.ToString();
+                    return Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
 
                 case "Double":
-                    return value.ToString();
+                    return Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
 
                 case "Boolean":
                     return ((bool)value) ? "1" : "0";
@@ -1326,7 +1327,7 @@ namespace RENVATRA
                     }
 
                 case "DateTime":
-                    return "'" + value.ToString() + "'";
+                    return "'" + ((DateTime)value).ToString(forAccess ? "yyyy-MM-dd HH:mm:ss" : "yyyy-MM-ddTHH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "'";
 
                 case "Guid":
                     if (forAccess)
@@ -1410,7 +1411,7 @@ namespace RENVATRA
                 case "Char":
                     return System.Data.DbType.UInt16;
                 case "DateTime":
-                    return System.Data.DbType.Date;
+                    return System.Data.DbType.DateTime;
                 case "Decimal":
                     return System.Data.DbType.Decimal;
                 case "Double":
@@ -1451,6 +1452,8 @@ namespace RENVATRA
                     return System.Data.OleDb.OleDbType.Binary;
                 case "Boolean":
                     return System.Data.OleDb.OleDbType.Boolean;
+                case "Byte":
+                    return System.Data.OleDb.OleDbType.UnsignedTinyInt;
                 case "Char":
                     return System.Data.OleDb.OleDbType.Char;
                 case "DateTime":
