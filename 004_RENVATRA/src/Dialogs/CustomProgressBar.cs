@@ -240,6 +240,7 @@ namespace RENVATRA.Dialogs
 		{
 			base.OnSizeChanged (e);
 			CreateFrameRegion();
+			RecalculateProgress();
 		}
 
 		protected override void OnBackColorChanged(System.EventArgs e)
