@@ -409,6 +409,7 @@ namespace RENVATRA.Dialogs.Html {
 		}
 
 		protected override void OnHandleCreated(System.EventArgs e){
+			base.OnHandleCreated(e);
 			if (!this.mCreating)
 				initMshtml();
 		}
@@ -687,7 +688,7 @@ namespace RENVATRA.Dialogs.Html {
 				mEnableUrlDetection=value;
 				// This applies immediately only in design mode once loading is complete. Otherwise
 				// ReadyStateChangeActions applies it on completion.
-				if (this.IsDesignMode)
+				if (this.IsDesignMode && this.mHtmlDoc != null)
 				{
 					SetEditDesigner();
 					this.execCommand(2400, (object)mEnableUrlDetection, false, true); // IDM_AUTOURLDETECT_MODE
@@ -1817,14 +1818,20 @@ namespace RENVATRA.Dialogs.Html {
 		{
 			// The flag is static, so this runs once per process across every editor: on the first
 			// "complete" after any document has been loaded, the clipboard is pasted into a
-			// throwaway text range over the body. Later editors skip it.
+			// text range over the body of a throwaway document. Later editors skip it.
 			if (e.ReadyState == "complete" && this.loaded && oneTimePasteFix) {
-				IHTMLDocument2 doc2 = this.HtmlDocument2;
+				oneTimePasteFix = false;
+				HTMLDocument scratch = new HTMLDocument();
+				utils.LoadDocument(ref scratch, "", this.mAlwaysLoadAnsi, true);
+				IHTMLDocument2 doc2 = (IHTMLDocument2) scratch;
+				doc2.SetDesignMode("On");
+				while(doc2.GetReadyState() != "complete") {
+					Application.DoEvents(); 
+				}
 				IHTMLTxtRange rangDesigner;
 				IHTMLBodyElement bodyElement = doc2.GetBody();
 				rangDesigner = bodyElement.createTextRange();
 				rangDesigner.execCommand("Paste",false, null);
-				oneTimePasteFix = false;
 			}
 			if (cz != null){cz(this,e);}
 		}
