@@ -245,9 +245,9 @@ namespace RENVATRA.Dialogs.Html
                 index = html.IndexOf("<STYLE", 0, StringComparison.CurrentCultureIgnoreCase);
                 if (index == -1)
                     break;
-                // If "</STYLE>" is missing, IndexOf returns -1 and last becomes 6, so Remove gets
-                // a negative count and throws.
-                last = html.IndexOf("</STYLE>", index, StringComparison.CurrentCultureIgnoreCase) + 7;
+                // If "</STYLE>" is missing, the rest of the text is removed.
+                last = html.IndexOf("</STYLE>", index, StringComparison.CurrentCultureIgnoreCase);
+                last = last < 0 ? html.Length - 1 : last + 7;
                 html = html.Remove(index, last - index + 1);
             }
 
@@ -439,7 +439,10 @@ namespace RENVATRA.Dialogs.Html
 
                             // remove style tags
                             else if (tag.StartsWith("<STYLE"))
-                                i = html.IndexOf("</STYLE>", i) + 7;
+                            {
+                                int styleEnd = html.IndexOf("</STYLE>", i, StringComparison.CurrentCultureIgnoreCase);
+                                i = styleEnd < 0 ? html.Length : styleEnd + 7;
+                            }
                         }
                         break;
                     case '&':
@@ -1137,9 +1140,9 @@ namespace RENVATRA.Dialogs.Html
                 }
                 else if (c == '<') // tag
                 {
-                    // A '<' with no closing '>' makes end negative, and Substring then throws.
-                    // This method assumes the pasted HTML is well-formed.
+                    // A '<' with no closing '>' is kept as text.
                     end = html.IndexOf('>', pos) - pos;
+                    if (end < 0) { current.Append("&lt;"); newp = false; pos++; continue; }
                     tag = html.Substring(pos, (end + 1));
                     tag = tag.ToUpper();
                     pos += end;
@@ -1263,10 +1266,10 @@ namespace RENVATRA.Dialogs.Html
                                 newp = true;
                                 pbuilder = new StringBuilder();
                                 current = pbuilder;
-                                // For dissolved tables the cell or row tag itself becomes the
-                                // paragraph opener, but the flush writes "</P>" as the closing
-                                // tag.
-                                oldp = FilterAttributes(tag);
+                                // For dissolved tables the cell or row tag becomes a P opener
+                                // that keeps its filtered attributes, matching the "</P>" the
+                                // flush writes as the closing tag.
+                                oldp = "<P" + FilterAttributes(tag).Substring(3);
                             }
                             break;
                         case "/TD":
@@ -1352,9 +1355,10 @@ namespace RENVATRA.Dialogs.Html
                             string fullname = string.Format("</{0}>", attributes[0].Name);
                             // Everything up to the matching closing tag is skipped, and pos then
                             // lands on its '>' so that pos++ moves past it. If that closing tag is
-                            // missing, IndexOf gives -1 and pos moves back to the start of the
-                            // input.
-                            pos = html.IndexOf(fullname, pos) + (fullname.Length - 1);
+                            // missing, only the opening tag is skipped.
+                            int closeAt = html.IndexOf(fullname, pos, StringComparison.OrdinalIgnoreCase);
+                            if (closeAt >= 0)
+                                pos = closeAt + (fullname.Length - 1);
                             break;
                         #endregion
                         default:
@@ -1580,10 +1584,12 @@ namespace RENVATRA.Dialogs.Html
                 default:
                     if (code.StartsWith("&#"))
                     {
-                        // Numeric entities are written as an RTF \' hex escape. "X2" gives two
-                        // digits only for values up to 255; larger code points produce a longer
-                        // hex string after \'.
-                        num = int.Parse(code.Substring(2, code.Length - 3));
+                        // Numeric entities up to 255 are written as an RTF \' hex escape with two
+                        // digits; larger code points are written as \u with a '?' fallback.
+                        if (!int.TryParse(code.Substring(2, code.Length - 3), out num))
+                            break;
+                        if (num > 255)
+                            return string.Format("\\u{0}?", num > 32767 ? num - 65536 : num);
                         return string.Format("\\'{0}", num.ToString("X2"));
                     }
                     break;
@@ -1615,9 +1621,11 @@ namespace RENVATRA.Dialogs.Html
                 units = measurement.Substring(i);
 
             #region Parse Inputs
-            // decimal.Parse throws when no leading digits were found, for example on "auto" or an
-            // empty value, so callers must pass a numeric measurement.
-            decimal dvalue = decimal.Parse(value.ToString());
+            // When no leading digits were found, for example on "auto" or an empty value, the
+            // measurement contributes 0.
+            decimal dvalue;
+            if (!decimal.TryParse(value.ToString(), out dvalue))
+                return 0;
             switch (units)
             {
                 case "cm":
