@@ -173,8 +173,8 @@ namespace RENVATRA.Dialogs.Html
 			[Description("Gets/Sets the revised URL that will be used to navigate.")]
 			public string NewTarget
 			{
-					get { return pTarget; }
-					set { pTarget = value; }
+					get { return pNewTarget; }
+					set { pNewTarget = value; }
 			}
 	}
 	
