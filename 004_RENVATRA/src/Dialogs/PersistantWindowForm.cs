@@ -129,8 +129,10 @@ namespace RENVATRA.Dialogs
 
 			// Retrieve the values from the registry
 			this.WindowState = (FormWindowState) Enum.Parse(typeof(FormWindowState), (string)key.GetValue("WindowState", windowState_default));
-			this.Location = new Point((int) key.GetValue("WindowLocation", windowLocation_default));
-			this.Size = new Size(new Point((int) key.GetValue("WindowSize", windowSize_default)));
+			this.normalLocation = new Point((int) key.GetValue("WindowLocation", windowLocation_default));
+			this.Location = this.normalLocation;
+			this.normalSize = new Size(new Point((int) key.GetValue("WindowSize", windowSize_default)));
+			this.Size = this.normalSize;
 		
 			// Finally, make sure the window can be seen on a display
 			Rectangle rec = new Rectangle(this.Left, this.Top, this.Width, SystemInformation.CaptionHeight);
