@@ -184,6 +184,10 @@ namespace RENVATRA.Dialogs
 		}
 
 		private void Parent_BackColorChanged(object sender, EventArgs e) {
+			if (sender != Parent) {
+				((Control)sender).BackColorChanged -= new EventHandler(Parent_BackColorChanged);
+				return;
+			}
 			BackColor = Parent.BackColor;
 		}
 	}
