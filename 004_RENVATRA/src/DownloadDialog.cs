@@ -137,7 +137,7 @@ namespace RENVATRA {
 			if (e.Error != null) DebugLog.WriteLine("DownloadDialog.web_DownloadFileCompleted: " + e.Error.Message);
 			// Assigning DialogResult on a modal form already ends the dialog. Close also ends it
 			// when the form is shown modelessly.
-			this.DialogResult = (e.Cancelled) ? DialogResult.Cancel : DialogResult.OK;
+			this.DialogResult = (e.Cancelled || e.Error != null) ? DialogResult.Cancel : DialogResult.OK;
 			this.Close();
 		}
 
