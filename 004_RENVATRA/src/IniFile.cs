@@ -216,6 +216,8 @@ namespace RENVATRA
 		private void Load(bool suppressEvent)
 		{
 			this.suppressEvent = suppressEvent;
+			try
+			{
 
 			string[] lines = File.ReadAllLines(this.path);
 			int propertyIndex;
@@ -251,7 +253,11 @@ namespace RENVATRA
 			// Loaded entries count as saved, even when events were raised during the load.
 			hasChanges = false;
 
-			this.suppressEvent = false;
+			}
+			finally
+			{
+				this.suppressEvent = false;
+			}
 		} //void Load()
 
 		public event PropertyChangedEventHandler PropertyAdded;
