@@ -425,9 +425,9 @@ namespace RENVATRA
 		{
 			get {
 				INodeCollection c = this;
-				// Climbs parent item to parent family until a collection with no parent is
-				// reached.
-				while (c.Parent != null)
+				// Climbs parent item to parent family until a collection with no parent, or whose
+				// parent item is held by no collection, is reached.
+				while (c.Parent != null && c.Parent.Family != null)
 					c = c.Parent.Family;
 				return c;
 			}
