@@ -199,6 +199,7 @@ namespace RENVATRA
 							// The match restarts from where the failed attempt began, and the
 							// loop's increment then moves it one character further on.
 							i = startText;
+							startText = -1;
 						}
 						else
 						{
