@@ -72,6 +72,7 @@ namespace LANROTOR.Dialogs
 			// 
 			// panelContainer
 			// 
+			this.panelContainer.AutoSize = true;
 			this.panelContainer.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
 			this.panelContainer.Controls.Add(this.labelAuthors);
 			this.panelContainer.Dock = System.Windows.Forms.DockStyle.Top;

@@ -180,6 +180,7 @@ namespace LANROTOR.Dialogs
             //
             // panelContainer
             //
+            this.panelContainer.AutoSize = true;
             this.panelContainer.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             this.panelContainer.Controls.Add(this.labelCopyrights);
             this.panelContainer.Dock = DockStyle.Top;
