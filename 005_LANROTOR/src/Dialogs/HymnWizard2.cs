@@ -61,6 +61,23 @@ namespace LANROTOR.Dialogs
 			}
 			comboKey.SelectedIndex = 0;
 
+			// A hymn passed in has its stored general properties loaded into the controls.
+			if (!deleteOnCancel)
+			{
+				if (!comboRoles.Items.Contains(hymn.Role))
+					comboRoles.Items.Add(hymn.Role);
+				comboRoles.SelectedItem = hymn.Role;
+				foreach (object item in comboTune.Items)
+				{
+					if (item is TuneEx && ((Tune)(TuneEx)item).Equals(hymn.Tune))
+						comboTune.SelectedItem = item;
+				}
+				comboKey.SelectedItem = Globals.KeySignatureToString(hymn.key);
+				textMidiPath.Text = hymn.Midi;
+				textTopics.Lines = hymn.topics;
+				textScripture.Lines = hymn.scripture;
+			}
+
 			// Edits made through Edit My Tunes refresh the tune list. Relisting resets the combo
 			// to item 0.
 			foreach (Hymnal hymnal in this.data.Hymnals)
@@ -414,7 +431,8 @@ namespace LANROTOR.Dialogs
 				// is shown directly.
 				utmOfMusic = LANROTOR.UsageServices.UsedTextMusic.Melody;
 				tabWizard.SelectedTab = tabMusicSlice;
-				musicSliceView.Music = new Bitmap(browseImageDialog.FileName);
+				try { musicSliceView.Music = new Bitmap(browseImageDialog.FileName); }
+				catch (ArgumentException) { MessageBox.Show("The selected file is not a valid image."); }
 			}
 		}
 
@@ -424,7 +442,8 @@ namespace LANROTOR.Dialogs
 			{
 				utmOfMusic = LANROTOR.UsageServices.UsedTextMusic.Setting1;
 				tabWizard.SelectedTab = tabMusicSlice;
-				musicSliceView.Music = new Bitmap(browseImageDialog.FileName);
+				try { musicSliceView.Music = new Bitmap(browseImageDialog.FileName); }
+				catch (ArgumentException) { MessageBox.Show("The selected file is not a valid image."); }
 			}
 		}
 
