@@ -222,9 +222,16 @@ namespace LANROTOR.Dialogs {
 			// The panel is hidden while its editors are removed so it does not redraw as each one
 			// goes.
 			panelHtmlContainer.Visible = false;
+			StanzaEditor[] editors = new StanzaEditor[panelHtmlContainer.Controls.Count];
+			panelHtmlContainer.Controls.CopyTo(editors, 0);
 			panelHtmlContainer.Controls.Clear();
 			panelHtmlContainer.Visible = true;
 			SelectedEditor = null;
+			foreach (StanzaEditor editor in editors) {
+				LANROTOR.Recordsets.Stanza stanza = (LANROTOR.Recordsets.Stanza)editor.Tag;
+				stanza.NameChanged -= new EventHandler(stanza_NameChanged);
+				editor.Dispose();
+			}
 		}
 		
 		protected override void OnScroll(ScrollEventArgs e) {
