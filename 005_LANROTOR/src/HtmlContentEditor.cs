@@ -582,6 +582,7 @@ namespace LANROTOR
                 IHTMLTxtRange startRange = range.duplicate();
                 startRange.collapse(true);
                 parentElement = startRange.parentElement();
+                parentElement = this.FindLine(parentElement);
                 startRange.moveToElementText(parentElement);
 
                 IHTMLTxtRange endRange = range.duplicate();
@@ -839,7 +840,10 @@ namespace LANROTOR
                     {
                         throw ide;
                     }
-                    WaitingDialog.CloseNewThread();
+                    finally
+                    {
+                        WaitingDialog.CloseNewThread();
+                    }
                 }
                 else
                 {
