@@ -31,8 +31,9 @@ namespace LANROTOR
 		private float pageWidth;
 		public string OpenHeader(float pageWidth)
 		{
-			// The width field used by GetStylesheet is never assigned here, so it stays 0 and the
-			// CSS width rule is never written.
+			// The width field used by GetStylesheet is assigned here, so the CSS width rule is
+			// written when it is positive.
+			this.pageWidth = pageWidth;
 			return "<HTML>\r\n<HEAD>\r\n";
 		}
 
@@ -100,9 +101,8 @@ namespace LANROTOR
 					}
 				}
 
-				// No unit is appended here, unlike the other lengths, so any value other than zero
-				// goes into the CSS without a unit.
-				output.AppendFormat("\ttext-indent:{0};\r\n", style.firstLineIndent);
+				// The indent is written in inches, like the paragraph indent.
+				output.AppendFormat("\ttext-indent:{0}in;\r\n", style.firstLineIndent);
 
 				output.AppendFormat("\tmargin-top:{0}pt;\r\n",
 					style.spaceBefore);
