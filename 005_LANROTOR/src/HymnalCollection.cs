@@ -458,6 +458,7 @@ namespace LANROTOR {
 
 			// save the clone
 			clone.Hymns.Save();
+			clone.Elements.Save();
 			clone.Liturgies.Save();
 			clone.CopyrightHolders.Save();
 			clone.Tunes.Save();
