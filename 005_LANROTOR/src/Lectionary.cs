@@ -92,7 +92,11 @@ namespace LANROTOR
 			{
 				string str = Encoding.UTF8.GetString(Properties["year"]);
 				if(str.Length == 0)
-					return DateTime.Today.Year;
+				{
+					int year = DateTime.Today.Year;
+					YearOne = year;
+					return year;
+				}
 				return int.Parse(str);
 			}
 			set
