@@ -96,6 +96,8 @@ namespace LANROTOR
                 if (value != null)
                 {
                     this.sliceCollection = value;
+                    this.iSliceOver = -1;
+                    this.indicesSelected.Clear();
                     this.DisplayCollection(value);
                 }
             }
