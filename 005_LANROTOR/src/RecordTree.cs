@@ -525,6 +525,7 @@ namespace LANROTOR
 			}
 
 			e.graphics.DrawString(text, font, brush, e.textBounds, this.StringFormat);
+			font.Dispose();
 		}
 
 		#endregion
