@@ -56,7 +56,7 @@ namespace LANROTOR.Recordsets
                         {
                             // Adding 5 lands on the '>' of the closing SUP tag, so the number and
                             // both tags are skipped.
-                            i = html.IndexOf("</SUP>", i) + 5;
+                            i = html.IndexOf("</SUP>", i, StringComparison.OrdinalIgnoreCase) + 5;
                         }
                         else
                             output.Append(htmlTag);
@@ -122,6 +122,12 @@ namespace LANROTOR.Recordsets
                         break;
                     case '&':
                         count = html.IndexOf(';', i) - i;
+                        if (count < 0)
+                        {
+                            needSpace = false;
+                            output.Append(ch);
+                            break;
+                        }
                         htmlTag = html.Substring(i, count + 1);
                         htmlTag = htmlTag.ToLower();
                         i += count;
@@ -255,6 +261,7 @@ namespace LANROTOR.Recordsets
                 return pericopae;
 
             // This is the filter string for the query.
+            string filterText = text.Replace("'", HtmlParser.EscapeCodeToUnicode("&rsquo;").ToString());
             text = text.Replace("'", "&rsquo;");
             // The apostrophe is swapped for its entity so it cannot end the quoted LIKE literal.
             // Matching therefore looks for the entity form in the content.
@@ -285,7 +292,7 @@ namespace LANROTOR.Recordsets
                 }
                 // Full search re-checks each hit against the text with tags and verse numbers
                 // stripped, so only hits in the visible text remain.
-                TextFilter filter = new TextFilter(text, true);
+                TextFilter filter = new TextFilter(filterText, true);
                 string s;
                 foreach (DataRow dataRow in rows)
                 {
@@ -341,7 +348,7 @@ namespace LANROTOR.Recordsets
                             case "<SUP>":
                                 // Verse numbers are always removed here, whatever ShowVerseNumbers
                                 // says.
-                                i = html.IndexOf("</SUP>", i) + 5;
+                                i = html.IndexOf("</SUP>", i, StringComparison.OrdinalIgnoreCase) + 5;
                                 break;
                         }
                         break;
