@@ -462,7 +462,7 @@ namespace LANROTOR.Recordsets
 			set
 			{
 				// only allow correctly formatted value or empty value
-				if( value.Length == 0 || File.Exists( value))
+				if( string.IsNullOrEmpty( value) || File.Exists( value))
 					this[ "midi"] = value;
 			}
 		}
