@@ -67,12 +67,12 @@ namespace LANROTOR.Recordsets
 			}
 		}
 		/// <summary>
-		/// Equals compares name and colour, yet the hash is reference-based, so equal instances
-		/// usually hash differently in dictionaries.
+		/// Equals compares name and colour, and the hash is built from the same fields, so equal
+		/// instances hash alike in dictionaries.
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return (this.name == null ? 0 : this.name.GetHashCode()) ^ this.color.GetHashCode();
 		}
 		/// <summary>
 		/// Each access builds a new instance, so callers must compare with Equals, not by
