@@ -201,7 +201,7 @@ namespace LANROTOR.Recordsets
 			get { return Role.replaceable; }
 			set
 			{
-				if (Replaceable != value)
+				if (replaceable != value)
 				{
 					replaceable = value;
 					OnPropertyChanged(new PropertyChangedEventArgs("Replaceable"));
@@ -227,7 +227,7 @@ namespace LANROTOR.Recordsets
 			get { return Role.rewriteable; }
 			set
 			{
-				if (Rewriteable != value)
+				if (rewriteable != value)
 				{
 					rewriteable = value;
 					OnPropertyChanged(new PropertyChangedEventArgs("Rewriteable"));
