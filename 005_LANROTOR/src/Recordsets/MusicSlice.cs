@@ -49,7 +49,7 @@ namespace LANROTOR.Recordsets {
 				// A fixed slice is kept only when the next kept slice after it is a stanza slice;
 				// fixed slices with no kept stanza slice after them are dropped.
 				if (this[i].isFixed) {
-					if (clone.Count > 0 && !clone[0].isFixed)
+					if (includeFixed && clone.Count > 0 && !clone[0].isFixed)
 						clone.Insert(0, this[i]);
 				}
 				else if (this[i].stanzaID == stanza.id)
