@@ -388,34 +388,42 @@ namespace LANROTOR.Recordsets
 				while (reader.Read())
 				{
 					Guid id = reader.GetGuid(0);
-					// Passing a null buffer asks only for the blob length, so the array can be
-					// sized exactly before the second call copies it.
-					long length = reader.GetBytes(1, 0, null, 0, 0);
-					
-					byte[] bytes = new byte[length];
-					reader.GetBytes(1, 0, bytes, 0, (int)length);
-					
-					// The old binary layout is an Int32 count followed by a type string ("proper"
-					// or "lesson") and then its strings; an unknown type throws and the catch
-					// below ends the whole pass.
-					ProperCollection values = ProperRecord.PreLoadPropers(bytes);
-					// Re-encoding into the tagged format lets PreLoadPropers2 read the row once
-					// the column is renamed to values2.
-					bytes = ProperRecord.PreSavePropers2(values);
-					
-					write.CommandText = "UPDATE [" + Name + "] SET [values2]=? WHERE (([id]=?))";
-					write.Parameters.Clear();
-					// OleDb parameters are positional, so the add order must match the ? markers:
-					// values2 first, then id.
-					write.Parameters.AddWithValue("@values2", bytes);
-					write.Parameters.AddWithValue("@id", id);
-					write.ExecuteNonQuery();
-					
-					e.Value++;
+					try
+					{
+						// Passing a null buffer asks only for the blob length, so the array can be
+						// sized exactly before the second call copies it.
+						long length = reader.GetBytes(1, 0, null, 0, 0);
+						
+						byte[] bytes = new byte[length];
+						reader.GetBytes(1, 0, bytes, 0, (int)length);
+						
+						// The old binary layout is an Int32 count followed by a type string ("proper"
+						// or "lesson") and then its strings; an unknown type throws and the catch
+						// below skips only that row.
+						ProperCollection values = ProperRecord.PreLoadPropers(bytes);
+						// Re-encoding into the tagged format lets PreLoadPropers2 read the row once
+						// the column is renamed to values2.
+						bytes = ProperRecord.PreSavePropers2(values);
+						
+						write.CommandText = "UPDATE [" + Name + "] SET [values2]=? WHERE (([id]=?))";
+						write.Parameters.Clear();
+						// OleDb parameters are positional, so the add order must match the ? markers:
+						// values2 first, then id.
+						write.Parameters.AddWithValue("@values2", bytes);
+						write.Parameters.AddWithValue("@id", id);
+						write.ExecuteNonQuery();
+						
+						e.Value++;
+					}
+					catch (Exception ex)
+					{
+						DebugLog.WriteLine("Propers.progress_DoConvertValues: row '" + id + "' not converted: " + ex.Message);
+					}
 				}
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				DebugLog.WriteLine("Propers.progress_DoConvertValues: conversion stopped: " + ex.Message);
 			}
 			finally
 			{
