@@ -61,6 +61,9 @@ namespace LANROTOR.Recordsets {
 		}
 
 		public string ToHtml() {
+			if( this.image == null ) {
+				return string.Empty;
+			}
 
 			// Files are cached in the temp folder by id, so an existing file is reused even if the
 			// image has since changed.
