@@ -147,7 +147,10 @@ namespace LANROTOR.Recordsets
                     e.Value++;
                 }
             }
-            catch (Exception) { }
+            catch (Exception exception)
+            {
+                DebugLog.WriteLine("Unable to convert [" + (string)e.Argument + "] in " + this.Name + ": " + exception.Message);
+            }
             finally
             {
                 if (reader != null)
@@ -274,14 +277,14 @@ namespace LANROTOR.Recordsets
         }
 
         /// <summary>
-        /// An added record takes Count - 1, its zero-based slot at the end, while Reorder renumbers
-        /// from 1; the two schemes meet only after a reorder.
+        /// An added record takes Count, its one-based slot at the end, matching the numbering
+        /// from 1 that Reorder uses.
         /// </summary>
         protected override void OnRecord2Added(Record2EventArgs e)
         {
             RecordT record = (RecordT)(object)e.Record2;
             // Set its 'order' to the last in the list.
-            record.SetOrderInternal(this.Count - 1);
+            record.SetOrderInternal(this.Count);
             base.OnRecord2Added(e);
         }
 
@@ -333,7 +336,7 @@ namespace LANROTOR.Recordsets
                     if (o > oldOrder && o > newOrder) continue;
                     if (o == oldOrder) o = newOrder;
                     else if (o > oldOrder) o--;
-                    else if (o > newOrder) o++;
+                    else if (o >= newOrder) o++;
                     list[i].SetOrderInternal(o);
                 }
                 SortList();
