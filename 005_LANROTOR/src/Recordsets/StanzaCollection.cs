@@ -66,6 +66,10 @@ namespace LANROTOR.Recordsets
 		{
 			if (value.GetType() != typeof(Stanza))
 				throw new ArgumentException("value must be of type Stanza.", "value");
+		}
+
+		protected override void OnInsertComplete(int index, object value) 
+		{
 			this.OnChanged();
 		}
 
@@ -73,6 +77,10 @@ namespace LANROTOR.Recordsets
 		{
 			if (value.GetType() != typeof(Stanza))
 				throw new ArgumentException("value must be of type Stanza.", "value");
+		}
+
+		protected override void OnRemoveComplete(int index, object value) 
+		{
 			this.OnChanged();
 		}
 
@@ -261,13 +269,26 @@ namespace LANROTOR.Recordsets
 		public override bool Equals(object value)
 		{
 			StanzaCollection collection = value as StanzaCollection;
-			if (collection == null)
+			if (collection == null || collection.Count != this.Count)
 			{
 				return false;
 			}
-			// Equality compares hashes alone, so two collections whose OR-combined ids coincide
-			// count as equal.
-			return this.GetHashCode() == collection.GetHashCode();
+			// Equality compares the stanza ids held by each collection, ignoring order.
+			foreach (Stanza stanza in this)
+			{
+				if (!collection.Contains(stanza.id))
+				{
+					return false;
+				}
+			}
+			foreach (Stanza stanza in collection)
+			{
+				if (!this.Contains(stanza.id))
+				{
+					return false;
+				}
+			}
+			return true;
 		}
 
 		public event EventHandler Changed;
