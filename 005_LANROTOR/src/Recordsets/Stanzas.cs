@@ -51,7 +51,7 @@ namespace LANROTOR.Recordsets
 				while (reader.Read())
 				{
 					Guid id = reader.GetGuid(0);
-					string number = reader.GetString(1);
+					string number = reader.IsDBNull(1) ? string.Empty : reader.GetString(1);
 					// A stanza counts as a refrain when its number text begins with "ref" in any
 					// letter case, so "Ref." and "refrain" both set the flag.
 					bool isRefrain = number.StartsWith("ref", StringComparison.CurrentCultureIgnoreCase);
@@ -60,8 +60,9 @@ namespace LANROTOR.Recordsets
 					e.Value++;
 				}
 			}
-			catch (Exception)
+			catch (Exception exception)
 			{
+				RENVATRA.DebugLog.WriteLine("Stanzas.progress_DoPopulateIsRefrain: conversion stopped: " + exception.Message);
 			}
 			finally
 			{
