@@ -206,7 +206,7 @@ namespace LANROTOR
 			set
 			{
 				useTextMusic = value;
-				btnTitle.Visible = value;
+				btnTitle.Visible = value && titleVisible;
 				// The width follows the right edge of the Setting radio plus a margin; with the
 				// designer layout 196 + 74 + 16 = 286.
 				Width = (radioSetting.Right + 16);
