@@ -592,11 +592,13 @@ namespace LANROTOR
 
                         DebugLog.WriteLine("Updates.Download: " + exc.Message);
                         DebugLog.WriteLine("Command: " + DebugLog.CleanSQL(cmd.CommandText));                        
+                        return false;
                     }
                     catch (Exception exc)
                     {
                         DebugLog.WriteLine("Updates.Download: " + exc.Message);
                         DebugLog.WriteLine("Command: " + DebugLog.CleanSQL(cmd.CommandText));
+                        return false;
                     }
                      
                     if (e != null)
