@@ -11,6 +11,6 @@ namespace System.Data.OleDb
 	public enum OleDbType
 	{
 		BigInt, Binary, Boolean, Char, Date, Decimal, Double, Error, Guid, Integer, Single, SmallInt,
-		TinyInt, UnsignedBigInt, UnsignedInt, UnsignedSmallInt, VarChar
+		TinyInt, UnsignedBigInt, UnsignedInt, UnsignedSmallInt, UnsignedTinyInt, VarChar
 	}
 }

@@ -83,9 +83,10 @@ namespace LutheranServiceBuilder
 				command.CommandText = builder.ToString();
 				command.Connection = connection;
 				command.ExecuteNonQuery();
-				// The key is added by a separate ALTER after the table exists; its failure is
-				// swallowed by AddPrimaryKey, so CreateTable can still return true without a key.
-				AddPrimaryKey(connection, tableName, schema.PrimaryKey);
+				// The key is added by a separate ALTER after the table exists; its failure makes
+				// CreateTable return false.
+				if (!AddPrimaryKey(connection, tableName, schema.PrimaryKey))
+					return false;
 			}
 			catch(Exception error)
 			{
@@ -458,9 +459,9 @@ namespace LutheranServiceBuilder
 				case "Char":
 					return DbType.UInt16;
 				case "DateTime":
-					// DbType.Date carries no time part, unlike the DATETIME column type used
+					// DbType.DateTime keeps the time part, matching the DATETIME column type used
 					// above.
-					return DbType.Date;
+					return DbType.DateTime;
 				case "Decimal":
 					return DbType.Decimal;
 				case "Double":
@@ -498,6 +499,8 @@ namespace LutheranServiceBuilder
 					return OleDbType.Binary;
 				case "Boolean":
 					return OleDbType.Boolean;
+				case "Byte":
+					return OleDbType.UnsignedTinyInt;
 				case "Char":
 					return OleDbType.Char;
 				case "DateTime":
@@ -648,13 +651,17 @@ namespace LutheranServiceBuilder
                 // Move below would fail because the destination exists.
                 string temp = Path.GetTempFileName();
                 File.Delete(temp);
-                // Renaming the file away and back fails with UnauthorizedAccessException while
+                // Renaming the file away and back fails with UnauthorizedAccessException or IOException while
                 // another process holds it open; on success the file ends up at its original path.
                 // Other exceptions are not caught and reach the caller.
                 File.Move(path, temp);
                 File.Move(temp, path);
 			}
 			catch(UnauthorizedAccessException)
+			{
+				return true;
+			}
+			catch(IOException) when (File.Exists(path))
 			{
 				return true;
 			}
