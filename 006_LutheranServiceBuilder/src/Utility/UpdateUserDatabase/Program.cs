@@ -131,14 +131,14 @@ namespace Utility.UpdateUserDatabase
 				}
 			}
 
-			// Retries until the user cancels. If the Delete succeeded but the Move failed, the
-			// original file is already gone and only the temp copy remains.
+			// Retries until the user cancels. The original file is only overwritten by the copy,
+			// so it stays in place if the copy fails.
 			while(true)
 			{
 				try
 				{
-					File.Delete(userPath);
-					File.Move(tempUserPath, userPath);
+					File.Copy(tempUserPath, userPath, true);
+					File.Delete(tempUserPath);
 				}
 				catch(IOException)
 				{
