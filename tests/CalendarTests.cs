@@ -146,6 +146,10 @@ namespace Tests
 				Assert.Equal(" <SUP>16</SUP>For God so loved the world, <SUP>17</SUP>For God sent not his Son into the world to condemn the world;<P>&nbsp;</P>", text);
 				Bible.ShowVerseNumbers = false;
 				Assert.Equal(" For God so loved the world, For God sent not his Son into the world to condemn the world;<P>&nbsp;</P>", Bible.ApplyPreferences(text));
+				Assert.Equal("Fish & chips", Bible.ApplyPreferences("Fish & chips"));
+				System.Threading.Tasks.Task<string> lowerCase = System.Threading.Tasks.Task.Run(() => Bible.ApplyPreferences("Amen <sup>2</sup>Amen"));
+				Assert.True(lowerCase.Wait(5000));
+				Assert.Equal("Amen Amen", lowerCase.Result);
 				Bible.ShowVerseNumbers = true;
 
 				// A search finds verses; the propers and hymns whose references hold one of them match.

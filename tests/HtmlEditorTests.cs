@@ -84,6 +84,9 @@ namespace Tests
 				cancel = false;
 				Assert.True(view.Editor.Paste());
 				Assert.Equal("<P>Glory be<B>to the Father</B></P>", view.Html);
+				System.Threading.Tasks.Task<string> pasted = System.Threading.Tasks.Task.Run(() => HtmlParser.FormatHtmlPaste("<p>Amen</p><script>x</script>"));
+				Assert.True(pasted.Wait(5000));
+				Assert.Equal("<P>Amen</P>", pasted.Result);
 			});
 		}
 

@@ -115,6 +115,8 @@ namespace Tests
 				Assert.StartsWith("Kyrie\nPsalm\nLine 1 of the psalm", text);
 				Assert.Contains("Line 30 of the psalm, long enough to need a second line.", text);
 				Assert.DoesNotContain("Left out", text);
+				ServiceElement unclosed = NewPart("Note", new HtmlPackage("Note", "<P>Some words first</P><HEADING>Unclosed"));
+				Assert.True(System.Threading.Tasks.Task.Run(() => new ServiceElementSlideStyles(unclosed).RefreshSlides()).Wait(10000));
 				app.Quit();
 				user.Close();
 			}

@@ -102,6 +102,7 @@ namespace Tests
 				Assert.Empty(find("textText", "zebra", 0));
 				Assert.True(Find<Control>(results, "labelNoResults").Visible);
 				Assert.Equal(new[] { "We Gather at Your Word" }, find("textText", "word", 2));
+				Assert.Equal(new[] { "We Gather at Your Word" }, find("textText", "gather and word", 2));
 				Assert.Equal(new[] { "Holy, Holy, Holy", "Now Thank We All Our God" }, find("textNumber", "2-3", 0));
 				Assert.Equal(new[] { "Holy, Holy, Holy" }, find("comboTopics", "Trinity", 0));
 				Assert.Equal(new[] { "Now Thank We All Our God" }, find("comboTune", "NUN DANKET", 0));
@@ -146,6 +147,11 @@ namespace Tests
 				Assert.Equal("nothing", copy("We Gather at Your Word"));
 				Assert.Single(app.Preferences.ReportQueue.Unreported);
 				Assert.True(Find<HtmlDocumentView>(view, "htmlBox").IsContentCopyrighted);
+				// A hymn's notes outlast the view when its Notes tab was never opened.
+				app.Preferences.Comments.SetHymnComments(item.Hymn, "<P>Ours</P>");
+				results.SelectedNode = Node(results.Nodes, "Holy, Holy, Holy");
+				view.Dispose();
+				Assert.Equal("<P>Ours</P>", app.Preferences.Comments.GetHymnComments(item.Hymn));
 				app.Close();
 			}
 		}

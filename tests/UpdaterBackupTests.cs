@@ -26,6 +26,7 @@ namespace Tests
 				using (OleDbConnection connection = UpdateUserDatabaseTests.Open(data.Path + "user.mdb"))
 					new OleDbCommand("INSERT INTO [Services] ([id], [name]) VALUES ({guid {0f8fad5b-d9cb-469f-a165-70867728950e}}, 'Easter Day')", connection).ExecuteNonQuery();
 
+				File.WriteAllText(Globals.BackupPath + "notes.bak", "");
 				wizard = new backup.BackupWizard();
 				ListBox backups = Find<ListBox>(wizard, "listBackups");
 				string warned = Answering(DialogResult.OK, () => Drive(wizard, () => Find<RadioButton>(wizard, "radioRestore").Checked = true,
