@@ -61,7 +61,7 @@ namespace Tests
 			return (T)parent.Controls.Find(name, true)[0];
 		}
 
-		// J18 and the user-written tab: the user's records are listed under their categories, below
+		// The user-written tab: the user's records are listed under their categories, below
 		// a link that asks for a new record and is never selected.
 		[Fact]
 		public void RecordTreeExListsTheRecordsBelowALinkThatAsksForANewOne()
@@ -89,7 +89,7 @@ namespace Tests
 			}
 		}
 
-		// J14 and the hymn tab: a criterion entered becomes a requirement of the search; one the
+		// The hymn tab: a criterion entered becomes a requirement of the search; one the
 		// program fills (a link of the search) keeps the requirements it was given.
 		[Fact]
 		public void HymnSearchCriteriaEnteredBecomeTheRestrictionsOfTheResultTree()
@@ -121,7 +121,7 @@ namespace Tests
 			}
 		}
 
-		// J18, a hymn's music: clicks cut the picture into slices, a right click marks one fixed,
+		// A hymn's music: clicks cut the picture into slices, a right click marks one fixed,
 		// and the slices (to which stanzas are then given) stay the same until the marks change.
 		[Fact]
 		public void MusicIsCutWhereTheUserClicks()

@@ -12,7 +12,7 @@ using static Tests.UpdaterDataFolder;
 
 namespace Tests
 {
-	// J18: the Editor task (Tools > Edit My Worship Resources), the user's own resources in user.mdb.
+	// The Editor task (Tools > Edit My Worship Resources), the user's own resources in user.mdb.
 	[Collection("Windows")]
 	public class EditorTests
 	{

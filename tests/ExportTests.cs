@@ -14,7 +14,7 @@ using static Tests.UpdaterDataFolder;
 
 namespace Tests
 {
-	// J9-J13: a service planned on the seed's Advent 1 exported and imported, the user's own data exported and
+	// A service planned on the seed's Advent 1 exported and imported, the user's own data exported and
 	// imported, its bulletin and its slides, through the program's window (TheApp) as the start command starts it.
 	[Collection("Windows")]
 	public class ExportTests
@@ -111,7 +111,7 @@ namespace Tests
 			app.Close();
 		}
 
-		// J9, J11 then J10: my resources (a hymn with its tune, holder and stanzas, an element under copyright, a
+		// My resources (a hymn with its tune, holder and stanzas, an element under copyright, a
 		// collect, a liturgy) exported as data, the service using them, its order nested, exported as a service;
 		// both imported into a fresh data folder with two locations: the service goes where the user says, opens.
 		[Fact]
@@ -212,7 +212,7 @@ namespace Tests
 			}
 		}
 
-		// J10: the service exported, renamed, then its file imported in the same data folder and the location
+		// The service exported, renamed, then its file imported in the same data folder and the location
 		// cancelled: the service stays in user.mdb (read anew) and in the program as it was, not as the file has it.
 		[Fact]
 		public void AServiceAlreadyHereStaysAsItWasWhenItsImportIsCancelled()
@@ -248,7 +248,7 @@ namespace Tests
 			}
 		}
 
-		// J11 then J10: my hymn, its author credited with a stanza, exported as data and renamed; the file imported
+		// My hymn, its author credited with a stanza, exported as data and renamed; the file imported
 		// again in the same data folder writes the hymn's row (read anew) as the file has it.
 		[Fact]
 		public void AHymnAlreadyHereIsWrittenAsTheImportedDataFileHasIt()
@@ -293,7 +293,7 @@ namespace Tests
 			app.taskbar.SetTargetIndex(app.taskbar.Append(task));
 		}
 
-		// J12: the bulletin of the service previewed, then saved as RTF and as HTML through the save dialog:
+		// The bulletin of the service previewed, then saved as RTF and as HTML through the save dialog:
 		// each holds the service's parts (the collect, the reading, the hymns' stanzas) and the copyright line of
 		// the hymn under copyright; each save puts the service's hymns in the usage queue.
 		[Fact]
@@ -334,7 +334,7 @@ namespace Tests
 			}
 		}
 
-		// J13: the slides of the service's parts, as the task lays them out, made in PowerPoint (the stand-in) by
+		// The slides of the service's parts, as the task lays them out, made in PowerPoint (the stand-in) by
 		// the task's button: one slide after another, part after part, each named by its number and part.
 		[Fact]
 		public void ThePowerPointButtonMakesTheSlidesOfEachPartInPowerPoint()

@@ -52,7 +52,7 @@ namespace Tests
 	[CollectionDefinition("Library")]
 	public class LibraryCollection : ICollectionFixture<Library> { }
 
-	// J3/J4: a service's order of elements is kept in its record, and a liturgy's order is copied into
+	// A service's order of elements is kept in its record, and a liturgy's order is copied into
 	// a new service.
 	[Collection("Library")]
 	public class OrderOfServiceTests

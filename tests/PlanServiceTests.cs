@@ -14,7 +14,7 @@ using static Tests.UpdaterDataFolder;
 
 namespace Tests
 {
-	// J3-J8: a service planned from the main window through the tasks of the plan task set (calendar,
+	// A service planned from the main window through the tasks of the plan task set (calendar,
 	// order of service, content, copyrights, export), on a data folder with the seed's hymnal,
 	// lectionary and Bible and one location.
 	[Collection("Windows")]

@@ -16,7 +16,7 @@ using static Tests.UpdaterDataFolder;
 
 namespace Tests
 {
-	// J14-J17: the Search task (Tools > Find ...) on the seeded hymnal, lectionary and Bible, unactivated.
+	// The Search task (Tools > Find ...) on the seeded hymnal, lectionary and Bible, unactivated.
 	[Collection("Windows")]
 	public class SearchTests
 	{
@@ -156,7 +156,7 @@ namespace Tests
 			}
 		}
 
-		// J15: the propers of one day (the search restricted to it), with the day's readings from the Bible;
+		// The propers of one day (the search restricted to it), with the day's readings from the Bible;
 		// copied to the clipboard.
 		[Fact]
 		public void ThePropersOfADayAreShownWithTheirReadingsAndCopied()
@@ -184,7 +184,7 @@ namespace Tests
 			}
 		}
 
-		// J16: collects found by their words or topic, previewed with their title and printed (to the
+		// Collects found by their words or topic, previewed with their title and printed (to the
 		// cups-pdf printer, through the print preview's print button).
 		[Fact]
 		public void CollectsAreFoundByWordOrTopicAndPrinted()
@@ -219,7 +219,7 @@ namespace Tests
 			}
 		}
 
-		// J17: the Bible searched for words (none for an empty field) or shown at a reference; a verse found
+		// The Bible searched for words (none for an empty field) or shown at a reference; a verse found
 		// leads to the days whose propers read it; the task's section links.
 		[Fact]
 		public void TheBibleIsSearchedForWordsOrAReferenceAndLeadsToThePropers()

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Tests
 {
-	// Start-up (J26) on a data folder made by the start command's install step: the system module, the
+	// Start-up on a data folder made by the start command's install step: the system module, the
 	// sample hymnal and lectionary and the Bible open and hold the seed; the user database is empty, so the
 	// setup wizard comes next; a second start keeps the user's rows.
 	public class SeedTests

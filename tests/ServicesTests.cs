@@ -57,7 +57,7 @@ namespace Tests
 		}
 	}
 
-	// J2, J20: the main program's online jobs against the stand-in; J21/J22: the update service's answers.
+	// The main program's online jobs against the stand-in, and the update service's answers.
 	public class ServicesTests : IClassFixture<ServicesServer>
 	{
 		private readonly ServicesServer server;

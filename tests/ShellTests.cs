@@ -17,7 +17,7 @@ using static Tests.UpdaterDataFolder;
 
 namespace Tests
 {
-	// J1, J2, J19, J22, J24, J25, J26: the main program's start, its wizards, preferences, Install Updates, Help and
+	// The main program's start, its wizards, preferences, Install Updates, Help and
 	// Edit menus and its end, on a data folder as start.sh makes it, with a lectionary and the Bible's file.
 	[Collection("Windows")]
 	public class ShellTests
@@ -115,7 +115,7 @@ namespace Tests
 			}
 		}
 
-		// Step 8's rule: Next stays off until every location has a name, a lectionary and an attendance; a
+		// Next stays off until every location has a name, a lectionary and an attendance; a
 		// cancelled wizard keeps nothing, so the next start asks again.
 		[Fact]
 		public void SetupWizardGoesOnOnlyWhenEachLocationHasItsLectionaryAndAttendance()
@@ -135,7 +135,7 @@ namespace Tests
 			}
 		}
 
-		// Step 8's rule: the activation wizard's pages follow the option (the phone page only for the phone,
+		// The activation wizard's pages follow the option (the phone page only for the phone,
 		// held there until its numbers are given), and Back passes over the pages that were skipped.
 		[Fact]
 		public void ActivationWizardPagesFollowTheOptionBackSkipsWhatWasSkipped()
@@ -182,7 +182,7 @@ namespace Tests
 			}
 		}
 
-		// J2: a made-up unlock code on the phone page is refused there: the wizard stays on the page and no edition is kept.
+		// A made-up unlock code on the phone page is refused there: the wizard stays on the page and no edition is kept.
 		[Fact]
 		public void PhoneActivationWithAWrongCodeStaysOnThePageAndKeepsNoEdition()
 		{
@@ -264,7 +264,7 @@ namespace Tests
 			public bool Set(bool valid) { this.valid = valid; UpdateValidity(); return true; }
 		}
 
-		// Step 8's rule: the bar's Next is on while the shown task is valid; a task can be chosen while those
+		// The bar's Next is on while the shown task is valid; a task can be chosen while those
 		// before it are valid.
 		[Fact]
 		public void TheTaskBarEnablesTheNextTaskOnlyWhileTheTasksBeforeItAreValid()
@@ -285,7 +285,7 @@ namespace Tests
 			}
 		}
 
-		// Step 8: the hymn tab lists the hymns that the lectionary suggests for the service's day, and those
+		// The hymn tab lists the hymns that the lectionary suggests for the service's day, and those
 		// of the new day when the day changes.
 		[Fact]
 		public void HymnTabListsTheHymnsSuggestedForTheServicesDay()

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests
 {
-	// J27: UpdateUserDatabase, started as the README says, brings an older user.mdb to the template's schema.
+	// UpdateUserDatabase, started as the README says, brings an older user.mdb to the template's schema.
 	public class UpdateUserDatabaseTests
 	{
 		internal static readonly string Repo = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(UpdateUserDatabaseTests).Assembly.Location), "..", ".."));

@@ -10,7 +10,7 @@ using static Tests.UpdaterDataFolder;
 
 namespace Tests
 {
-	// J23: backup.exe's wizard; J26: the repair of a user database that will not open.
+	// backup.exe's wizard, and the repair of a user database that will not open.
 	[Collection("Windows")]
 	public class UpdaterBackupTests
 	{

@@ -111,7 +111,7 @@ namespace Tests
 		}
 	}
 
-	// J21, J22: update.exe's window (TheApp) against the stand-in server, whose updates folder the test fills.
+	// update.exe's window (TheApp) against the stand-in server, whose updates folder the test fills.
 	[Collection("Windows")]
 	public class UpdaterTests : IClassFixture<ServicesServer>
 	{
@@ -171,7 +171,7 @@ namespace Tests
 					foreach (UpdatePath channel in new[] { UpdatePath.ChaplainPatches, UpdatePath.Betas })
 						Assert.EndsWith(channel + "/setup.1.0.2.msp", package.Server.GetURLOfUpdate("0.0.0.0", channel).url);
 
-				// J22: after the window, Program.Main gives the patch to Windows Installer (here its stand-in).
+				// After the window, Program.Main gives the patch to Windows Installer (here its stand-in).
 				Environment.SetEnvironmentVariable("PATH", Path.Combine(UpdateUserDatabaseTests.Repo, "stubs", "Msiexec") + ":" + path);
 				Environment.SetEnvironmentVariable("TMPDIR", temp);
 				Assert.Equal(true, typeof(TheApp).Assembly.GetType("LutheranServiceBuilder.Update.Program")
