@@ -5,8 +5,7 @@ using System.Drawing.Drawing2D;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 
-using EW = RENVATRA.Utilities;
-using PC = RENVATRA.DebugLog;
+using Utilities = RENVATRA.Utilities;
 
 using LANROTOR.Recordsets;
 
@@ -224,8 +223,8 @@ namespace LANROTOR {
             // Size 17 at a radius of 3; the inner path is inset by 0.8 on each side, giving a
             // double outline.
             int d = 17;
-            colorBox = EW.CreateRoundRectangle(3, new RectangleF(4, 5, d, d));
-            colorBox2 = EW.CreateRoundRectangle(3, new RectangleF(4.8f, 5.8f, d - 1.6f, d - 1.6f));
+            colorBox = Utilities.CreateRoundRectangle(3, new RectangleF(4, 5, d, d));
+            colorBox2 = Utilities.CreateRoundRectangle(3, new RectangleF(4.8f, 5.8f, d - 1.6f, d - 1.6f));
         }
         protected override void OnPaint(PaintEventArgs e) {
             int w = ClientRectangle.Width;
@@ -245,20 +244,20 @@ namespace LANROTOR {
                 format.FormatFlags = StringFormatFlags.NoWrap;
                 // Text starts 4 scaled pixels right of the colour box; the box is reserved even
                 // when no colour is drawn.
-                int offset = (int)colorBox.GetBounds().Right + (int)(4f * EW.AutoScaleFactor.Width);
-                Rectangle plainBox = new Rectangle(offset, 0, Width - offset, h - (int)(4f * EW.AutoScaleFactor.Height));
+                int offset = (int)colorBox.GetBounds().Right + (int)(4f * Utilities.AutoScaleFactor.Width);
+                Rectangle plainBox = new Rectangle(offset, 0, Width - offset, h - (int)(4f * Utilities.AutoScaleFactor.Height));
                 g.DrawString(dateText, dateFont, textBrush, plainBox, format);
                 // Rows step down 13, then 12, then 10 scaled pixels per secular holiday, matching
                 // the shrinking font sizes.
-                plainBox.Offset(0, (int)(13f * EW.AutoScaleFactor.Height));
+                plainBox.Offset(0, (int)(13f * Utilities.AutoScaleFactor.Height));
                 g.DrawString(holidayName, nameFont, textBrush, plainBox, format);
-                plainBox.Offset(0, (int)(12f * EW.AutoScaleFactor.Height));
+                plainBox.Offset(0, (int)(12f * Utilities.AutoScaleFactor.Height));
                 g.DrawString(liturgyName, nameFont, textBrush, plainBox, format);
                 foreach (HolidayInstance secularHoliday in SecularHolidays) {
-                    plainBox.Offset(0, (int)(10f * EW.AutoScaleFactor.Height));
+                    plainBox.Offset(0, (int)(10f * Utilities.AutoScaleFactor.Height));
                     g.DrawString(secularHoliday.name, smallFont, textBrush, plainBox, format);
                 }
-                int minh = (int)(13f * EW.AutoScaleFactor.Height);
+                int minh = (int)(13f * Utilities.AutoScaleFactor.Height);
                 // If the last row would overflow, the control grows and skips drawing this pass;
                 // the resize disposes the buffer and a later paint draws at the new height. The
                 // control never shrinks here.
