@@ -16,18 +16,18 @@ namespace RENVATRA.Dialogs.Html {
 		public const string copyrightedMessage = "Lutheran Service Builder has prevented screen capture because there is copyright-protected content on the screen.";
 	  public const string copyrightedCaption = "Lutheran Service Builder";
 		
-		private HtmlNavigateEventHandler cw;
-		private ReadyStateChangedHandler cz;
-		private EventHandler da;
-		private UpdateUIHandler db;
-		private HtmlKeyPressHandler dc;
-		private HtmlEventHandler dd;
-		private BeforeNavigateEventHandler de;
-		private BeforeShortcutEventHandler df;
-		private HtmlEditorPasteEventHandler dg;
-		private EventHandler dh;
-		private EventHandler di;
-		private CaretMovedEventHandler dj;
+		private HtmlNavigateEventHandler navigateHandler;
+		private ReadyStateChangedHandler readyStateChangedHandler;
+		private EventHandler readyStateCompleteHandler;
+		private UpdateUIHandler updateUIHandler;
+		private HtmlKeyPressHandler htmlKeyPressHandler;
+		private HtmlEventHandler htmlEventHandler;
+		private BeforeNavigateEventHandler beforeNavigateHandler;
+		private BeforeShortcutEventHandler beforeShortcutHandler;
+		private HtmlEditorPasteEventHandler beforePasteHandler;
+		private EventHandler contentChangedHandler;
+		private EventHandler selectionChangedHandler;
+		private CaretMovedEventHandler caretMovedHandler;
 		private EncodingType mDocumentEncoding = EncodingType.WindowsCurrent;
 		private bool mAlwaysLoadAnsi = true;
 		internal bool mLinksNewWindow = true;
@@ -94,12 +94,12 @@ namespace RENVATRA.Dialogs.Html {
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				cw = (HtmlNavigateEventHandler)System.Delegate.Combine(cw, value);
+				navigateHandler = (HtmlNavigateEventHandler)System.Delegate.Combine(navigateHandler, value);
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				cw = (HtmlNavigateEventHandler)System.Delegate.Remove(cw, value);
+				navigateHandler = (HtmlNavigateEventHandler)System.Delegate.Remove(navigateHandler, value);
 			}
 		}
 		public event ReadyStateChangedHandler ReadyStateChanged
@@ -107,12 +107,12 @@ namespace RENVATRA.Dialogs.Html {
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				cz = (ReadyStateChangedHandler)System.Delegate.Combine(cz, value);
+				readyStateChangedHandler = (ReadyStateChangedHandler)System.Delegate.Combine(readyStateChangedHandler, value);
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				cz = (ReadyStateChangedHandler)System.Delegate.Remove(cz, value);
+				readyStateChangedHandler = (ReadyStateChangedHandler)System.Delegate.Remove(readyStateChangedHandler, value);
 			}
 		}
 		public event EventHandler ReadyStateComplete
@@ -120,12 +120,12 @@ namespace RENVATRA.Dialogs.Html {
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				da = (EventHandler)System.Delegate.Combine(da, value);
+				readyStateCompleteHandler = (EventHandler)System.Delegate.Combine(readyStateCompleteHandler, value);
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				da = (EventHandler)System.Delegate.Remove(da, value);
+				readyStateCompleteHandler = (EventHandler)System.Delegate.Remove(readyStateCompleteHandler, value);
 			}
 		}
 		public event UpdateUIHandler UpdateUI
@@ -133,12 +133,12 @@ namespace RENVATRA.Dialogs.Html {
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				db = (UpdateUIHandler)System.Delegate.Combine(db, value);
+				updateUIHandler = (UpdateUIHandler)System.Delegate.Combine(updateUIHandler, value);
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				db = (UpdateUIHandler)System.Delegate.Remove(db, value);
+				updateUIHandler = (UpdateUIHandler)System.Delegate.Remove(updateUIHandler, value);
 			}
 		}
 		public event HtmlKeyPressHandler HtmlKeyPress
@@ -146,12 +146,12 @@ namespace RENVATRA.Dialogs.Html {
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				dc = (HtmlKeyPressHandler)System.Delegate.Combine(dc, value);
+				htmlKeyPressHandler = (HtmlKeyPressHandler)System.Delegate.Combine(htmlKeyPressHandler, value);
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				dc = (HtmlKeyPressHandler)System.Delegate.Remove(dc, value);
+				htmlKeyPressHandler = (HtmlKeyPressHandler)System.Delegate.Remove(htmlKeyPressHandler, value);
 			}
 		}
 		public event HtmlEventHandler HtmlEvent
@@ -159,12 +159,12 @@ namespace RENVATRA.Dialogs.Html {
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				dd = (HtmlEventHandler)System.Delegate.Combine(dd, value);
+				htmlEventHandler = (HtmlEventHandler)System.Delegate.Combine(htmlEventHandler, value);
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				dd = (HtmlEventHandler)System.Delegate.Remove(dd, value);
+				htmlEventHandler = (HtmlEventHandler)System.Delegate.Remove(htmlEventHandler, value);
 			}
 		}
 		public event BeforeNavigateEventHandler BeforeNavigate
@@ -172,12 +172,12 @@ namespace RENVATRA.Dialogs.Html {
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				de = (BeforeNavigateEventHandler)System.Delegate.Combine(de, value);
+				beforeNavigateHandler = (BeforeNavigateEventHandler)System.Delegate.Combine(beforeNavigateHandler, value);
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				de = (BeforeNavigateEventHandler)System.Delegate.Remove(de, value);
+				beforeNavigateHandler = (BeforeNavigateEventHandler)System.Delegate.Remove(beforeNavigateHandler, value);
 			}
 		}
 		public event BeforeShortcutEventHandler BeforeShortcut
@@ -185,12 +185,12 @@ namespace RENVATRA.Dialogs.Html {
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				df = (BeforeShortcutEventHandler)System.Delegate.Combine(df, value);
+				beforeShortcutHandler = (BeforeShortcutEventHandler)System.Delegate.Combine(beforeShortcutHandler, value);
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				df = (BeforeShortcutEventHandler)System.Delegate.Remove(df, value);
+				beforeShortcutHandler = (BeforeShortcutEventHandler)System.Delegate.Remove(beforeShortcutHandler, value);
 			}
 		}
 		public event HtmlEditorPasteEventHandler BeforePaste
@@ -198,12 +198,12 @@ namespace RENVATRA.Dialogs.Html {
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				dg = (HtmlEditorPasteEventHandler)System.Delegate.Combine(dg, value);
+				beforePasteHandler = (HtmlEditorPasteEventHandler)System.Delegate.Combine(beforePasteHandler, value);
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				dg = (HtmlEditorPasteEventHandler)System.Delegate.Remove(dg, value);
+				beforePasteHandler = (HtmlEditorPasteEventHandler)System.Delegate.Remove(beforePasteHandler, value);
 			}
 		}
 		public event EventHandler ContentChanged
@@ -211,12 +211,12 @@ namespace RENVATRA.Dialogs.Html {
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				dh = (EventHandler)System.Delegate.Combine(dh, value);
+				contentChangedHandler = (EventHandler)System.Delegate.Combine(contentChangedHandler, value);
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				dh = (EventHandler)System.Delegate.Remove(dh, value);
+				contentChangedHandler = (EventHandler)System.Delegate.Remove(contentChangedHandler, value);
 			}
 		}
 
@@ -225,12 +225,12 @@ namespace RENVATRA.Dialogs.Html {
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				di = (EventHandler)System.Delegate.Combine(di, value);
+				selectionChangedHandler = (EventHandler)System.Delegate.Combine(selectionChangedHandler, value);
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				di = (EventHandler)System.Delegate.Remove(di, value);
+				selectionChangedHandler = (EventHandler)System.Delegate.Remove(selectionChangedHandler, value);
 			}
 		}
 
@@ -239,12 +239,12 @@ namespace RENVATRA.Dialogs.Html {
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				dj = (CaretMovedEventHandler)System.Delegate.Combine(dj, value);
+				caretMovedHandler = (CaretMovedEventHandler)System.Delegate.Combine(caretMovedHandler, value);
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				dj = (CaretMovedEventHandler)System.Delegate.Remove(dj, value);
+				caretMovedHandler = (CaretMovedEventHandler)System.Delegate.Remove(caretMovedHandler, value);
 			}
 		}
 
@@ -1812,7 +1812,7 @@ namespace RENVATRA.Dialogs.Html {
 		#region Native Event Handlers
 		protected internal virtual void OnUpdateUI(HtmlUpdateUIEventArgs e)
 		{
-			if (db!=null){db(this,e);}
+			if (updateUIHandler!=null){updateUIHandler(this,e);}
 		}
 		protected internal virtual void OnReadyStateChanged(ReadyStateChangedEventArgs e)
 		{
@@ -1833,16 +1833,16 @@ namespace RENVATRA.Dialogs.Html {
 				rangDesigner = bodyElement.createTextRange();
 				rangDesigner.execCommand("Paste",false, null);
 			}
-			if (cz != null){cz(this,e);}
+			if (readyStateChangedHandler != null){readyStateChangedHandler(this,e);}
 		}
 
 		protected internal virtual void OnHtmlKeyPress(HtmlKeyPressEventArgs e)
 		{
-			if (dc!=null){dc(this,e);}
+			if (htmlKeyPressHandler!=null){htmlKeyPressHandler(this,e);}
 		}
 		protected internal virtual void OnNavigate(HtmlNavigateEventArgs e)
 		{
-			if (cw!=null){cw(this,e);}
+			if (navigateHandler!=null){navigateHandler(this,e);}
 		}
 
 		public static bool ShowPrintScreenBlockDialog = true;
@@ -1861,17 +1861,17 @@ namespace RENVATRA.Dialogs.Html {
 				this.SelectAll();
 				e.Cancel = true;
 			}
-			if (df != null) {
-				df(this,e);
+			if (beforeShortcutHandler != null) {
+				beforeShortcutHandler(this,e);
 			}
 		}
 		protected internal virtual void OnBeforeNavigate(BeforeNavigateEventArgs e)
 		{
-			if (de!=null){de(this,e);}
+			if (beforeNavigateHandler!=null){beforeNavigateHandler(this,e);}
 		}
 		protected internal virtual void OnBeforePaste(HtmlEditorPasteEventArgs e)
 		{
-			if (dg!=null){dg(this,e);}
+			if (beforePasteHandler!=null){beforePasteHandler(this,e);}
 		}
 		/// <summary>
 		/// Any document change marks the editor dirty until the next load.
@@ -1882,26 +1882,26 @@ namespace RENVATRA.Dialogs.Html {
 			if (this.AutoGrow) {
 				this.ResizeToHeight();
 			}
-			if (dh!=null){dh(this,e);}
+			if (contentChangedHandler!=null){contentChangedHandler(this,e);}
 		}
 
 		protected internal virtual void OnSelectionChanged(EventArgs e)
 		{
-			if (di!=null){di(this,e);}
+			if (selectionChangedHandler!=null){selectionChangedHandler(this,e);}
 		}
 
 		protected internal virtual void OnCaretMoved(CaretMovedEventArgs e)
 		{
-			if (dj!=null){dj(this,e);}
+			if (caretMovedHandler!=null){caretMovedHandler(this,e);}
 		}
 
 		protected internal virtual void OnReadyStateComplete(EventArgs e)
 		{
-			if (this.da!=null){da(this,e);}
+			if (this.readyStateCompleteHandler!=null){readyStateCompleteHandler(this,e);}
 		}
 		protected internal virtual void OnHtmlEvent(HtmlEventArgs e)
 		{
-			if (dd!=null){dd(this,e);}
+			if (htmlEventHandler!=null){htmlEventHandler(this,e);}
 		}
 		#endregion
 
