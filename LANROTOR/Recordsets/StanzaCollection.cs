@@ -269,26 +269,9 @@ namespace LANROTOR.Recordsets
 		public override bool Equals(object value)
 		{
 			StanzaCollection collection = value as StanzaCollection;
-			if (collection == null || collection.Count != this.Count)
-			{
-				return false;
-			}
-			// Equality compares the stanza ids held by each collection, ignoring order.
-			foreach (Stanza stanza in this)
-			{
-				if (!collection.Contains(stanza.id))
-				{
-					return false;
-				}
-			}
-			foreach (Stanza stanza in collection)
-			{
-				if (!this.Contains(stanza.id))
-				{
-					return false;
-				}
-			}
-			return true;
+			// Equality compares the stanzas held by each collection, ignoring order.
+			return collection != null && Utilities.CompareCollections(this, collection)
+				&& Utilities.CompareCollections(collection, this);
 		}
 
 		public event EventHandler Changed;
