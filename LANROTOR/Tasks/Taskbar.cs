@@ -572,7 +572,6 @@ namespace LANROTOR.Tasks
 			taskSet.AddRange(tasks);
 			for (int i = taskSet.Count - tasks.Length; i < taskSet.Icons.Count; i++)
 			{
-				taskSet.Icons[i].EnableNextChanged -= new EventHandler(task_EnableNextChanged);
 				taskSet.Icons[i].EnableNextChanged += new EventHandler(task_EnableNextChanged);
 			}
 			RepositionNext();
@@ -999,8 +998,7 @@ namespace LANROTOR.Tasks
 
 		private void task_EnableNextChanged(object sender, System.EventArgs e)
 		{
-			TaskIcon currentIcon = (currentIndex >= 0 && currentIndex < taskSet.Icons.Count) ? taskSet.Icons[currentIndex] : null;
-			bool enable = currentIndex >= 0 && currentIndex < (taskSet.Icons.Count - 1) && currentIcon.EnableNext;
+			bool enable = currentIndex >= 0 && currentIndex < (taskSet.Icons.Count - 1) && taskSet.Icons[currentIndex].EnableNext;
 			movNextTask.Enabled = enable;
 			Refresh();
 		}
