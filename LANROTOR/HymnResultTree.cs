@@ -666,7 +666,7 @@ namespace LANROTOR
                         Collection<Guid> ids = new Collection<Guid>();
                         foreach (Hymnal hymnal in this.hymnals)
                         {
-                            foreach (Guid id in hymnal.Stanzas.Index.GetGuids(Globals.GetIndexWords(this.textFilter.Filter), (this.TextExactMatch ? IndexCombineMode.And : IndexCombineMode.Or)))
+                            foreach (Guid id in GetFilteredStanzaIDs(hymnal))
                             {
                                 ids.Add(id);
                             }
@@ -781,7 +781,7 @@ namespace LANROTOR
                             // are processed. ProcessResult reads filteredStanzaIDs for content
                             // searches, so this must come before AppendHymn. Exact match combines
                             // words with And; any-words combines them with Or.
-                            this.filteredStanzaIDs = hymnal.Stanzas.Index.GetGuids(Globals.GetIndexWords(this.textFilter.Filter), (this.TextExactMatch ? IndexCombineMode.And : IndexCombineMode.Or));
+                            this.filteredStanzaIDs = GetFilteredStanzaIDs(hymnal);
                         }
 
                         node = new CustomNode(hymnal.Name);
@@ -934,6 +934,12 @@ namespace LANROTOR
         }
 
         Collection<Guid> filteredStanzaIDs;
+
+        // The ids of a hymnal's stanzas whose words match the text filter.
+        Collection<Guid> GetFilteredStanzaIDs(Hymnal hymnal)
+        {
+            return hymnal.Stanzas.Index.GetGuids(Globals.GetIndexWords(this.textFilter.Filter), (this.TextExactMatch ? IndexCombineMode.And : IndexCombineMode.Or));
+        }
 
         public void SetServiceElement(ServiceElement element)
         {
