@@ -1460,20 +1460,8 @@ namespace RENVATRA.Dialogs.Html {
 		public bool Paste() {
 			if (!this.CanPaste)
 				return false;
-			HTMLDocument doc = new HTMLDocument();
-			utils.LoadDocument(ref doc, "", this.mAlwaysLoadAnsi, true);
-			IHTMLDocument2 doc2 = (IHTMLDocument2) doc;
-			doc2.SetDesignMode("On");
-			// Blocks the caller while still pumping messages, so other UI events can run
-			// re-entrantly before the paste finishes.
-			while(doc2.GetReadyState() != "complete") {
-				Application.DoEvents(); 
-			}
-			
 			IHTMLTxtRange rangDesigner;
-			IHTMLBodyElement bodyElement = doc2.GetBody();
-			rangDesigner = bodyElement.createTextRange();
-			rangDesigner.execCommand("Paste",false, null);
+			IHTMLBodyElement bodyElement = PasteIntoScratchDocument();
 			// properly format the paste
 			HtmlEditorPasteEventArgs e = new HtmlEditorPasteEventArgs(bodyElement.innerHTML, bodyElement.innerHTML);
 			if ( this.formatPaste )
@@ -1486,6 +1474,26 @@ namespace RENVATRA.Dialogs.Html {
 			rangDesigner.pasteHTML(e.PasteHtml);
 
 			return true;
+		}
+
+		/// <summary>
+		/// Pastes the clipboard over the body of a new, empty design-mode document and returns
+		/// that body.
+		/// </summary>
+		private IHTMLBodyElement PasteIntoScratchDocument() {
+			HTMLDocument doc = new HTMLDocument();
+			utils.LoadDocument(ref doc, "", this.mAlwaysLoadAnsi, true);
+			IHTMLDocument2 doc2 = (IHTMLDocument2) doc;
+			doc2.SetDesignMode("On");
+			// Blocks the caller while still pumping messages, so other UI events can run
+			// re-entrantly before the paste finishes.
+			while(doc2.GetReadyState() != "complete") {
+				Application.DoEvents(); 
+			}
+			
+			IHTMLBodyElement bodyElement = doc2.GetBody();
+			bodyElement.createTextRange().execCommand("Paste",false, null);
+			return bodyElement;
 		}
 
 		public bool Delete() {
@@ -1821,17 +1829,7 @@ namespace RENVATRA.Dialogs.Html {
 			// text range over the body of a throwaway document. Later editors skip it.
 			if (e.ReadyState == "complete" && this.loaded && oneTimePasteFix) {
 				oneTimePasteFix = false;
-				HTMLDocument scratch = new HTMLDocument();
-				utils.LoadDocument(ref scratch, "", this.mAlwaysLoadAnsi, true);
-				IHTMLDocument2 doc2 = (IHTMLDocument2) scratch;
-				doc2.SetDesignMode("On");
-				while(doc2.GetReadyState() != "complete") {
-					Application.DoEvents(); 
-				}
-				IHTMLTxtRange rangDesigner;
-				IHTMLBodyElement bodyElement = doc2.GetBody();
-				rangDesigner = bodyElement.createTextRange();
-				rangDesigner.execCommand("Paste",false, null);
+				PasteIntoScratchDocument();
 			}
 			if (readyStateChangedHandler != null){readyStateChangedHandler(this,e);}
 		}
