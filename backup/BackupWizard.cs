@@ -243,22 +243,8 @@ namespace backup
             //
             if (index == 0) // welcome tab
             {
-                // Repeats until the file is free or the user cancels, which leaves the wizard on
-                // Welcome.
-                while( !CanOpenUserExclusively )
-                {
-                    string message;
-                    // The process check only picks the wording of the message.
-                    if (Process.GetProcessesByName("LANROTOR").Length >= 1)
-                        message = "You must close Lutheran Service Builder before backing up or resting the user database.";
-                    else
-                        message = "The file \"user.mdb\" is in use. Please close any programs using it before backing up or restoring it.";
-
-                    if (MessageBox.Show(message,
-                        "Lutheran Service Builder - Backup/Restore",
-                        MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk) == DialogResult.Cancel)
-                        return;
-                }
+                if (!WaitForUserDatabase())
+                    return;
 
                 // if backing up, skip to the progrss page
                 if (radioBackup.Checked)
@@ -267,13 +253,9 @@ namespace backup
 
             if (index == 1) // restore tab
             {
-                if (radioRestore.Checked && !CanOpenUserExclusively)
-                {
-                    MessageBox.Show("The file \"user.mdb\" is in use. Please close any programs using it before backing up or restoring it.",
-                        "Lutheran Service Builder - Backup/Restore",
-                        MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                // A start on the Restore tab skipped Welcome's check.
+                if (radioRestore.Checked && !WaitForUserDatabase())
                     return;
-                }
                 // if restoring yes/no to make sure they want to erase the current database.
                 if (radioRestore.Checked && MessageBox.Show(
                     "Warning: restoring your user database will overwrite your current user database. " +
@@ -289,6 +271,29 @@ namespace backup
             index++;
 
             tabWizard.SelectedIndex = index;
+        }
+
+        /// <summary>
+        /// Repeats until the file is free (true) or the user cancels (false), which leaves the
+        /// wizard on its tab.
+        /// </summary>
+        private bool WaitForUserDatabase()
+        {
+            while( !CanOpenUserExclusively )
+            {
+                string message;
+                // The process check only picks the wording of the message.
+                if (Process.GetProcessesByName("LANROTOR").Length >= 1)
+                    message = "You must close Lutheran Service Builder before backing up or resting the user database.";
+                else
+                    message = "The file \"user.mdb\" is in use. Please close any programs using it before backing up or restoring it.";
+
+                if (MessageBox.Show(message,
+                    "Lutheran Service Builder - Backup/Restore",
+                    MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk) == DialogResult.Cancel)
+                    return false;
+            }
+            return true;
         }
 
         protected override void OnFinish()
