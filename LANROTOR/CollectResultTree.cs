@@ -167,8 +167,8 @@ namespace LANROTOR
                     // comparison of string equality. A partial match is not enough.
                     if (haveTopicFilter && collect.topic != topicFilter)
                         continue;
-                    // The node shows the name and short text, but it gets no Tag. That matters
-                    // because CanSelectNodeInternal refuses nodes without a Tag.
+                    // The node shows the name and short text, and CustomNode(object) makes the
+                    // package its Tag, which CanSelectNodeInternal requires.
                     CustomNode newNode = new CustomNode(new HtmlPackage(collect.name, collect.textShort));
                     e.NewNodes.Add(newNode);
                     e.Value++;

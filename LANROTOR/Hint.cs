@@ -169,10 +169,10 @@ namespace LANROTOR
 				{
 					if (this.labelHint.Text != value)
 					{
-						// This measures the new value before the label holds it, so the size
-						// already fits when the text changes.
-						this.SizeToText(value);
+						// The label holds the new value before it is measured, since the height
+						// change makes OnSizeChanged measure the label's text again.
 						this.labelHint.Text = value;
+						this.SizeToText(value);
 					}
 				}
 			}

@@ -72,7 +72,7 @@ namespace LANROTOR
                 dialog.DoWork += new RENVATRA.ProgressedMethod(this.DoClone);
 
                 // throw an exception if they cancelled creation
-                if (dialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+                if (dialog.ShowDialog(args) != System.Windows.Forms.DialogResult.OK)
                     throw new Exception("User cancelled clone");
             }
 

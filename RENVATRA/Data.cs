@@ -358,10 +358,10 @@ namespace RENVATRA
         }
 
 
-        public static void ConformTableToSchema(DataTable schema, DataTable destTable, IDbConnection destConnection, bool allowDropColumn, bool comparePrimaryKey)
+        public static bool ConformTableToSchema(DataTable schema, DataTable destTable, IDbConnection destConnection, bool allowDropColumn, bool comparePrimaryKey)
         //**************************************************************************************************************************************************
         {
-            ConformTableToSchema(schema, destTable, destConnection, allowDropColumn, comparePrimaryKey, null);
+            return ConformTableToSchema(schema, destTable, destConnection, allowDropColumn, comparePrimaryKey, null);
         }
 
         public static bool ConformTableToSchema(DataTable schema, DataTable destTable, IDbConnection destConnection, bool allowDropColumn, bool comparePrimaryKey, DataSchemaChangedEventHandler callback)

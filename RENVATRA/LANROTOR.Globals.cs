@@ -234,7 +234,7 @@ namespace RENVATRA
 				for (int index = 0; index < value1.Length; index++)
 				{
 					// if any of the items in the arrays are different return false
-					if (!value1[index].Equals(value2[index]))
+					if (!Object.Equals(value1[index], value2[index]))
 						return false;
 				}
 			}
@@ -828,7 +828,7 @@ namespace RENVATRA
 			{
 				// The percentage is set before each read, so the final value reflects the last
 				// block copied before Read returned 0.
-				if (progress != null) progress.Value = (int)(position * 100 / length);
+				if (progress != null && length > 0) progress.Value = (int)(position * 100 / length);
 				readBytes = readStream.Read(bytes, 0, blockSize);
 				position += readBytes;
 				if (readBytes == 0) return;
@@ -860,7 +860,7 @@ namespace RENVATRA
 				// The base position moves by the compressed bytes consumed, which do not match the
 				// decompressed bytes written.
 				position = readZipStream.BaseStream.Position;
-				if (progress != null) progress.Value = (int)(position * 100 / length);
+				if (progress != null && length > 0) progress.Value = (int)(position * 100 / length);
 				readBytes = readZipStream.Read(bytes, 0, blockSize);
 				if (readBytes == 0) return;
 				writeStream.Write(bytes, 0, readBytes);

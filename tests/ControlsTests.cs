@@ -26,6 +26,22 @@ namespace Tests
 			}
 		}
 
+		// The structure task's mouse-over hint takes the height of its new text.
+		[Fact]
+		public void AHintGrowsToANewLongerText()
+		{
+			using (Form form = new Form())
+			{
+				HintPanel panel = new HintPanel();
+				form.Controls.Add(panel);
+				form.Show();
+				panel.SetMouseOverHint("Hymn", "short");
+				int height = panel.mouseOverHint.Height;
+				panel.SetMouseOverHint("Hymn", new string('-', 40).Replace("-", "a longer hint "));
+				Assert.True(panel.mouseOverHint.Height > height);
+			}
+		}
+
 		// MenuComboBox2 (the liturgy choice of the service times) opens its menu in place of the
 		// list: a DropDown handler that sets IsHandled keeps the list closed; otherwise it opens.
 		[Fact]

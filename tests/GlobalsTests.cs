@@ -43,6 +43,8 @@ namespace Tests
 				Assert.True(Globals.RestoreUser(when, progress));
 				Assert.Equal(progress.Maximum, progress.Value);
 				Assert.Equal(before, File.ReadAllBytes(data + "user.mdb"));
+				// An empty file copies too.
+				Utilities.CopyStream(new MemoryStream(), Stream.Null, progress);
 				Assert.Throws<FileNotFoundException>(() => Globals.RestoreUser(when.AddSeconds(-1), null));
 			}
 			finally

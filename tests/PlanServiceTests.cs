@@ -214,6 +214,10 @@ namespace Tests
 				collects.SelectedNode = collects.Nodes[0].Nodes.Count > 0 ? collects.Nodes[0].Nodes[0] : collects.Nodes[0];
 				Link(content, "linkLabelSelectCollect");
 				Assert.Equal("For Peace", collect.Package.Name);
+				// With no element, the tab is turned off.
+				LANROTOR.Tasks.ContentTask.CollectTab tab = Get<LANROTOR.Tasks.ContentTask.CollectTab>(content, "CollectTab");
+				tab.ShowCollectTab(null);
+				Assert.False(tab.Enabled);
 
 				// Own words for the invocation, written in the element editor.
 				outline.SelectedElement = invocation;

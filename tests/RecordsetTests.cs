@@ -79,6 +79,8 @@ namespace Tests
 
 					item["name"] = "changed";
 					item.Save();
+					// A field's value compares by its items, a missing one among them too.
+					Assert.True(Utilities.ValuesEqual(new[] { null, "9:00" }, new[] { null, "9:00" }));
 					items.Find(second.id).Delete();
 					Item third = New(items, 3, "third", true, null);
 					item["data"] = new byte[] { 9 };
@@ -145,6 +147,8 @@ namespace Tests
 					item["data"] = new byte[] { 4 };
 					item.Save();
 					Assert.Equal(true, new Items(connection)[0]["isPublic"]);
+					// A column that can't be added leaves the table unlike the schema, and says so.
+					Assert.False(Data.ConformTableToSchema(new System.Data.DataTable { Columns = { "x" } }, new System.Data.DataTable("None"), connection, false, true));
 				}
 			}
 			finally

@@ -282,6 +282,12 @@ namespace Tests
 				look(true);
 				look(steps[1].Set(true));
 				Assert.Equal(new[] { "0 False False False", "0 True True True", "0 True True False", "1 False True False", "1 True True True" }, seen);
+				// A dialog's task appended and shown, then taken back: the last task left is shown.
+				bar.SetTargetIndex(bar.Append(new Step()));
+				bar.TaskSetRevert();
+				Assert.Equal(2, bar.CurrentIndex);
+				bar.SetTargetIndex(0);
+				Assert.Equal(0, bar.CurrentIndex);
 			}
 		}
 

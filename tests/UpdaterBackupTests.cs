@@ -86,6 +86,21 @@ namespace Tests
 			}
 		}
 
+		// A clone is a copy of the module's file under a new name, added to its collection.
+		[Fact]
+		public void ALectionaryIsClonedUnderANewName()
+		{
+			using (UpdaterDataFolder data = new UpdaterDataFolder())
+			{
+				File.Copy(Template("Lectionaries/One-Year.mdb"), data.Path + "Lectionaries/One-Year.mdb");
+				LectionaryCollection lectionaries = Lectionary.GetLectionaries(data.Path, "", new SystemModule(data.Path, "", ModuleOpenMode.Builder), ModuleOpenMode.Builder);
+				Lectionary original = lectionaries[0];
+				Lectionary clone = lectionaries.Clone(original);
+				Assert.Equal(new[] { original, clone }, new[] { lectionaries[0], lectionaries[1] });
+				Assert.True(File.Exists(data.Path + "Lectionaries/Copy of " + original.Name + ".mdb"));
+			}
+		}
+
 		static bool Next(Form wizard)
 		{
 			Find<Button>(wizard, "btnNext").PerformClick();

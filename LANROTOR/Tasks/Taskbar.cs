@@ -592,7 +592,16 @@ namespace LANROTOR.Tasks
 		{
 			if (taskSet != null)
 			{
+				Task current = CurrentTask;
 				taskSet.Revert();
+				// When the current task was one of those removed, the last task left is shown
+				// instead, through the start-up path as SetTaskSet does.
+				if (currentIndex >= taskSet.Count)
+				{
+					currentIndex = -1;
+					OnTaskChange(taskSet.Count - 1);
+					current.Visible = false;
+				}
 				RepositionNext();
 
 				movPrevTask.Enabled = (currentIndex > 0);

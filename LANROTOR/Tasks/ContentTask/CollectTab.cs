@@ -96,8 +96,8 @@ namespace LANROTOR.Tasks.ContentTask
 				{
 					ShowCollectsFromLectionary();
 				}
+				ShowCollect(this.selectedElement.Package);
 			}
-			ShowCollect(this.selectedElement.Package);
 		}
 
 		private void linkCollectsAlternate_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
